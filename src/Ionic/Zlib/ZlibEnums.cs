@@ -1,0 +1,55 @@
+namespace Ionic.Zlib
+{
+    internal enum BlockState
+    {
+        /// <summary>
+        /// Values are explicit, so reordering members does not change their numbers.
+        /// </summary>
+        NeedMore = 0,
+        BlockDone = 1,
+        FinishStarted = 2,
+        FinishDone = 3
+    }
+
+    public enum CompressionMode
+    {
+        Compress = 0,
+        Decompress = 1
+    }
+
+    public enum CompressionStrategy
+    {
+        Default = 0,
+        Filtered = 1,
+        HuffmanOnly = 2
+    }
+
+    internal enum DeflateFlavor
+    {
+        Store = 0,
+        Fast = 1,
+        Slow = 2
+    }
+
+    /// <summary>
+    /// None is zero, so a default FlushType requests no flush.
+    /// </summary>
+    public enum FlushType
+    {
+        None = 0,
+        Partial = 1,
+        Sync = 2,
+        Full = 3,
+        Finish = 4
+    }
+
+    internal enum ZlibStreamFlavor
+    {
+        /// <summary>
+        /// Explicit numbers keep these values fixed however the members are ordered.
+        /// </summary>
+        ZLIB = 1950,
+        DEFLATE = 1951,
+        GZIP = 1952
+    }
+}

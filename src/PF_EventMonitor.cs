@@ -1,0 +1,3 @@
+using PlayFab;
+using PlayFab.ClientModels;
+using TELVEZO;

@@ -1,0 +1,2 @@
+using NUnit.Framework;
+using PlayFab.ClientModels;

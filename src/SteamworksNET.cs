@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SteamworksNET : MonoBehaviour
+{
+  void Start()
+  {
+  }
+
+  void Update()
+  {
+  }
+}

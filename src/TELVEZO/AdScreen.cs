@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using TELVEZO;
+
+namespace TELVEZO
+{
+	/// <summary>
+	/// Screen type with no behaviour of its own.
+	/// </summary>
+	public class AdScreen : UIScreen
+	{
+	}
+}

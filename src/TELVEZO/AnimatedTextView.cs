@@ -1,0 +1,94 @@
+namespace TELVEZO
+{
+    using System.Collections;
+    using TELVEZO;
+    using UnityEngine;
+    using UnityEngine.UI;
+    using TMPro;
+
+    /// <summary>
+    /// Pops text in by scaling along a curve; a global instance listens for OnShowAnimatedText.
+    /// </summary>
+    public class AnimatedTextView : MonoBehaviour
+    {
+        public TMP_Text textMeshText;
+        public  bool isGlobal = false;
+        public AnimationCurve animCurveScale = AnimationCurve.Linear(0, 0, 1, 1);
+        public bool disableAfterShow = true;
+        private Vector3 startScale;
+        public bool debug;
+
+        float animDuration;
+
+        void Awake()
+        {
+            // Always overwrites the inspector value; throws later if there is no child TMP_Text.
+            textMeshText = GetComponentInChildren<TMP_Text>();
+            textMeshText.text = string.Empty;
+            startScale = transform.localScale;
+            if(isGlobal)
+            {
+                EventManager.RegisterEvent<string>("OnShowAnimatedText",Show);
+            }
+        }
+        void OnDestroy()
+        {
+              if(isGlobal)
+            {
+                 EventManager.UnregisterEvent<string>("OnShowAnimatedText",Show);
+            }
+        }
+        void OnDisable()
+        {
+            textMeshText.text = string.Empty;
+        }
+
+
+        public void Show(string sctText)
+        {
+            // Calls while inactive are dropped, since a coroutine cannot start on an inactive
+            // object.
+            if (gameObject.activeInHierarchy)
+            {
+                textMeshText.text = sctText;
+                // A call during an animation starts a second coroutine, and both write the scale.
+                StartCoroutine(AnimateTextComponent());
+            }
+        }
+
+           private IEnumerator AnimateTextComponent()
+        {
+            //Get the last keyframe time
+            animDuration = animCurveScale.keys[animCurveScale.length - 1].time;
+            float timer = 0.0f;
+            float scaleTimer = 0.0f;
+
+            float animationTime = animDuration;
+
+          
+            while (timer < animationTime)
+            {
+                //Get the animated value
+                scaleTimer = animCurveScale.Evaluate(timer);
+                // Lerp from 0 to v by v gives v squared for v in 0..1, so 0.5 scales to 0.25.
+                float scale = Mathf.Lerp(0.0f, scaleTimer, scaleTimer);
+                transform.localScale = startScale * scale;
+                textMeshText.enabled = true;
+                //Increment our timer
+                timer += Time.deltaTime;
+
+                //Wait for the next frame
+                yield return null;
+            }
+
+              if(disableAfterShow)
+            {
+                textMeshText.text = string.Empty;
+                textMeshText.enabled = false;
+            }
+
+            // Restores the starting scale whether or not the text is hidden.
+            transform.localScale = startScale;
+        }
+    }
+}

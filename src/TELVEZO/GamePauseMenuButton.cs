@@ -1,0 +1,83 @@
+using UnityEngine;
+using VRTK;
+using DG.Tweening;
+using DoozyUI;
+
+namespace TELVEZO
+{
+	/// <summary>
+	/// Opens the pause menu through its UIButton, or goes back, from Escape or either controller's
+	/// button two.
+	/// </summary>
+	public class GamePauseMenuButton : SingletonInstance<GamePauseMenuButton>
+	{
+		bool showGamePauseMenu;
+
+		public bool escapeMenuEnabled = true;
+
+		UIButton uiButton;
+
+
+		void Awake()
+		{
+			uiButton = GetComponent<UIButton>();
+
+			UIElement uiElement = GetComponentInParent<UIElement>();
+			// The parent element must exist, otherwise this throws.
+			uiElement.disableWhenHidden = true;
+
+			// Handlers are never removed, so the controllers keep calling this after it is
+			// destroyed.
+			SingletonInstance<VRManager>.Instance.controllerLeft.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed += delegate(object o, ControllerInteractionEventArgs e) {
+				ToggleMenu();
+			};
+
+			SingletonInstance<VRManager>.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed += delegate(object o, ControllerInteractionEventArgs e) {
+				ToggleMenu();
+			};
+
+		}
+
+		void Update()
+		{
+			if (escapeMenuEnabled  && Input.GetKeyDown(KeyCode.Escape)) {
+				// Escape always opens, instead of toggling.
+				showGamePauseMenu = true;
+				MenuOrBack();
+			}
+		}
+
+		public void ToggleMenu()
+		{
+			showGamePauseMenu = !showGamePauseMenu;
+			MenuOrBack();
+		}
+
+		void MenuOrBack()
+		{
+			// When this button is inactive, opening falls through to a back action.
+			if (showGamePauseMenu && gameObject.activeInHierarchy) {
+				uiButton.ExecuteClick();
+			} else {
+				UIManager.BackButtonEvent();
+			}
+		}
+
+		/// <summary>
+		/// Editor reset wires the button to show the game menu, hide the game screen and record
+		/// history.
+		/// </summary>
+		void Reset()
+		{
+			gameObject.GetOrAddComponent<UIButton>();
+			gameObject.GetOrAddComponent<UIButton>().buttonCategory = "Scene0";
+			gameObject.GetOrAddComponent<UIButton>().buttonName = "PauseMenu";
+			gameObject.name = string.Format("UIB - {0}", "PauseMenu");
+			NavigationPointer show = new NavigationPointer("Scene0", "GameMenuScreen");
+			gameObject.GetOrAddComponent<UIButton>().onClickNavigation.show.Add(show);
+			NavigationPointer hide = new NavigationPointer("Scene0", "GameScreen");
+			gameObject.GetOrAddComponent<UIButton>().onClickNavigation.hide.Add(hide);
+			gameObject.GetOrAddComponent<UIButton>().onClickNavigation.addToNavigationHistory = true;
+		}
+	}
+}

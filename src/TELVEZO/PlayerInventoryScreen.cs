@@ -1,0 +1,12 @@
+namespace TELVEZO
+{
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    /// <summary>
+    /// Slot list screen that uses the base behaviour without changes.
+    /// </summary>
+    public class PlayerInventoryScreen : SlotSelectScreen
+    {
+    }
+}

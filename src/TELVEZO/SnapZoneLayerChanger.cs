@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using UnityEngine;
+using VRTK;
+
+namespace TELVEZO {
+	/// <summary>
+	/// While an object is snapped, moves it to IgnorePointer and turns all its colliders into
+	/// triggers. On unsnap it restores the layers and trigger flags.
+	/// </summary>
+	public class SnapZoneLayerChanger : MonoBehaviour {
+
+		private VRTK_SnapDropZone snapZone;
+
+		/// <summary>
+		/// A single saved layer and trigger list assume one snapped object at a time.
+		/// </summary>
+		int originalLayer;
+		int ignoreLayer;
+
+		Collider[] colliders = new Collider[0];
+		List<Collider> originaTriggerColliders = new List<Collider>();
+
+		private void Awake()
+		{
+			// The layer must exist in the project; NameToLayer returns -1 otherwise.
+			ignoreLayer = LayerMask.NameToLayer("IgnorePointer");
+
+			snapZone = GetComponent<VRTK_SnapDropZone>();
+			snapZone.ObjectSnappedToDropZone += OnObjectSnapped;
+			snapZone.ObjectUnsnappedFromDropZone += OnObjectUnsnapped;
+		}
+
+		private void OnObjectSnapped(object sender, SnapDropZoneEventArgs e)
+		{
+			if (e.snappedObject)
+			{
+				originalLayer = e.snappedObject.layer;
+				e.snappedObject.layer = ignoreLayer;
+
+				originaTriggerColliders.Clear();
+
+				colliders = e.snappedObject.GetComponentsInChildren<Collider>();
+				for (int i = 0; i < colliders.Length; i++)
+				{
+					if (colliders[i].isTrigger)
+					{
+						originaTriggerColliders.Add(colliders[i]);
+					}
+					else
+					{
+						colliders[i].isTrigger = true;
+					}
+
+					// Only children on the root's original layer are moved, and only those are
+					// restored on unsnap.
+					if (colliders[i].gameObject.layer == originalLayer)
+					{
+						colliders[i].gameObject.layer = ignoreLayer;
+					}
+				}
+			}
+		}
+
+		private void OnObjectUnsnapped(object sender, SnapDropZoneEventArgs e)
+		{
+			if (e.snappedObject)
+			{
+				e.snappedObject.layer = originalLayer;
+
+				colliders = e.snappedObject.GetComponentsInChildren<Collider>();
+				for (int i = 0; i < colliders.Length; i++)
+				{
+					if (colliders[i] && colliders[i].gameObject.layer == ignoreLayer)
+					{
+						colliders[i].gameObject.layer = originalLayer;
+						// Every collider found on IgnorePointer becomes solid here. The loop below
+						// must run afterwards to turn the originally-trigger colliders back into
+						// triggers.
+						colliders[i].isTrigger = false;
+					}
+				}
+
+				for (int i = 0; i < originaTriggerColliders.Count; i++)
+				{
+					if (originaTriggerColliders[i])
+					{
+						originaTriggerColliders[i].isTrigger = true;
+					}
+				}
+				originaTriggerColliders.Clear();
+			}
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using DG.Tweening;
+using DL.MaterialPropertyUtility;
+using UnityEngine;
+using UnityEngine.UI;
+namespace TELVEZO.SurvivalSystem
+{
+	public class BuildingPartSlotSelectScreenFromInventory : BuildingPartSlotSelectScreen
+	{
+		#region CUSTOM_METHODS
+		/// <summary>
+		/// Only resets the button list; no slots are built here.
+		/// </summary>
+		protected override void DisplaySlots()
+		{
+			buttons.Clear();
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using VRTK;
+
+namespace TELVEZO {
+    public class VRSetup : MonoBehaviour {
+
+        public VRSetupType type;
+        public AvatarSetupType avatarSetupType;
+        public MonoBehaviour[] behaviorsOnActive;
+        public GameObject[] gameobjectsOnActive;
+
+        public void Activate()
+        {
+        }
+
+        public void Deactivate()
+        {
+        }
+
+        /// <summary>
+        /// Runs in the editor when values change. Any non-Native setup must have an avatar, so None
+        /// becomes VRTK.
+        /// </summary>
+        private void OnValidate()
+        {
+            if (type != VRSetupType.Native && avatarSetupType == AvatarSetupType.None)
+            {
+                avatarSetupType = AvatarSetupType.VRTK;
+            }
+        }
+    }
+}

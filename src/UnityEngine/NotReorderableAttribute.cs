@@ -1,0 +1,12 @@
+using System;
+
+namespace UnityEngine
+{
+  /// <summary>
+  /// Marker attribute with no data; only its presence on a field matters.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+  public class NotReorderableAttribute : PropertyAttribute
+  {
+  }
+}

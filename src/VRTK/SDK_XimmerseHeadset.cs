@@ -1,0 +1,14 @@
+namespace VRTK
+{
+    /// <summary>
+    /// The headset SDK manager for the Ximmerse SDK.
+    /// </summary>
+    /// <remarks>
+    /// The Ximmerse SDK does not supply any headset information, therefore this maintains a fallback SDK setup.
+    /// </remarks>
+    [SDK_Description(typeof(SDK_XimmerseSystem))]
+    [SDK_Description(typeof(SDK_XimmerseSystem), index: 1)]
+    public class SDK_XimmerseHeadset : SDK_FallbackHeadset
+    {
+    }
+}
