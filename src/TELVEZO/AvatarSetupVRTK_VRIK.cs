@@ -1,5 +1,3 @@
-using DG.Tweening;
-using RootMotion.FinalIK;
 using UnityEngine;
 using VRTK;
 namespace TELVEZO

@@ -348,7 +348,7 @@ namespace TELVEZO
 		private void FixedUpdate()
 		{
 			// In a non-VR setup there are no pointers to drive, so the whole step is skipped.
-			if (!VRManager.Instance || VRManager.Instance.currentSetupType == VRSetupType.NonVR) return;
+			if (!VRManager.Instance || VRManager.Instance.currentSetupType == VRSetupType.NONE) return;
 
 			// Get main canvas collider
 			if (!mainCanvasCollider)

@@ -9,7 +9,7 @@ namespace TELVEZO
     /// </summary>
     public class GameEventListener : MonoBehaviour
     {
-        public GameEventType eventType = GameEventType.UNKNOWN;
+        public GameEventType eventType = GameEventType.NONE;
 
         public UnityEvent action;
 
@@ -19,7 +19,7 @@ namespace TELVEZO
         /// </summary>
         protected virtual void OnEnable()
         {
-            if (eventType != GameEventType.UNKNOWN)
+            if (eventType != GameEventType.NONE)
             {
                 EventManager.RegisterEvent(eventType.ToString(), ExecuteEvent);
             }
@@ -28,7 +28,7 @@ namespace TELVEZO
 
         protected virtual void OnDisable()
         {
-            if (eventType != GameEventType.UNKNOWN)
+            if (eventType != GameEventType.NONE)
             {
                 // The method group creates a delegate equal to the one registered, which lets
                 // removal match it.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VRTK;
-using DG.Tweening;
 using DoozyUI;
 
 namespace TELVEZO

@@ -33,7 +33,7 @@ namespace TELVEZO
         {
             // Does nothing in any VR setup, so no hint appears; Update still polls input if
             // keepInteractionOn is set.
-            if (canInteract || (SingletonInstance<VRManager>.Instance && SingletonInstance<VRManager>.Instance.currentSetupType != VRSetupType.NoVR))
+            if (canInteract || (SingletonInstance<VRManager>.Instance && SingletonInstance<VRManager>.Instance.currentSetupType != VRSetupType.NONE))
             {
                 return;
             }

@@ -34,7 +34,7 @@ namespace TELVEZO
             fragments = GetComponentsInChildren<LevelFragmentGenerator>().ToList().Where(f => f.enabled).ToList();
         }
 
-        public void Generate(System.Action callback)
+        public void Generate(System.Action callback = null)
         {
             // The counter is reset so Generate can run again for a reload.
             fragmentsCreated = 0;

@@ -89,7 +89,7 @@ namespace TELVEZO
       DebugLogger.Log("Show Loading Big", GetType().Name);
       // Without a VR setup a big panel and tip screen are shown; in a headset the view is faded
       // instead.
-      if (SingletonInstance<VRManager>.Instance.currentSetupType == VRSetupType.None)
+      if (SingletonInstance<VRManager>.Instance.currentSetupType == VRSetupType.NONE)
       {
         loadingScreenBig.SetActive(true);
         SingletonInstance<MasterCanvas>.Instance.ShowScreen<TipScreen>(true);

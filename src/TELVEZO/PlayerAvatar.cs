@@ -1,4 +1,3 @@
-using RootMotion.FinalIK;
 using UnityEngine;
 namespace TELVEZO
 {

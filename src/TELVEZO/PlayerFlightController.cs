@@ -124,7 +124,7 @@ namespace TELVEZO
                 return;
 
             //VR, use VR controller input, desktop use keyboard and mouse input
-            if (SingletonInstance<VRManager>.Instance && SingletonInstance<VRManager>.Instance.currentSetupType != VRSetupType.DesktopOnly && !debug)
+            if (SingletonInstance<VRManager>.Instance && SingletonInstance<VRManager>.Instance.currentSetupType != VRSetupType.NONE && !debug)
                 VRController();
             else
                 DesktopController();

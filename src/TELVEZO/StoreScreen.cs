@@ -1,7 +1,6 @@
 namespace TELVEZO
 {
 using System.Collections.Generic;
-using InAppPurchasingPlugin;
 using UnityEngine;
 /// <summary>
 /// Store list; with a prototype a view is cloned per item, otherwise the child view whose sku

@@ -52,7 +52,7 @@ namespace TELVEZO {
             {
                 // Native setups keep the plain canvas. Other setups need world space before the
                 // VRTK canvas is enabled.
-                if (SingletonInstance<VRManager>.Instance.currentSetupType == VRSetupType.Native)
+                if (SingletonInstance<VRManager>.Instance.currentSetupType == VRSetupType.NONE)
                 {
                     vrtkCanvas.enabled = false;
                 }

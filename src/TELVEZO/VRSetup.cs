@@ -23,7 +23,7 @@ namespace TELVEZO {
         /// </summary>
         private void OnValidate()
         {
-            if (type != VRSetupType.Native && avatarSetupType == AvatarSetupType.None)
+            if (type != VRSetupType.NONE && avatarSetupType == AvatarSetupType.NONE)
             {
                 avatarSetupType = AvatarSetupType.VRTK;
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using k_VR.Interact;
 using System.Linq;
 using VRTK;
 namespace TELVEZO.SurvivalSystem

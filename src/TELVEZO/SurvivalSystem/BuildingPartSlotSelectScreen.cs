@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
-using DL.MaterialPropertyUtility;
 using UnityEngine;
 using UnityEngine.UI;
 namespace TELVEZO.SurvivalSystem
@@ -57,12 +55,12 @@ namespace TELVEZO.SurvivalSystem
 		#region CUSTOM_METHODS
 		void RegisterEvents()
 		{
-			EventManager.RegisterEvent<ToolBuildingPlan, bool>(GameEventType.OnToggleBuildingPartSelection.ToString(), ToggleBuildingPartSelection);
+			EventManager.RegisterEvent<ToolBuildingPlan, bool>(HelperEventTypes.OnToggleBuildingPartSelection, ToggleBuildingPartSelection);
 		}
 
 		void UnregisterEvents()
 		{
-			EventManager.UnregisterEvent<ToolBuildingPlan, bool>(GameEventType.OnToggleBuildingPartSelection.ToString(), ToggleBuildingPartSelection);
+			EventManager.UnregisterEvent<ToolBuildingPlan, bool>(HelperEventTypes.OnToggleBuildingPartSelection, ToggleBuildingPartSelection);
 		}
 
 		void ToggleBuildingPartSelection(ToolBuildingPlan bp, bool show)
@@ -133,7 +131,7 @@ namespace TELVEZO.SurvivalSystem
 			// With no VRManager present, the screen is allowed.
 			if (SingletonInstance<VRManager>.Instance)
 			{
-				if ((SingletonInstance<VRManager>.Instance.currentSetupType == VRSetupType.NONVR && vrType != VRSetupType.NONVR) || (SingletonInstance<VRManager>.Instance.currentSetupType != VRSetupType.NONVR && vrType == VRSetupType.NONVR))
+				if ((SingletonInstance<VRManager>.Instance.currentSetupType == VRSetupType.NONE && vrType != VRSetupType.NONE) || (SingletonInstance<VRManager>.Instance.currentSetupType != VRSetupType.NONE && vrType == VRSetupType.NONE))
 				{
 					return false;
 				}

@@ -1,5 +1,3 @@
-using DG.Tweening;
-using DL.MaterialPropertyUtility;
 using UnityEngine;
 using UnityEngine.UI;
 namespace TELVEZO.SurvivalSystem

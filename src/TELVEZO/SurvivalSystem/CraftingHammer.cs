@@ -1,6 +1,5 @@
 using UnityEngine;
 using VRTK;
-using VRTK.Controllables.PhysicsBased;
 
 namespace TELVEZO.SurvivalSystem
 {

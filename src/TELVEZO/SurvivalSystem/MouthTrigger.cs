@@ -1,5 +1,3 @@
-using DG.Tweening;
-using DL.MaterialPropertyUtility;
 using UnityEngine;
 namespace TELVEZO.SurvivalSystem
 {

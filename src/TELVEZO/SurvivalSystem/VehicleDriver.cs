@@ -39,7 +39,7 @@ namespace TELVEZO.SurvivalSystem
 		{
 			switch (SingletonInstance<VRManager>.Instance.currentSetupType)
 			{
-				case VRSetupType.NONVR:
+				case VRSetupType.NONE:
 					break;
 				case VRSetupType.STEAM:
 					break;
@@ -52,7 +52,7 @@ namespace TELVEZO.SurvivalSystem
 		{
 			switch (SingletonInstance<VRManager>.Instance.currentSetupType)
 			{
-				case VRSetupType.NONVR:
+				case VRSetupType.NONE:
 					break;
 				default:
 					break;

@@ -1,6 +1,3 @@
-using DG.Tweening;
-using DL.MaterialPropertyUtility;
-using TELVEZO.Attachment;
 using TELVEZO.SurvivalSystem;
 using UnityEngine;
 namespace TELVEZO.SurvivalSystem

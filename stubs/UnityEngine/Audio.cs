@@ -1,0 +1,38 @@
+// Stand-in for Unity's audio types (the Unity engine is not available here); nothing is heard.
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
+    }
+
+    /// <summary>isPlaying is true once Play is called.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void PlayOneShot(AudioClip clip) { }
+
+        /// <summary>As Unity does: a "One shot audio" object at the point plays the clip and is destroyed after its length.</summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            var go = new GameObject("One shot audio");
+            go.transform.position = position;
+            var source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.Play();
+            Destroy(go, clip.length);
+        }
+    }
+}
