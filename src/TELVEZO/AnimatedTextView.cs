@@ -70,8 +70,8 @@ namespace TELVEZO
             {
                 //Get the animated value
                 scaleTimer = animCurveScale.Evaluate(timer);
-                // Lerp from 0 to v by v gives v squared for v in 0..1, so 0.5 scales to 0.25.
-                float scale = Mathf.Lerp(0.0f, scaleTimer, scaleTimer);
+                // The scale follows the curve's value.
+                float scale = scaleTimer;
                 transform.localScale = startScale * scale;
                 textMeshText.enabled = true;
                 //Increment our timer

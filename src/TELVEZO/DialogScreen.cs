@@ -165,14 +165,15 @@ namespace TELVEZO
       // Allow button press to hide the dialog.
       button.onClick.AddListener(HideDialog);
 
-      // Set the button text in buttons children.
-      if (button.GetComponentInChildren<TMP_Text>())
+      // Set the button text in buttons children; the button is still hidden here, so inactive
+      // labels are included.
+      if (button.GetComponentInChildren<TMP_Text>(true))
       {
-        button.GetComponentInChildren<TMP_Text>().text = buttonConfig.text;
+        button.GetComponentInChildren<TMP_Text>(true).text = buttonConfig.text;
       }
       else
       {
-        button.GetComponentInChildren<Text>().text = buttonConfig.text;
+        button.GetComponentInChildren<Text>(true).text = buttonConfig.text;
       }
 
       button.gameObject.SetActive(true);

@@ -109,8 +109,11 @@ namespace TELVEZO
     protected override void OnShow()
     {
       SingletonInstance<UIManager>.Instance.DisableCursorLock();
+      if (pauseTime)
+      {
+        SingletonInstance<UIManager>.Instance.PauseTime();
+      }
 
-      // Pause and unpause are sent as events, so pauseTime is not read on this screen.
       EventManager.ExecuteEvent(GameEventType.OnGamePaused.ToString());
     }
 

@@ -58,7 +58,7 @@ namespace TELVEZO
 			if (showGamePauseMenu && gameObject.activeInHierarchy) {
 				uiButton.ExecuteClick();
 			} else {
-				UIManager.BackButtonEvent();
+				DoozyUI.UIManager.BackButtonEvent();
 			}
 		}
 

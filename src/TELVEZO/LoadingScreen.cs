@@ -75,9 +75,9 @@ namespace TELVEZO
       loadingScreenSmall.SetActive(false);
 
       headsetFade = SingletonInstance<GameManager>.Instance.GetComponentInChildren<VRTK_HeadsetFade>();
-      // The handler fires on every fade completion and always clears scheduledUnfade, so a new
-      // unfade can be scheduled.
-      headsetFade.HeadsetFadeComplete += UnfadeComplete;
+      // The handler fires when an unfade completes and clears scheduledUnfade, so a new unfade
+      // can be scheduled.
+      headsetFade.HeadsetUnfadeComplete += UnfadeComplete;
 
     }
 

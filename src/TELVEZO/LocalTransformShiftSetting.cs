@@ -297,12 +297,11 @@ namespace TELVEZO
 
 		private void ShiftTransform()
 		{
-			// An axis with neither slider stays 0, which GetRealValue turns into the full negative
-			// range, not zero.
-			float x = 0;
-			float y = 0;
-			float z = 0;
-			float rot = 0;
+			// An axis with neither slider stays at the centre, 0.5, which GetRealValue maps to zero.
+			float x = 0.5f;
+			float y = 0.5f;
+			float z = 0.5f;
+			float rot = 0.5f;
 
 			if (sliderX)
 			{

@@ -40,7 +40,7 @@ namespace TELVEZO
             else
             {
                 var ui = screen.GetComponent<UIElement>();
-                UIManager.ShowUiElement(ui.elementName,ui.elementCategory, immediate);
+                DoozyUI.UIManager.ShowUiElement(ui.elementName,ui.elementCategory, immediate);
             }
 
         }
@@ -55,7 +55,7 @@ namespace TELVEZO
             else
             {
                 var ui = screen.GetComponent<UIElement>();
-                UIManager.HideUiElement(ui.elementName,ui.elementCategory, immediate);
+                DoozyUI.UIManager.HideUiElement(ui.elementName,ui.elementCategory, immediate);
             }
 
         }

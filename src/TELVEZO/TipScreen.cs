@@ -32,6 +32,17 @@ namespace TELVEZO
         }
         protected override void OnShow()
         {
+            if (tips.Count == 0)
+            {
+                // An empty queue is refilled from the news first, so this show already has a tip.
+                SingletonInstance<GameData>.Instance.gameNews.ForEach(n =>
+                {
+                    if (n.type == TitleNewsType.Tip)
+                    {
+                        tips.Enqueue(n);
+                    }
+                });
+            }
             if (tips.Count > 0)
             {
                 var tip = tips.Dequeue();
@@ -47,16 +58,8 @@ namespace TELVEZO
             }
             else
             {
-                // With an empty queue the screen hides at once and reloads tips, so the next show
-                // displays the first of them; if news holds no tips it keeps hiding.
+                // With no tip in the news the screen hides at once.
                 Hide();
-                SingletonInstance<GameData>.Instance.gameNews.ForEach(n =>
-                {
-                    if (n.type == TitleNewsType.Tip)
-                    {
-                        tips.Enqueue(n);
-                    }
-                });
             }
         }
 

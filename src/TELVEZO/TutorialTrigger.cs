@@ -18,6 +18,13 @@ namespace TELVEZO
 			}
 		}
 
+		void OnTriggerEnter(Collider other)
+		{
+			if (type == TutorialTriggerType.OnTriggerEnter) {
+				StartTutorialSection();
+			}
+		}
+
 		void StartTutorialSection()
 		{
 			// An empty name never schedules anything.

@@ -1,0 +1,206 @@
+using System.Collections.Generic;
+using DoozyUI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace TELVEZO.Tests
+{
+    /// <summary>
+    /// Screens on the DoozyUI canvas, dialogs, text pop-ups, hints and the cursor lock.
+    /// </summary>
+    public class ScreenTests : GameTest
+    {
+        public ScreenTests()
+        {
+            UINavigation.ClearNavigationHistory();
+        }
+
+        /// A screen under the canvas as a scene holds it: its UIElement in category "Scene0", named after the object.
+        internal static T AddScreen<T>(GameObject canvas, string name, bool startHidden = true) where T : UIScreen
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(canvas.transform);
+            var ui = go.AddComponent<UIElement>();
+            ui.elementCategory = "Scene0";
+            ui.elementName = name;
+            ui.disableWhenHidden = true;
+            var screen = go.AddComponent<T>();
+            screen.startHidden = startHidden;
+            return screen;
+        }
+
+        internal static Button AddButton(GameObject parent, string name, bool tmpLabel = true)
+        {
+            var button = new GameObject(name).AddComponent<Button>();
+            button.transform.SetParent(parent.transform);
+            var label = new GameObject("Label");
+            label.transform.SetParent(button.transform);
+            if (tmpLabel) label.AddComponent<TextMeshProUGUI>(); else label.AddComponent<Text>();
+            return button;
+        }
+
+        [Fact]
+        public void ScreensShowAndHideByTypeAndButtonNavigationGoesBack()
+        {
+            var canvas = new GameObject("MasterCanvas");
+            var home = AddScreen<UIScreen>(canvas, "HomeScreen", false);
+            var settings = AddScreen<SettingsScreen>(canvas, "SettingsScreen");
+            var settingsButton = AddButton(home.gameObject, "UIB - Settings").gameObject.AddComponent<UIButton>();
+            settingsButton.onClickNavigation.show.Add(new NavigationPointer("Scene0", "SettingsScreen"));
+            settingsButton.onClickNavigation.hide.Add(new NavigationPointer("Scene0", "HomeScreen"));
+            settingsButton.onClickNavigation.addToNavigationHistory = true;
+            canvas.AddComponent<MasterCanvasDoozyUI>();
+            var heard = new List<string>();
+            EventManager.RegisterEvent("OnShowSettings", () => heard.Add("show"));
+            EventManager.RegisterEvent("OnHideSettings", () => heard.Add("hide"));
+            settings.onShowAction.AddListener(() => heard.Add("action"));
+            UnityHost.Step();
+            Assert.False(settings.gameObject.activeSelf);
+            Assert.True(home.gameObject.activeSelf);
+
+            MasterCanvas.Instance.ShowScreen<SettingsScreen>();
+            Assert.True(settings.isVisible && settings.gameObject.activeSelf);
+            MasterCanvas.Instance.HideScreen<SettingsScreen>();
+            Assert.False(settings.isVisible || settings.gameObject.activeSelf);
+            Assert.Equal(new[] { "show", "action", "hide" }, heard);
+
+            Assert.True(UnityHost.Click("UIB - Settings"));
+            Assert.True(settings.isVisible);
+            Assert.False(home.isVisible || home.gameObject.activeSelf);
+            DoozyUI.UIManager.BackButtonEvent();
+            Assert.True(home.isVisible && home.gameObject.activeSelf);
+            Assert.False(settings.isVisible);
+
+            UnityHost.Click("UIB - Settings");
+            MasterCanvas.Instance.ClearHistory();
+            DoozyUI.UIManager.BackButtonEvent();
+            Assert.True(settings.isVisible);
+        }
+
+        [Fact]
+        public void DialogShowsTextPassesTheInputToItsActionAndEveryButtonClosesIt()
+        {
+            var canvas = new GameObject("MasterCanvas");
+            var dialog = AddScreen<DialogScreen>(canvas, "DialogScreen");
+            dialog.mainText = new GameObject("Text");
+            dialog.mainText.transform.SetParent(dialog.transform);
+            var text = dialog.mainText.AddComponent<TextMeshProUGUI>();
+            dialog.inputField = new GameObject("Input").AddComponent<InputField>();
+            dialog.inputField.transform.SetParent(dialog.transform);
+            dialog.confirmButton = AddButton(dialog.gameObject, "Confirm");
+            dialog.denyButton = AddButton(dialog.gameObject, "Deny", false);
+            dialog.button3 = AddButton(dialog.gameObject, "Other");
+            canvas.AddComponent<MasterCanvasDoozyUI>();
+            UnityHost.Step();
+
+            float amount = 0;
+            dialog.ShowDialog(new DialogOptions
+            {
+                text = "How many?",
+                inputPlaceholder = "3",
+                confirmButtonDetails = new ButtonEventFloatDetails { text = "Buy", action = f => amount = f },
+            });
+            Assert.True(dialog.isVisible);
+            Assert.Equal("How many?", text.text);
+            Assert.Equal("No", dialog.denyButton.GetComponentInChildren<Text>().text);
+            Assert.False(dialog.button3.gameObject.activeSelf);
+            dialog.inputField.text = "5";
+            UnityHost.Click("Confirm");
+            Assert.Equal(5f, amount);
+            Assert.False(dialog.isVisible || dialog.gameObject.activeSelf);
+
+            string name = null;
+            bool denied = false;
+            dialog.ShowDialog(new DialogOptions
+            {
+                text = "Name?",
+                inputPlaceholder = "Ann",
+                confirmButtonDetails = new ButtonEventStringDetails { text = "OK", action = s => name = s },
+                denyButtonDetails = new ButtonEventDetails { text = "Cancel", action = () => denied = true },
+            });
+            Assert.Equal("OK", dialog.confirmButton.GetComponentInChildren<TMP_Text>().text);
+            UnityHost.Click("Deny");
+            Assert.True(denied);
+            Assert.Null(name);
+            Assert.False(dialog.isVisible);
+        }
+
+        [Fact]
+        public void GlobalAnimatedTextPopsInAlongItsCurveAndScrollingMessagesAreSent()
+        {
+            var view = new GameObject("AnimatedText");
+            view.SetActive(false);
+            var label = new GameObject("Label").AddComponent<TextMeshProUGUI>();
+            label.transform.SetParent(view.transform);
+            var animated = view.AddComponent<AnimatedTextView>();
+            animated.isGlobal = true;
+            view.SetActive(true);
+            EventManager.ExecuteEvent("OnShowAnimatedText", "+10");
+            UnityHost.Run(0.75f, 0.25f);
+            Assert.Equal("+10", label.text);
+            Assert.Equal(0.5f, view.transform.localScale.x, 3);
+            UnityHost.Run(1f, 0.25f);
+            Assert.Equal("", label.text);
+            Assert.False(label.enabled);
+            Assert.Equal(1f, view.transform.localScale.x);
+
+            List<string> shown = null;
+            EventManager.RegisterEvent<List<string>>("ShowScrollingMessage", m => shown = m);
+            Make<ShowGlobalScrollingMessage>().ShowScrollingMessage(new List<string> { "Wave 2" }, 1f);
+            UnityHost.Run(0.5f);
+            Assert.Null(shown);
+            UnityHost.Run(0.6f);
+            Assert.Equal(new[] { "Wave 2" }, shown);
+        }
+
+        [Fact]
+        public void GlobalHintShowsOnEventAndHidesAfterItsDurationOrOnRequest()
+        {
+            var hint = new GameObject("Hint");
+            hint.SetActive(false);
+            var label = new GameObject("Label").AddComponent<TextMeshProUGUI>();
+            label.transform.SetParent(hint.transform);
+            hint.AddComponent<HintView>().isGlobal = true;
+            hint.SetActive(true);
+            EventManager.ExecuteEvent<string, Sprite, float>("OnShowHint", "Pull the trigger", null, 2f);
+            Assert.True(hint.activeSelf);
+            Assert.Equal("Pull the trigger", label.text);
+            UnityHost.Run(2.1f);
+            Assert.False(hint.activeSelf);
+
+            EventManager.ExecuteEvent<string, Sprite, float>("OnShowHint", "Grab it", null, 0f);
+            UnityHost.Run(5f);
+            Assert.True(hint.activeSelf);
+            EventManager.ExecuteEvent("OnHideHint");
+            Assert.False(hint.activeSelf);
+        }
+
+        [Fact]
+        public void CursorLockerFreesOnEscapeAndRelocksOnTheSecondClick()
+        {
+            var locker = Make<CursorLocker>();
+            locker.cursorLockingActive = true;
+            locker.hideWhenLocked = true;
+            Cursor.lockState = CursorLockMode.Locked;
+            Cursor.visible = false;
+            Press("Escape");
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
+            Assert.True(Cursor.visible);
+            Press("Mouse0");
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
+            Press("Mouse0");
+            Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+            Assert.False(Cursor.visible);
+        }
+
+        internal static void Press(string key)
+        {
+            UnityHost.Press(key);
+            UnityHost.Step();
+            UnityHost.Release(key);
+            UnityHost.Step();
+        }
+    }
+}
