@@ -145,7 +145,7 @@ namespace TELVEZO
 			}
 			else
 			{
-				this.MovePlayerToLocation(loc, hideCamera, callback);
+				base.MovePlayerToLocation(loc, hideCamera, callback);
 				return;
 			}
 			bool flag3 = hideCamera;

@@ -19,6 +19,7 @@ namespace TELVEZO
         #region Methods
         protected void Start()
         {
+            FindStats();
             HideStatViews();
         }
 

@@ -15,6 +15,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public float volume = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play()
@@ -25,12 +26,13 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) { }
 
         /// <summary>As Unity does: a "One shot audio" object at the point plays the clip and is destroyed after its length.</summary>
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
         {
             var go = new GameObject("One shot audio");
             go.transform.position = position;
             var source = go.AddComponent<AudioSource>();
             source.clip = clip;
+            source.volume = volume;
             source.Play();
             Destroy(go, clip.length);
         }
