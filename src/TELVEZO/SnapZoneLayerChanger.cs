@@ -73,11 +73,10 @@ namespace TELVEZO {
 					if (colliders[i] && colliders[i].gameObject.layer == ignoreLayer)
 					{
 						colliders[i].gameObject.layer = originalLayer;
-						// Every collider found on IgnorePointer becomes solid here. The loop below
-						// must run afterwards to turn the originally-trigger colliders back into
-						// triggers.
-						colliders[i].isTrigger = false;
 					}
+					// Every collider becomes solid here, whatever its layer (the root's was restored
+					// above). The loop below turns the originally-trigger colliders back into triggers.
+					if (colliders[i]) colliders[i].isTrigger = false;
 				}
 
 				for (int i = 0; i < originaTriggerColliders.Count; i++)
