@@ -93,25 +93,22 @@ namespace TELVEZO
             return Instantiate(prefab);
         }
 
-        /// <summary>
-        /// This overload ignores pos and rot, so the prefab appears at its own saved transform.
-        /// </summary>
         public virtual GameObject InstantiateObject(GameObject prefab, Vector3 pos, Quaternion rot)
         {
-            return Instantiate(prefab);
+            return Instantiate(prefab, pos, rot);
         }
 
         
         public virtual GameObject InstantiateObject(string go, Vector3 pos, Quaternion rot, byte group = 0)
         {
-            // The prefab is loaded by path from a Resources folder. pos, rot, group and data are
-            // not used here.
-            return Instantiate(Resources.Load<GameObject>(go));
+            // The prefab is loaded by path from a Resources folder. group and data are not used
+            // here.
+            return Instantiate(Resources.Load<GameObject>(go), pos, rot);
         }
 
         public virtual GameObject InstantiateSceneObject(string go, Vector3 pos, Quaternion rot, byte group = 0, object[] data = null)
         {
-            return Instantiate(Resources.Load<GameObject>(go));
+            return Instantiate(Resources.Load<GameObject>(go), pos, rot);
         }
     }
 }
