@@ -195,6 +195,63 @@ namespace TELVEZO.Tests
             Assert.False(Cursor.visible);
         }
 
+        [Fact]
+        public void SettingChangeReachesTheListenersTypedEventsOncePerValue()
+        {
+            var settings = Make<SettingsManager>();
+            var volume = new GameObject("Volume").AddComponent<GameSetting>();
+            volume.transform.SetParent(settings.transform);
+            volume.settingName = "musicVolume";
+            var go = new GameObject("MusicListener");
+            go.SetActive(false);
+            var listener = go.AddComponent<GameSettingEventListener>();
+            listener.eventName = "musicVolume";
+            var got = new List<object>();
+            listener.onSettingEventFloat.AddListener(v => got.Add(v));
+            listener.onSettingEventBool.AddListener(b => got.Add(b));
+            listener.onSettingEventInt.AddListener(i => got.Add(i));
+            go.SetActive(true);
+            volume.SetValue(0.75f);
+            volume.SetValue(0.75f);
+            volume.SetValue(0f);
+            Assert.Equal(new object[] { true, 0.75f, 1, false, 0f, 0 }, got);
+        }
+
+        [Fact]
+        public void TutorialSectionStartsFromItsTriggerAndTheNextButtonStepsToTheEnd()
+        {
+            var tutorial = Make<TutorialManager>();
+            var section = new GameObject("Boat");
+            section.transform.SetParent(tutorial.transform);
+            var steps = new TutorialStep[2];
+            for (int i = 0; i < 2; i++)
+            {
+                steps[i] = new GameObject("Step" + i).AddComponent<TutorialStep>();
+                steps[i].stepIndex = 1 - i;
+                steps[i].transform.SetParent(section.transform);
+            }
+            var trigger = Make<TutorialTrigger>("Dock");
+            trigger.type = TutorialTriggerType.OnTriggerEnter;
+            trigger.tutorialName = "Boat";
+            trigger.delay = 1f;
+            var zone = trigger.gameObject.AddComponent<BoxCollider>();
+            zone.isTrigger = true;
+            AddButton(new GameObject("Hud"), "Next").gameObject.AddComponent<TutorialNextStepButton>();
+            int ended = 0;
+            EventManager.RegisterEvent(GameEventType.OnTutorialDidEnd.ToString(), () => ended++);
+
+            UnityHost.Contact(zone, new GameObject("Player").AddComponent<SphereCollider>());
+            UnityHost.Run(1.1f);
+            Assert.True(steps[1].gameObject.activeSelf);
+            Assert.False(steps[0].gameObject.activeSelf);
+            UnityHost.Click("Next");
+            Assert.True(steps[0].gameObject.activeSelf);
+            Assert.Equal(0, ended);
+            UnityHost.Click("Next");
+            Assert.False(steps[0].gameObject.activeSelf);
+            Assert.Equal(1, ended);
+        }
+
         internal static void Press(string key)
         {
             UnityHost.Press(key);
