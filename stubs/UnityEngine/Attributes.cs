@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    public abstract class PropertyAttribute : Attribute { }
+    public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     [AttributeUsage(AttributeTargets.Field)]
