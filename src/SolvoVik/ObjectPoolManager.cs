@@ -10,6 +10,7 @@ namespace SolvoVik
         private void Start()
         {
             usedObject = new List<ObjectPool>();
+            WeaponSystem.Pool = this;
         }
 
 

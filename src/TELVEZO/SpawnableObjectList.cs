@@ -36,14 +36,14 @@ namespace TELVEZO
             }
 
             weightedPrototypes.Shuffle();
-            // The int Range's upper bound is exclusive, so the last weighted slot is never picked.
-            return prototypes[weightedPrototypes[Random.Range(0, weightedPrototypes.Count - 1)]].objectToSpawn;
+            // The int Range's upper bound is exclusive, so Count lets every weighted slot be picked.
+            return prototypes[weightedPrototypes[Random.Range(0, weightedPrototypes.Count)]].objectToSpawn;
         }
 
         public GameObject GetRandomGameObjectLooped()
         {
-            // Index 0 and the last index are never chosen; the pick is swapped to the front.
-            int i = Random.Range(1, prototypes.Count - 1);
+            // Index 0 (the last pick) is never chosen again at once; the pick is swapped to the front.
+            int i = Random.Range(1, prototypes.Count);
             SpawnableObject obj = prototypes[i];
             prototypes[i] = prototypes[0];
             prototypes[0] = obj;

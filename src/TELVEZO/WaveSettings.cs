@@ -111,15 +111,12 @@ namespace TELVEZO
         waveSetting = new WaveSettingsParams(originalWaveSetting);
       }
 
-      if (waveSetting.delayTime == 0)
-      {
-        ActuallyStart();
-      }
-      else
+      // The delay is waited once, on the wave's own clock (waitForDelay), so a pause holds it too.
+      if (waveSetting.startDelayTime != 0)
       {
         DebugLogger.Log($"Wave:{waveSetting.waveNumber}:Will be delayed for:{waveSetting.startDelayTime}:Seconds", GetType().Name);
-        ScheduleManager.Schedule(waveSetting.startDelayTime + .1f, ActuallyStart);
       }
+      ActuallyStart();
     }
 
     /// <summary>
@@ -421,7 +418,7 @@ namespace TELVEZO
     {
       get
       {
-        return autoStartNextWave && waveTimeElapsed > (waveDuration + delayTime);
+        return autoStartNextWave && waveTimeElapsed > (waveDuration + startDelayTime);
       }
     }
 
