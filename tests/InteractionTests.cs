@@ -99,6 +99,33 @@ namespace TELVEZO.Tests
             Assert.Null(test.GetComponent<VRTK_SnapDropZone>().GetCurrentSnappedObject());
         }
 
+        class SavedCrate : Savable
+        {
+            public override string RecordData() => "";
+            public override void RestoreData(string data) { }
+        }
+
+        [Fact]
+        public void TemporaryItemIsNeverSavedAndGoesAwayWhenReleased()
+        {
+            var flare = Scene("Flare", g =>
+            {
+                g.AddComponent<SavedCrate>();
+                g.AddComponent<VRTK_InteractableObject>().isGrabbable = true;
+                g.AddComponent<DestroyOnUngrab>();
+            });
+            UnityHost.Step();
+            Assert.Null(flare.GetComponent<Savable>());
+
+            var io = flare.GetComponent<VRTK_InteractableObject>();
+            io.Grab(new GameObject("RightController"));
+            UnityHost.Run(0.5f);
+            Assert.True(flare);
+            io.Ungrab();
+            UnityHost.Run(0.2f);
+            Assert.False(flare);
+        }
+
         [Fact]
         public void PerformTriggersInvokeTheirEventsOnContactCreateDestroyKeyAndRaycastHit()
         {

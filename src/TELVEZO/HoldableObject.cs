@@ -29,7 +29,7 @@ namespace TELVEZO
 
         private int layerIgnoreRaycast;
         private bool canPlayHitSFX;
-        private bool canPlayHitVFX;
+        private bool canPlayHitVFX = true;
         private bool _isHeld = false;
         private VRTK_InteractableObject interactableObject;
         private Transform snapHandle;
@@ -207,7 +207,7 @@ namespace TELVEZO
             }
 
             if (hitVFX && canPlayHitVFX) {
-                // canPlayHitVFX starts false, and nothing shown here ever sets it true first.
+                // The hit effect is blocked again for 0.1 s after it is spawned.
                 canPlayHitVFX = false;
                 Instantiate(hitVFX, point, Quaternion.identity);
                 ScheduleManager.Schedule(0.1f, () => { canPlayHitVFX = true; });          //scheduler used

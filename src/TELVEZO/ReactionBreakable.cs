@@ -24,9 +24,23 @@ namespace TELVEZO
             Break();
         }
 
+        /// <summary>
+        /// Spawns the fragments in this object's place, releases the contained object and hides the
+        /// intact object; the fragments are removed after a random time between removeTimeMin and
+        /// removeTimeMax.
+        /// </summary>
         protected virtual void Break()
         {
+            spawnedFragments = Instantiate(fragments, transform.position, transform.rotation);
+            Destroy(spawnedFragments, Random.Range(removeTimeMin, removeTimeMax));
 
+            if (containedObject)
+            {
+                containedObject.transform.SetParent(null, true);
+                containedObject.SetActive(true);
+            }
+
+            gameObject.SetActive(false);
         }
     }
 }
