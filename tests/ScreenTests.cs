@@ -218,6 +218,40 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
+        public void OffsetSlidersShownWithTheSettingsMoveTheirTargetAndPersist()
+        {
+            Make<SettingsManager>();
+            var canvas = new GameObject("MasterCanvas");
+            AddScreen<SettingsScreen>(canvas, "SettingsScreen");
+            canvas.AddComponent<MasterCanvasDoozyUI>();
+            var prefab = new GameObject("SliderPrefab").AddComponent<VRTK.Controllables.ArtificialBased.VRTK_ArtificialSlider>();
+            var offset = Make<LocalTransformShiftSetting>("PlaySpaceOffset");
+            offset.target = new GameObject("PlayArea").transform;
+            offset.sliderX = new GameObject("SliderX").AddComponent<Slider>();
+            offset.vrtkSliderPrefab = prefab;
+            offset.vrtkSliderZ = new GameObject("SliderZPlace").transform;
+            UnityHost.Step();
+            Assert.False(offset.gameObject.activeSelf);
+
+            MasterCanvas.Instance.ShowScreen<SettingsScreen>();
+            UnityHost.Step();
+            offset.sliderX.value = 1f;
+            offset.vrtkSliderZActual.GetComponent<VRTK.Controllables.ArtificialBased.VRTK_ArtificialSlider>().SetValue(0.75f * prefab.maximumLength);
+            Assert.Equal(new Vector3(0.5f, 0f, 0.25f), offset.target.localPosition);
+            var spawned = offset.vrtkSliderZActual;
+            MasterCanvas.Instance.HideScreen<SettingsScreen>();
+            UnityHost.Step();
+            Assert.False(spawned);
+            Assert.Equal(1f, PlayerPrefs.GetFloat("offsetX"));
+            Assert.Equal(0.75f, PlayerPrefs.GetFloat("offsetZ"), 3);
+
+            var next = Make<LocalTransformShiftSetting>("NextSession");
+            next.target = new GameObject("PlayArea2").transform;
+            UnityHost.Step();
+            Assert.Equal(new Vector3(0.5f, 0f, 0.25f), next.target.localPosition);
+        }
+
+        [Fact]
         public void TutorialSectionStartsFromItsTriggerAndTheNextButtonStepsToTheEnd()
         {
             var tutorial = Make<TutorialManager>();
