@@ -167,11 +167,11 @@ namespace TELVEZO
         #endregion
 
 		public void Save(int slotNumber = 0, System.Action callback = null) {
-            // Data is recorded before OnGameWillSave fires, so listeners of that event cannot add
-            // to this save.
-            RecordDataToSave();
-
+            // OnGameWillSave fires before the data is recorded, so what its listeners record lands
+            // in this save.
             EventManager.ExecuteEvent(GameEventType.OnGameWillSave.ToString());
+
+            RecordDataToSave();
 
 			string savedData = string.Empty;
             string savedInfoData = string.Empty;

@@ -20,8 +20,11 @@ namespace TELVEZO
             {
                 button = GetComponentInChildren<Button>(true);
             }
-            screen = GetComponentInParent<SlotSelectScreen>();
-            index = transform.GetSiblingIndex();
+            if (!screen)
+            {
+                screen = GetComponentInParent<SlotSelectScreen>();
+                index = transform.GetSiblingIndex();
+            }
             button.onClick.AddListener(Select);
         }
 
