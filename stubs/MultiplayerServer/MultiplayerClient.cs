@@ -32,7 +32,7 @@ public class MultiplayerClient
 
     static readonly List<MultiplayerClient> clients = new List<MultiplayerClient>();
     static readonly List<Room> rooms = new List<Room>();
-    static int lastActor;
+    static int lastActor, lastRoom;
 
     readonly IMultiplayerCallbacks callbacks;
     readonly Queue<Action> inbox = new Queue<Action>();
@@ -60,11 +60,11 @@ public class MultiplayerClient
         clients.Remove(this);
     }
 
-    /// An empty name makes a unique one.
+    /// An empty name makes a new one.
     public void CreateRoom(string name, int maxPlayers)
     {
         if (!clients.Contains(this) || room != null) return;
-        if (string.IsNullOrEmpty(name)) name = Guid.NewGuid().ToString("N");
+        if (string.IsNullOrEmpty(name)) name = "Room " + ++lastRoom;
         if (rooms.Any(r => r.name == name)) { Post(c => c.OnJoinRoomFailed()); return; }
         var created = new Room { name = name, maxPlayers = maxPlayers };
         rooms.Add(created);
