@@ -114,7 +114,8 @@ namespace TELVEZO
 				}
 			}
 
-			return Sprite.Create(FlipTexture(texture), new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
+			// No image (no avatar, or Steam could not read it) gives no sprite.
+			return texture == null ? null : Sprite.Create(FlipTexture(texture), new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
 		}
 
 		/// <summary>

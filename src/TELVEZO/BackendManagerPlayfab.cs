@@ -312,6 +312,8 @@ namespace TELVEZO
             SingletonInstance <DataCache>.Instance.SetData("PlayerData", SingletonInstance <GameData>.Instance.playerData, false);
             if (ConnectionMonitor.NotConnected() && SingletonInstance <GameData>.Instance.allowOfflinePlay)
             {
+                // Saved here only: one version ahead of the server's, so the next fetch keeps it.
+                SingletonInstance <DataCache>.Instance.SetData("pdv", ++SingletonInstance <GameData>.Instance.playerDataVersion, false);
                 callback?.Invoke();
                 CallbackSuccess(apiN);
                 return;
@@ -320,6 +322,7 @@ namespace TELVEZO
             PlayFabClientAPI.UpdateUserData(request,
                 result =>
                 {
+                    SingletonInstance <DataCache>.Instance.SetData("pdv", SingletonInstance <GameData>.Instance.playerDataVersion = (int) result.DataVersion, false);
                     callback?.Invoke();
                     CallbackSuccess(apiN);
                 },
@@ -339,6 +342,8 @@ namespace TELVEZO
             SingletonInstance <DataCache>.Instance.SetData("PlayerData", SingletonInstance <GameData>.Instance.playerData, false);
             if (ConnectionMonitor.NotConnected() && SingletonInstance <GameData>.Instance.allowOfflinePlay)
             {
+                // Saved here only: one version ahead of the server's, so the next fetch keeps it.
+                SingletonInstance <DataCache>.Instance.SetData("pdv", ++SingletonInstance <GameData>.Instance.playerDataVersion, false);
                 callback?.Invoke();
                 CallbackSuccess(apiN);
                 return;
@@ -358,6 +363,7 @@ namespace TELVEZO
             PlayFabClientAPI.UpdateUserData(request,
                 result =>
                 {
+                    SingletonInstance <DataCache>.Instance.SetData("pdv", SingletonInstance <GameData>.Instance.playerDataVersion = (int) result.DataVersion, false);
                     callback?.Invoke();
                     CallbackSuccess(apiN);
                 },
@@ -903,7 +909,8 @@ namespace TELVEZO
 
         public override void LoginWithFacebook()
         {
-            LogIntoFacebook(() => { LoginPlayFabWithFacebook(null); });
+            // A cancelled Facebook sign-in brings the sign-in choice back, which the Facebook button hid.
+            LogIntoFacebook(() => { LoginPlayFabWithFacebook(null, PlayerPrefs.GetString("fbtoken")); }, () => SingletonInstance <MasterCanvas>.Instance.ShowScreen <AuthModeSelectScreen>());
         }
 
 	    /// <summary>
@@ -938,8 +945,23 @@ namespace TELVEZO
 	                });
 	    }
 
-	    private void LogIntoFacebook(Action callback)
+	    /// <summary>
+	    /// Signs in to Facebook and keeps its token under "fbtoken" for the silent sign-in at the next start.
+	    /// </summary>
+	    private void LogIntoFacebook(Action callback, Action cancelled = null)
 	    {
+	        Facebook.Unity.FB.LogInWithReadPermissions(null, result =>
+	        {
+	            if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
+	            {
+	                DebugLogger.Log("Facebook sign-in cancelled " + result.Error, GetType().Name);
+	                cancelled?.Invoke();
+	                return;
+	            }
+	            PlayerPrefs.SetString("fbtoken", result.AccessToken.TokenString);
+	            PlayerPrefs.Save();
+	            callback();
+	        });
 	    }
 
         
@@ -948,7 +970,7 @@ namespace TELVEZO
             LogIntoFacebook(() =>
             {
                 APIMethod apiN   = SingletonInstance <UIManager>.Instance.ShowApiLoadingScreen(APIMethod.LinkFacebookId);
-                var       request = new LinkFacebookAccountRequest();
+                var       request = new LinkFacebookAccountRequest {AccessToken = PlayerPrefs.GetString("fbtoken")};
                 PlayFabClientAPI.LinkFacebookAccount(request,
                     result =>
                     {

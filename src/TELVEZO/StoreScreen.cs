@@ -34,7 +34,11 @@ public class StoreScreen : UIScreen
         HideButtons();
     }
 
-    private void Start()
+    /// <summary>
+    /// Runs on the first activation, which may be the Show() inside DisplayStore, so the views are known before the
+    /// first store is displayed.
+    /// </summary>
+    private void Awake()
     {
         // Check for dynamic views
         dynamicViewCreation = prototype != null;
@@ -102,7 +106,7 @@ public class StoreScreen : UIScreen
         // Determine which view to use
         if (dynamicViewCreation)
         {
-            newView = Instantiate(prototype, prototype.transform.position, prototype.transform.rotation, prototype.transform.parent).GetComponentInChildren<StoreItemView>();
+            newView = Instantiate(prototype, prototype.transform.position, prototype.transform.rotation, prototype.transform.parent).GetComponentInChildren<StoreItemView>(true);
             dynamicViews.Add(newView);
         }
         else

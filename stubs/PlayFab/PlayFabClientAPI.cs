@@ -18,7 +18,7 @@ namespace PlayFab
 
     public enum PlayFabErrorCode
     {
-        InvalidParams, InvalidTitleId, NotAuthenticated, AccountNotFound, AccountBanned, AccountDeleted, AccountAlreadyLinked, AccountNotLinked,
+        ConnectionError, InvalidParams, InvalidTitleId, NotAuthenticated, AccountNotFound, AccountBanned, AccountDeleted, AccountAlreadyLinked, AccountNotLinked,
         LinkedIdentifierAlreadyClaimed, InvalidUsernameOrPassword, InvalidEmailOrPassword, InvalidFacebookToken, InvalidSteamTicket,
         InvalidUsername, InvalidPassword, InvalidEmailAddress, UsernameNotAvailable, EmailAddressNotAvailable, DuplicateEmail, NameNotAvailable,
         ItemNotFound, StoreNotFound, WrongVirtualCurrency, WrongPrice, InsufficientFunds, CouponCodeNotFound, ContainerNotOwned, InvalidReceipt
@@ -76,6 +76,7 @@ namespace PlayFab
             PlayFabError error = null;
             try
             {
+                if (Application.internetReachability == NetworkReachability.NotReachable) throw new Fail(PlayFabErrorCode.ConnectionError, "Cannot reach the PlayFab service");
                 if (signedIn && player == null) throw new Fail(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
                 result = work();
             }

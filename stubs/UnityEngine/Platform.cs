@@ -84,7 +84,8 @@ namespace UnityEngine
     {
         internal static bool quitRequested;
         static string _persistentDataPath;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// Set by the host or a test to run as on another platform.
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static bool isMobilePlatform => false;

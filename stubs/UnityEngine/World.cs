@@ -408,6 +408,8 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.DeleteAll();
             Application.quitRequested = false;
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Exceptions.Clear();
         }
 
