@@ -3,7 +3,7 @@ using UnityEngine;
 namespace TELVEZO
 {
     /// <summary>
-    /// Caches a target to face: the assigned one, else the main camera. If the main camera is
+    /// Turns the object to face a target: the assigned one, else the main camera. If the main camera is
     /// missing, Update keeps retrying until it appears.
     /// </summary>
     public class FaceCamera : MonoBehaviour
@@ -29,6 +29,7 @@ namespace TELVEZO
         {
             if (targetTransform)
             {
+                transform.LookAt(targetTransform);
             }
             else if (Camera.main)
             {

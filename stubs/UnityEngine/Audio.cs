@@ -23,7 +23,10 @@ namespace UnityEngine
             isPlaying = true;
         }
 
-        public void PlayOneShot(AudioClip clip) { }
+        /// <summary>Host-facing: the clips played with PlayOneShot, in order.</summary>
+        public readonly System.Collections.Generic.List<AudioClip> oneShots = new System.Collections.Generic.List<AudioClip>();
+
+        public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
 
         /// <summary>As Unity does: a "One shot audio" object at the point plays the clip and is destroyed after its length.</summary>
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
