@@ -25,5 +25,26 @@ namespace TELVEZO.Tests
         }
 
         protected static T Make<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+
+        protected static void RunUntil(Func<bool> done, float seconds = 30f)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.1f) UnityHost.Run(0.1f, 0.05f);
+            Assert.True(done(), "timed out");
+        }
+
+        /// The example host's scene, run to the main menu.
+        protected static void StartToMainMenu()
+        {
+            TELVEZO.Host.Scene.Build();
+            RunUntil(() => GameManager.Instance.currentGameState is GameState_MainMenu);
+        }
+
+        /// The example host's scene, run into level 1 of a new game.
+        protected static void PlayLevel()
+        {
+            StartToMainMenu();
+            Assert.True(UnityHost.Click("UIB - Play"));
+            RunUntil(() => GameManager.Instance.levelInProgress);
+        }
     }
 }

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace TELVEZO
+{
+    /// <summary>
+    /// Singleton that owns the VR rig: it applies one of its VRSetup children (switching the setup's objects and
+    /// the avatar setup, then raising OnVRSetupChanged), holds the controllers and the movement type.
+    /// </summary>
+    public class VRManager : SingletonInstance<VRManager>
+    {
+        public VRSetupType currentSetupType;
+        public GameObject controllerLeft;
+        public GameObject controllerRight;
+        public VRMovementType currentMovementType;
+        public VRMovementType lastMovementType;
+
+        protected List<VRSetup> setups = new List<VRSetup>();
+
+        void Awake()
+        {
+            setups = GetComponentsInChildren<VRSetup>(true).ToList();
+        }
+
+        void Start()
+        {
+            ApplySetup(currentSetupType);
+        }
+
+        /// <summary>
+        /// Deactivates the other setups, activates the one of that type and changes the avatar setup to its own.
+        /// </summary>
+        public void ApplySetup(VRSetupType type)
+        {
+            currentSetupType = type;
+            setups.Where(s => s.type != type).ToList().ForEach(s => s.Deactivate());
+            var setup = setups.FirstOrDefault(s => s.type == type);
+            if (setup)
+            {
+                setup.Activate();
+                if (SingletonInstance<AvatarManager>.Instance)
+                {
+                    SingletonInstance<AvatarManager>.Instance.ChangeAvatarSetup(setup.avatarSetupType);
+                }
+            }
+            DebugLogger.Log("VR Setup " + type, GetType().Name);
+            EventManager.ExecuteEvent(GameEventType.OnVRSetupChanged.ToString());
+        }
+
+        public void SetMovementType(VRMovementType type)
+        {
+            lastMovementType = currentMovementType;
+            currentMovementType = type;
+        }
+    }
+}
