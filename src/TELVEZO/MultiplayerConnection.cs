@@ -1,16 +1,25 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace TELVEZO
 {
     /// <summary>
-    /// The game's network transport on the multiplayer server: it connects, creates, lists, joins and leaves rooms,
-    /// passes room events and spawns objects for the whole room. What the server sends is handled each frame.
+    /// The game's network transport on the multiplayer server: it connects with the backend's token, creates, lists,
+    /// joins and leaves rooms, passes room events and spawns objects for the whole room. What the server sends is
+    /// handled each frame and reported to the NetworkManager beside it.
     /// </summary>
     public class MultiplayerConnection : Connection, IMultiplayerCallbacks
     {
         public string applicationId;
         private MultiplayerClient client;
+        private readonly List<Player> players = new List<Player>();
+
+        /// <summary>
+        /// The NetworkManager on this object hears the news; a connection without one only keeps its state.
+        /// </summary>
+        private NetworkManager network { get { return GetComponent<NetworkManager>(); } }
+        private int maxPlayers { get { return network ? network.maxPlayerCount : 0; } }
 
         public override bool isServer { get { return client != null && client.IsMasterClient; } }
         public override bool isInRoom { get { return client != null && client.InRoom; } }
@@ -32,8 +41,11 @@ namespace TELVEZO
         {
             Disconnect();
             state = NetworkState.CONNECTING_TO_SERVER;
-            client = new MultiplayerClient(this);
-            client.Connect(string.Empty);
+            var connecting = client = new MultiplayerClient(this);
+            SingletonInstance<BackendManager>.Instance.GetMultiplayerConnectionToken(applicationId, token =>
+            {
+                if (client == connecting) connecting.Connect(token);
+            });
         }
 
         /// <summary>
@@ -49,7 +61,7 @@ namespace TELVEZO
             if (string.IsNullOrEmpty(roomName))
             {
                 state = NetworkState.CREATING_ROOM;
-                client.CreateRoom(roomName, 0);
+                client.CreateRoom(roomName, maxPlayers);
             }
             else
             {
@@ -62,7 +74,7 @@ namespace TELVEZO
             if (client != null)
             {
                 state = NetworkState.JOINING_ROOM;
-                client.JoinRandomOrCreateRoom(0);
+                client.JoinRandomOrCreateRoom(maxPlayers);
             }
         }
 
@@ -95,6 +107,7 @@ namespace TELVEZO
             {
                 client.Disconnect();
                 client = null;
+                players.Clear();
                 base.Disconnect();
             }
         }
@@ -113,19 +126,37 @@ namespace TELVEZO
             return InstantiateObject(go, pos, rot, group);
         }
 
+        private Player PlayerOf(MultiplayerClient c)
+        {
+            return players.First(p => p.client == c);
+        }
+
         #region server callbacks
         public void OnConnected()
         {
             state = NetworkState.IN_LOBBY;
+            if (network) network.OnConnected();
         }
 
         public void OnRoomListUpdate(List<RoomInfo> rooms)
         {
+            if (network) network.UpdateRoomList(rooms);
         }
 
-        public void OnJoinedRoom(List<MultiplayerClient> players)
+        /// <summary>
+        /// The players already in the room join the lobby in their order, this one last.
+        /// </summary>
+        public void OnJoinedRoom(List<MultiplayerClient> inRoom)
         {
             state = NetworkState.ROOM_JOINED;
+            players.AddRange(inRoom.Select(c => new Player(c)));
+            if (network)
+            {
+                network.myPlayer = PlayerOf(client);
+                network.serverPlayer = players[0];
+                players.ToList().ForEach(network.PlayerJoinedRoom);
+                network.OnJoinedRoom();
+            }
         }
 
         public void OnJoinRoomFailed()
@@ -133,17 +164,37 @@ namespace TELVEZO
             state = NetworkState.IN_LOBBY;
         }
 
+        /// <summary>
+        /// This player leaving is reported as a departure too, so a match being ended finishes here as well.
+        /// </summary>
         public void OnLeftRoom()
         {
             state = NetworkState.LEFT_ROOM;
+            var me = PlayerOf(client);
+            players.Clear();
+            if (network)
+            {
+                network.PlayerLeftRoom(me);
+                network.OnLeftRoom();
+            }
         }
 
         public void OnPlayerEnteredRoom(MultiplayerClient player)
         {
+            var joined = new Player(player);
+            players.Add(joined);
+            if (network) network.PlayerJoinedRoom(joined);
         }
 
         public void OnPlayerLeftRoom(MultiplayerClient player)
         {
+            var left = PlayerOf(player);
+            players.Remove(left);
+            if (network)
+            {
+                network.serverPlayer = players[0];
+                network.PlayerLeftRoom(left);
+            }
         }
 
         public void OnEvent(int code, string data)
@@ -156,5 +207,32 @@ namespace TELVEZO
             base.InstantiateObject(prefab, pos, rot);
         }
         #endregion
+
+        /// <summary>
+        /// A player of the room as the lobby lists it; its name is unique in the room. Nothing asks it to take control
+        /// of objects or to be removed, so those do nothing.
+        /// </summary>
+        public class Player : ILobbyPlayer
+        {
+            public readonly MultiplayerClient client;
+
+            public Player(MultiplayerClient client)
+            {
+                this.client = client;
+            }
+
+            public bool ready { get { return true; } }
+            public int index { get; set; }
+            public string playerName { get { return "Player " + client.ActorNumber; } }
+            public Color playerColor { get { return Color.white; } }
+
+            public void TakeControlOf(GameObject go)
+            {
+            }
+
+            public void RemovePlayer()
+            {
+            }
+        }
     }
 }

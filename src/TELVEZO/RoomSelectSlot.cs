@@ -18,6 +18,7 @@ namespace TELVEZO
             SetData(index, screen);
             this.room = room;
             SaveSlot.SetLabel(this, string.Format("{0}  {1}/{2}", room.Name, room.PlayerCount, room.MaxPlayers));
+            gameObject.SetActive(true);
         }
     }
 }
