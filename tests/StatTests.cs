@@ -23,6 +23,7 @@ namespace TELVEZO.Tests
             health.value = 150;
             health.value = 40;
             Assert.Equal(new[] { 100f, 40f }, changes);
+            Assert.Equal("40", GameObject.Find("healthText").GetComponent<TMPro.TMP_Text>().text);
             var time = stats.GetStat("time");
             float before = time.value;
             UnityHost.Run(10f, 0.1f);

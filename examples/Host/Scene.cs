@@ -166,7 +166,8 @@ namespace TELVEZO.Host
 
         /// <summary>
         /// The stats a designer sets up with PlayerStatusManager.AutoSetup, wired as the game plays: an empty health
-        /// bar or timer loses the level and a life, no lives left loses the game, the score grants extra lives.
+        /// bar or timer loses the level and a life, no lives left loses the game, the score grants extra lives, and the
+        /// game screen shows the score and health.
         /// </summary>
         static void WireStats(PlayerStatusManager stats, AsteroidsVRGameEventHooks hooks)
         {
@@ -188,6 +189,14 @@ namespace TELVEZO.Host
             var score = stats.GetStat("Score").gameObject.AddComponent<PlayerStatEventListener>();
             score.eventTime = PlayerStatEventType.ON_CHANGE;
             score.action.AddListener(hooks.ScoreChanged);
+            var gameScreen = GameObject.Find("Scene/MasterCanvas").transform.Find("GameScreen").gameObject;
+            foreach (var name in new[] { "Score", "health" })
+            {
+                var view = Child(gameScreen, name + "Text").AddComponent<TextMeshProUGUI>();
+                var shown = stats.GetStat(name).gameObject.AddComponent<PlayerStatEventListener>();
+                shown.eventTime = PlayerStatEventType.ON_CHANGE;
+                shown.onStatEventInt.AddListener(v => view.text = v.ToString());
+            }
         }
     }
 }
