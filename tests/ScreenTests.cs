@@ -252,6 +252,32 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
+        public void TipScreenShowsATipFromTheNewsEachTimeAndHidesAfterTenSeconds()
+        {
+            Make<GameData>().gameNews = new List<TitleNewsBase>
+            {
+                new TitleNewsBase { type = TitleNewsType.Sale, text = "Half price" },
+                new TitleNewsBase { type = TitleNewsType.Tip, text = "Reload with the grip" },
+            };
+            var canvas = new GameObject("MasterCanvas");
+            var tips = AddScreen<TipScreen>(canvas, "TipScreen");
+            var label = new GameObject("Label").AddComponent<TextMeshProUGUI>();
+            label.transform.SetParent(tips.transform);
+            tips.textMeshText = label;
+            canvas.AddComponent<MasterCanvasDoozyUI>();
+            for (int i = 0; i < 2; i++)
+            {
+                label.text = "";
+                MasterCanvas.Instance.ShowScreen<TipScreen>();
+                Assert.Equal("Reload with the grip", label.text);
+                UnityHost.Run(9.9f, 0.1f);
+                Assert.True(tips.isVisible);
+                UnityHost.Run(0.2f, 0.1f);
+                Assert.False(tips.isVisible);
+            }
+        }
+
+        [Fact]
         public void TutorialSectionStartsFromItsTriggerAndTheNextButtonStepsToTheEnd()
         {
             var tutorial = Make<TutorialManager>();
