@@ -83,7 +83,7 @@ public class Ufo : MonoBehaviour
     f.y = f.y + f.y * Random.value;
     f.z = f.z + f.z * Random.value;
 
-    GetComponent<Rigidbody>().AddForce((f) * speed, ForceMode.Acceleration);
+    GetComponent<Rigidbody>().AddForce((f) * speed, ForceMode.VelocityChange);
   }
 
   // Destroy self upon collision with player

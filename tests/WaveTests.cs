@@ -402,6 +402,36 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
+        public void UfoTurnsAndFliesAtThePlayerShattersOnceForItsPointsAndReturnsToThePool()
+        {
+            PlayLevel();
+            var player = AvatarManager.Instance.currentAvatar.transform;
+            var saucer = Prefab("Saucer");
+            saucer.AddComponent<Ufo>().explosionVFX = Prefab("Blast");
+            saucer.AddComponent<Rigidbody>().useGravity = false;
+            saucer.AddComponent<SphereCollider>();
+            saucer.AddComponent<SolvoVik.ObjectPool>();
+            var start = player.position + new Vector3(30, 0, 0);
+            var ufo = PoolManager.Instance.Spawn(saucer, start, Quaternion.identity);
+            UnityHost.Run(1f);
+            Assert.InRange(Vector3.Distance(ufo.transform.position, player.position), 25f, 29f);
+            Assert.InRange(Vector3.Angle(ufo.transform.forward, player.position - ufo.transform.position), 0f, 45f);
+
+            ufo.SendMessage("ApplyDamage", 5);
+            ufo.SendMessage("ApplyDamage", 5f);
+            Assert.Equal(20, PlayerStatusManager.Instance.score);
+            Assert.NotNull(GameObject.Find("Blast(Clone)"));
+            Assert.False(ufo.activeSelf);
+
+            Assert.Same(ufo, PoolManager.Instance.Spawn(saucer, start, Quaternion.identity));
+            var body = new GameObject("Body") { tag = "Player" }.AddComponent<SphereCollider>();
+            body.isTrigger = true;
+            UnityHost.Contact(ufo.GetComponent<SphereCollider>(), body);
+            Assert.Equal(40, PlayerStatusManager.Instance.score);
+            Assert.False(ufo.activeSelf);
+        }
+
+        [Fact]
         public void SolvoVikPoolReusesAnInactiveCopyAndTheAimBotFacesItsTarget()
         {
             var target = new GameObject("Target");
