@@ -1,5 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VRTK;
+using VRTK.Examples;
 using Xunit;
 
 namespace TELVEZO.Tests
@@ -10,6 +15,51 @@ namespace TELVEZO.Tests
     public class VRTests : GameTest
     {
         static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var g = new GameObject(name);
+            g.transform.SetParent(parent.transform, false);
+            return g;
+        }
+
+        /// <summary>
+        /// The VRTK rig a scene holds: an SDK manager loading its "SteamVR" setup (play area, headset, tracked
+        /// controllers with their models) and the controllers' script aliases with pointer, UI pointer, touch and grab.
+        /// </summary>
+        static VRTK_SDKManager Rig(GameObject parent = null)
+        {
+            var root = new GameObject("[VRTK_SDKManager]");
+            root.SetActive(false);
+            if (parent) root.transform.SetParent(parent.transform, false);
+            var manager = root.AddComponent<VRTK_SDKManager>();
+            var setup = Child(root, "SteamVR").AddComponent<VRTK_SDKSetup>();
+            setup.gameObject.SetActive(false);
+            setup.actualBoundaries = Child(setup.gameObject, "[CameraRig]");
+            setup.actualHeadset = Child(setup.actualBoundaries, "Camera (eye)");
+            setup.actualLeftController = Child(setup.actualBoundaries, "Controller (left)");
+            setup.actualRightController = Child(setup.actualBoundaries, "Controller (right)");
+            setup.modelAliasLeftController = Child(setup.actualLeftController, "Model");
+            setup.modelAliasRightController = Child(setup.actualRightController, "Model");
+            Child(setup.modelAliasLeftController, "AttachPoint");
+            Child(setup.modelAliasRightController, "AttachPoint");
+            manager.setups = new[] { setup };
+            manager.scriptAliasLeftController = Controller(root, "LeftController");
+            manager.scriptAliasRightController = Controller(root, "RightController");
+            root.SetActive(true);
+            return manager;
+        }
+
+        static GameObject Controller(GameObject root, string name)
+        {
+            var c = Child(root, name);
+            c.AddComponent<VRTK_ControllerEvents>();
+            c.AddComponent<VRTK_InteractTouch>();
+            c.AddComponent<VRTK_InteractGrab>();
+            c.AddComponent<VRTK_Pointer>();
+            c.AddComponent<VRTK_UIPointer>();
+            return c;
+        }
 
         [Fact]
         public void RotatorTurnsAndHardHitReplacesObject()
@@ -170,6 +220,107 @@ namespace TELVEZO.Tests
             UnityHost.Contact(zone, log1);
             UnityHost.Contact(zone, log1, "Exit");
             Assert.Equal(new[] { "in Log", "out Log" }, log);
+        }
+
+        class Slots : MonoBehaviour, IVRTK_UIItemSelectable
+        {
+            public readonly List<int> selected = new List<int>();
+            public List<Button> selectableItems { get; } = new List<Button>();
+            public void Select(int index) => selected.Add(index);
+        }
+
+        [Fact]
+        public void HeldPanelSelectsItemsWithTouchpadAndHidesTouchpadLocomotionWhilePlacing()
+        {
+            var rig = Rig();
+            var hand = rig.scriptAliasLeftController;
+            var events = hand.GetComponent<VRTK_ControllerEvents>();
+            var locomotion = Child(hand, "TouchpadControl");
+            locomotion.SetActive(false);
+            locomotion.AddComponent<VRTK_TouchpadControl>().controller = events;
+            locomotion.AddComponent<TouchpadControlToggle>();
+            locomotion.SetActive(true);
+            var eventSystem = Make<EventSystem>();
+            var panel = new GameObject("BuildPanel");
+            panel.SetActive(false);
+            panel.AddComponent<VRTK_InteractableObject>().isGrabbable = true;
+            var slots = Child(panel, "Slots").AddComponent<Slots>();
+            for (int i = 0; i < 3; i++) slots.selectableItems.Add(Child(slots.gameObject, "Slot" + i).AddComponent<Button>());
+            panel.AddComponent<VRTK_UI_ItemSelection>();
+            panel.SetActive(true);
+
+            panel.GetComponent<VRTK_InteractableObject>().Grab(hand);
+            events.PressTrigger();
+            events.TouchTouchpad(new Vector2(0.1f, 0));
+            UnityHost.Step();
+            Assert.Null(eventSystem.currentSelectedGameObject);
+            events.TouchTouchpad(new Vector2(0.3f, 0));
+            UnityHost.Step();
+            Assert.Equal("Slot0", eventSystem.currentSelectedGameObject.name);
+            events.PressTrigger();
+            events.EndTouchpadTouch();
+            events.TouchTouchpad(new Vector2(-0.2f, 0));
+            UnityHost.Step();
+            Assert.Equal("Slot2", eventSystem.currentSelectedGameObject.name);
+            events.PressTrigger();
+            Assert.Equal(new[] { 0, 2 }, slots.selected);
+
+            EventManager.ExecuteEvent("OnToggleBuildingPlacement", true);
+            Assert.False(locomotion.activeSelf);
+            EventManager.ExecuteEvent("OnToggleBuildingPlacement", false);
+            Assert.True(locomotion.activeSelf);
+
+            panel.GetComponent<VRTK_InteractableObject>().Ungrab();
+            events.TouchTouchpad(new Vector2(0.5f, 0));
+            UnityHost.Step();
+            events.PressTrigger();
+            Assert.Equal("Slot2", eventSystem.currentSelectedGameObject.name);
+            Assert.Equal(2, slots.selected.Count);
+            EventManager.ExecuteEvent("OnToggleBuildingPlacement", true);
+            Assert.True(locomotion.activeSelf);
+        }
+
+        [Fact]
+        public void RigStartsAtLocationAndAgainAfterSetupChange()
+        {
+            var rig = Rig();
+            var setup = rig.setups[0];
+            setup.actualHeadset.transform.localPosition = new Vector3(1, 1.7f, 0);
+            var start = new GameObject("Start").transform;
+            start.position = new Vector3(10, 0, 5);
+            var mover = new GameObject("StartAtLocation");
+            mover.SetActive(false);
+            var sal = mover.AddComponent<StartAtLocation>();
+            sal.teleport = mover.AddComponent<VRTK_BasicTeleport>();
+            sal.destination = start;
+            mover.SetActive(true);
+            UnityHost.Step();
+            Assert.True(setup.actualHeadset.transform.position == new Vector3(10, 1.7f, 5));
+
+            setup.actualBoundaries.transform.position = Vector3.zero;
+            rig.LoadSDKSetup(setup);
+            UnityHost.Run(0.2f, 0.05f);
+            Assert.True(setup.actualBoundaries.transform.position == Vector3.zero);
+            UnityHost.Run(0.2f, 0.05f);
+            Assert.True(setup.actualHeadset.transform.position == new Vector3(10, 1.7f, 5));
+        }
+
+        [Fact]
+        public void TooltipDrawsLineFromEdgeAndSdkClassesAnswerAsFallbacks()
+        {
+            var tip = new GameObject("Tooltip");
+            tip.SetActive(false);
+            var edge = Child(tip, "Edge");
+            tip.AddComponent<VRTooltip>();
+            tip.SetActive(true);
+            Assert.Same(edge.transform, tip.GetComponent<VRTooltip>().drawLineFrom);
+
+            var systems = VRTK_SDKManager.AvailableSystemSDKInfos;
+            Assert.Equal(6, systems.Count(i => i.type == typeof(SDK_UnitySystem)));
+            Assert.Contains(systems, i => i.type == typeof(SDK_WindowsMR) && i.description.vrDeviceName == "WindowsMR");
+            Assert.Contains(VRTK_SDKManager.AvailableControllerSDKInfos, i => i.type == typeof(SDK_XimmerseController) && i.description.prettyName == "Ximmerse (Android:Daydream)");
+            var unity = ScriptableObject.CreateInstance<SDK_UnitySystem>();
+            Assert.False(unity.IsDisplayOnDesktop() || unity.ShouldAppRenderWithLowResources());
         }
     }
 }
