@@ -203,6 +203,12 @@ namespace UnityEngine
         {
             foreach (var f in SerializedFields(src.GetType()))
                 f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, depth));
+            // Engine components keep their settings too (a collider's isTrigger and size, a body's isKinematic).
+            if (src is Component && !(src is MonoBehaviour))
+                for (var t = src.GetType(); t != typeof(Component); t = t.BaseType)
+                    foreach (var p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                        if (p.PropertyType.IsValueType && p.SetMethod != null && p.SetMethod.IsPublic && t.GetField($"<{p.Name}>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic) != null)
+                            p.SetValue(dst, p.GetValue(src));
         }
 
         static object CopyValue(object v, Type t, Dictionary<object, object> map, int depth)

@@ -141,7 +141,6 @@ namespace TELVEZO.SurvivalSystem
                 // closes.
                 if (isLastPage)
                 {
-                    if (onBookReadEvent != null) onBookReadEvent.Invoke();
                     BookRead();
                     CloseBook();
                 }
