@@ -414,6 +414,8 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.DeleteAll();
             Application.quitRequested = false;
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Exceptions.Clear();
         }
 
