@@ -112,6 +112,30 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
+        public void WaveGameBridgeRunsTheWaveGameWithTheLevelsAndThePauseMenu()
+        {
+            StartToMainMenu();
+            Object.DestroyImmediate(Object.FindObjectOfType<AsteroidsVRGameEventHooks>().gameObject);
+            Make<WaveGameBridge>();
+            var waves = WaveManager.Instance;
+            var heard = new List<string>();
+            waves.OnGameStarted += () => heard.Add("started");
+            waves.OnGamePaused += () => heard.Add("paused");
+            waves.OnGameUnpaused += () => heard.Add("unpaused");
+            waves.OnGameEnded += () => heard.Add("ended");
+            Assert.True(UnityHost.Click("UIB - Play"));
+            RunUntil(() => GameManager.Instance.levelInProgress);
+            Assert.True(waves.currentLevel.gameObject.activeSelf);
+            Assert.True(UnityHost.Click("UIB - PauseMenu"));
+            UnityHost.Step();
+            DoozyUI.UIManager.BackButtonEvent();
+            UnityHost.Step();
+            LevelManager.Instance.LoseLevel(0);
+            Assert.Equal(new[] { "started", "paused", "unpaused", "ended" }, heard);
+            Assert.False(waves.currentLevel.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void PauseStopsSpawningAndUnpauseResumesIt()
         {
             var items = Items((Prefab("Ufo"), 1f));
