@@ -16,46 +16,15 @@ namespace TELVEZO.Tests
         static GameManager game => GameManager.Instance;
 
         /// The example host's scene with the game's transport and a two-player match set up on its NetworkManager,
-        /// run to the main menu; player 0 starts at "Spawn 1" as "Avatar 1", player 1 at "Spawn 0" as "Avatar 0".
+        /// run to the main menu; player 0 starts at the second start as the second avatar, player 1 at the first as the first.
         static void MultiplayerScene()
         {
             Scene.Build();
-            Object.DestroyImmediate(network.GetComponent<Connection>());
-            network.gameObject.AddComponent<MultiplayerConnection>();
-            var config = network.gameObject.AddComponent<MultiplayerGameConfig>().config;
-            config.spawnPositions.AddRange(new[] { 1, 0 });
-            config.avatarPrefabs.AddRange(new[] { 1, 0 });
-            for (int i = 0; i < 2; i++)
-            {
-                var spawn = new GameObject("Spawn " + i).transform;
-                spawn.position = new Vector3(10 * i, 0, 5);
-                AvatarManager.Instance.multiplayerStartingLocations.Add(spawn);
-                AvatarManager.Instance.multiplayerAvatarPrefabs.Add(new GameObject("Avatar " + i));
-            }
-            network.playerCountToStart = 2;
+            var config = network.GetComponent<MultiplayerGameConfig>().config;
+            config.spawnPositions.Reverse();
+            config.avatarPrefabs.Reverse();
+            for (int i = 0; i < 2; i++) AvatarManager.Instance.multiplayerStartingLocations[i].position = new Vector3(10 * i, 0, 5);
             RunUntil(() => game.currentGameState is GameState_MainMenu);
-        }
-
-        /// The room list screen as a designer builds it: quick play, create room and two room slots.
-        static MultiplayerPlaySelectScreen RoomScreen()
-        {
-            var go = new GameObject("MultiplayerPlaySelectScreen");
-            go.SetActive(false);
-            var screen = go.AddComponent<MultiplayerPlaySelectScreen>();
-            screen.startHostingImmediately = true;
-            screen.quickPlayButton = new GameObject("UIB - QuickPlay").AddComponent<Button>();
-            screen.createRoomButton = new GameObject("UIB - CreateRoom").AddComponent<Button>();
-            foreach (var child in new Component[] { screen.quickPlayButton, screen.createRoomButton }) child.transform.SetParent(go.transform);
-            for (int i = 0; i < 2; i++)
-            {
-                var slot = new GameObject("Room Slot " + i);
-                slot.transform.SetParent(go.transform);
-                slot.AddComponent<Button>();
-                slot.AddComponent<Text>();
-                slot.AddComponent<RoomSelectSlot>();
-            }
-            go.SetActive(true);
-            return screen;
         }
 
         /// Another player's connection: its game runs elsewhere, so no NetworkManager hears it.
@@ -71,7 +40,7 @@ namespace TELVEZO.Tests
         static MultiplayerConnection StartMatch(List<int> guestHeard)
         {
             MultiplayerScene();
-            var screen = RoomScreen();
+            var screen = MasterCanvas.Instance.GetScreen<MultiplayerPlaySelectScreen>();
             game.PlayMultiplayer();
             var guest = Guest("Guest");
             guest.OnRoomEvent += (code, data) => guestHeard.Add(code);
@@ -91,7 +60,7 @@ namespace TELVEZO.Tests
             Assert.False(guest.isServer);
             Assert.Equal(new[] { 0, 1 }, network.connectedPlayers.Select(p => p.index));
             Assert.Same(network.myPlayer, network.serverPlayer);
-            Assert.Equal("Avatar 1(Clone)", AvatarManager.Instance.currentAvatar.name);
+            Assert.Equal("MultiplayerAvatar 1(Clone)", AvatarManager.Instance.currentAvatar.name);
             Assert.Equal(new Vector3(10, 0, 5), AvatarManager.Instance.currentAvatar.transform.position);
             Assert.Equal(new[] { MultiplayerGameEvent.LOAD_GAME, MultiplayerGameEvent.GAME_LOADED }, guestHeard);
 
@@ -106,7 +75,7 @@ namespace TELVEZO.Tests
         public void TheRoomListShowsOpenRoomsAndASlotJoinsItsRoom()
         {
             MultiplayerScene();
-            var screen = RoomScreen();
+            var screen = MasterCanvas.Instance.GetScreen<MultiplayerPlaySelectScreen>();
             game.PlayMultiplayer();
             UnityHost.Step();
             Assert.Equal(NetworkState.IN_LOBBY, network.connection.state);
@@ -115,11 +84,11 @@ namespace TELVEZO.Tests
             var second = Guest("Second");
             second.JoinRoom("", "");
             UnityHost.Step();
-            var shown = screen.GetComponentsInChildren<RoomSelectSlot>().Select(s => s.GetComponent<Text>().text).ToList();
+            var shown = screen.GetComponentsInChildren<RoomSelectSlot>().Select(s => s.GetComponentInChildren<TMPro.TMP_Text>().text).ToList();
             // The guests' rooms have no player limit.
             Assert.Equal(network.rooms.Select(r => r.Name + "  1/0"), shown);
 
-            UnityHost.Click("Room Slot 1");
+            UnityHost.Click("UIB - Room 1");
             UnityHost.Step();
             Assert.Equal(NetworkState.ROOM_JOINED, network.connection.state);
             Assert.False(network.isServer);

@@ -40,8 +40,11 @@ namespace TELVEZO.Host
             save.AddComponent<Saver>();
             save.AddComponent<SaveManager>();
             var network = Child(game, "NetworkManager");
-            network.AddComponent<Connection>();
-            network.AddComponent<NetworkManager>();
+            network.AddComponent<MultiplayerConnection>();
+            network.AddComponent<NetworkManager>().playerCountToStart = 2;
+            var match = network.AddComponent<MultiplayerGameConfig>().config;
+            match.spawnPositions.AddRange(new[] { 0, 1 });
+            match.avatarPrefabs.AddRange(new[] { 0, 1 });
             BuildVR(game);
             BuildLevels(game, levelCount);
             var stats = Child(game, "PlayerStatusManager").AddComponent<PlayerStatusManager>();
@@ -92,7 +95,12 @@ namespace TELVEZO.Host
             var tips = Screen<TipScreen>(canvas, "TipScreen");
             tips.textMeshText = Child(tips.gameObject, "Tip").AddComponent<TextMeshProUGUI>();
             var menu = Screen<MainMenuScreen>(canvas, "MainMenuScreen");
-            foreach (var name in new[] { "Play", "NewGame", "ExitGame" }) Button(menu.gameObject, "UIB - " + name);
+            foreach (var name in new[] { "Play", "NewGame", "PlayMultiplayer", "ExitGame" }) Button(menu.gameObject, "UIB - " + name);
+            var rooms = Screen<MultiplayerPlaySelectScreen>(canvas, "MultiplayerPlaySelectScreen");
+            rooms.startHostingImmediately = true;
+            rooms.quickPlayButton = Button(rooms.gameObject, "UIB - QuickPlay");
+            rooms.createRoomButton = Button(rooms.gameObject, "UIB - CreateRoom");
+            for (int i = 0; i < 4; i++) Button(rooms.gameObject, "UIB - Room " + i).gameObject.AddComponent<RoomSelectSlot>();
             var gameScreen = Screen<GameScreen>(canvas, "GameScreen");
             var pause = Child(gameScreen.gameObject, "UIB - PauseMenu");
             pause.AddComponent<UIButton>();
@@ -121,6 +129,11 @@ namespace TELVEZO.Host
             Child(avatars, "AvatarSetup").AddComponent<AvatarSetup>();
             avatarManager.gameInitLocation = Child(avatars, "GameInitLocation").transform;
             avatarManager.sceneAvatars.Add(Child(avatars, "Avatar"));
+            for (int i = 0; i < 2; i++)
+            {
+                avatarManager.multiplayerStartingLocations.Add(Child(avatars, "MultiplayerStart " + i).transform);
+                avatarManager.multiplayerAvatarPrefabs.Add(Child(avatars, "MultiplayerAvatar " + i));
+            }
         }
 
         static void BuildLevels(GameObject game, int levelCount)
@@ -136,7 +149,7 @@ namespace TELVEZO.Host
         }
 
         /// <summary>
-        /// A wave game of enemy ships: one level of waves, repeated with growth, started by the asteroid rules.
+        /// A wave game of UFOs flying at the player: one level of waves, repeated with growth, started by the asteroid rules.
         /// </summary>
         static AsteroidsVRGameEventHooks BuildWaves(GameObject game)
         {
@@ -144,6 +157,12 @@ namespace TELVEZO.Host
             var manager = waves.AddComponent<WaveManager>();
             var enemy = Child(waves, "Ufo");
             enemy.SetActive(false);
+            var explosion = Child(waves, "Explosion");
+            explosion.SetActive(false);
+            enemy.AddComponent<Ufo>().explosionVFX = explosion;
+            enemy.AddComponent<Rigidbody>().useGravity = false;
+            enemy.AddComponent<SphereCollider>();
+            enemy.AddComponent<SolvoVik.ObjectPool>();
             var list = Child(waves, "Enemies").AddComponent<SpawnableObjectList>();
             Child(list.gameObject, "Ufo").AddComponent<SpawnableObject>().objectToSpawn = enemy;
             var items = Child(waves, "Pool::Enemies").AddComponent<BasePoolSpawnable>();
