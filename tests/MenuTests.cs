@@ -78,10 +78,12 @@ namespace TELVEZO.Tests
                 EventManager.RegisterEvent(e.ToString(), () => heard.Add(e.ToString()));
             }
             var controller = VRManager.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>();
+            Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
             controller.PressButtonTwo();
             Assert.True(Visible("GameMenuScreen"));
             Assert.False(Visible("GameScreen"));
             Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
             controller.PressButtonTwo();
             Assert.True(Visible("GameScreen"));
             Assert.False(Visible("GameMenuScreen"));
