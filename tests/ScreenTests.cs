@@ -80,6 +80,58 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
+        public void MainMenuButtonsNavigateToSettingsLeaderboardAndLoadSlotsAndBack()
+        {
+            var game = new GameObject("GameManager");
+            game.AddComponent<Serializer>();
+            game.AddComponent<Saver>();
+            game.AddComponent<SaveManager>();
+            var canvas = new GameObject("MasterCanvas");
+            canvas.SetActive(false);
+            var menu = AddScreen<MainMenuScreen>(canvas, "MainMenuScreen", false);
+            foreach (var name in new[] { "Play", "Settings", "Leaderboard", "SelectSaveSlot" }) AddButton(menu.gameObject, "UIB - " + name);
+            var load = menu.transform.Find("UIB - SelectSaveSlot").gameObject.AddComponent<UIButton>();
+            load.onClickNavigation.show.Add(new NavigationPointer("Scene0", "SlotSaveSlotsScreen"));
+            var settings = AddScreen<SettingsScreen>(canvas, "SettingsScreen");
+            var leaderboard = AddScreen<UIScreen>(canvas, "LeaderboardScreen");
+            var slots = AddScreen<SlotSaveSlotsScreen>(canvas, "SlotSaveSlotsScreen");
+            slots.isSaveScreen = true;
+            canvas.AddComponent<MasterCanvasDoozyUI>();
+            canvas.SetActive(true);
+            UnityHost.Step();
+            UnityHost.Click("UIB - SelectSaveSlot");
+            Assert.True(slots.isVisible);
+            Assert.False(slots.isSaveScreen);
+
+            UnityHost.Click("UIB - Settings");
+            Assert.True(settings.isVisible);
+            Assert.False(menu.gameObject.activeSelf);
+            DoozyUI.UIManager.BackButtonEvent();
+            Assert.True(menu.isVisible && !settings.isVisible);
+            UnityHost.Click("UIB - Leaderboard");
+            Assert.True(leaderboard.isVisible && !menu.isVisible);
+            DoozyUI.UIManager.BackButtonEvent();
+            Assert.True(menu.isVisible && !leaderboard.isVisible);
+        }
+
+        [Fact]
+        public void VRCanvasTurnsToAWorldSpacePointerCanvasWhenAHeadsetSetupIsApplied()
+        {
+            var vr = Make<VRManager>();
+            var go = new GameObject("HudCanvas");
+            var canvas = go.AddComponent<Canvas>();
+            var pointerCanvas = go.AddComponent<VRTK.VRTK_UICanvas>();
+            go.AddComponent<VRCanvas>();
+            UnityHost.Step();
+            Assert.False(pointerCanvas.enabled);
+            vr.ApplySetup(VRSetupType.STEAM);
+            Assert.Equal(RenderMode.WorldSpace, canvas.renderMode);
+            Assert.True(pointerCanvas.enabled);
+            vr.ApplySetup(VRSetupType.NONE);
+            Assert.False(pointerCanvas.enabled);
+        }
+
+        [Fact]
         public void DialogShowsTextPassesTheInputToItsActionAndEveryButtonClosesIt()
         {
             var canvas = new GameObject("MasterCanvas");
