@@ -86,6 +86,7 @@ namespace TELVEZO.Tests
             Assert.IsType<GameState_LevelOver>(game.currentGameState);
             RunUntil(() => game.levelInProgress);
             Assert.Equal("2", LevelManager.Instance.currentLevel.levelName);
+            Assert.Equal(2, PlayerStatusManager.Instance.maxUnlockedLevel);
 
             PlayerStatusManager.Instance.level = 10;
             LevelManager.Instance.WinLevel(0);

@@ -10,7 +10,8 @@ namespace TELVEZO
     public class GameManager : SingletonInstance<GameManager>
     {
         /// <summary>
-        /// Room event that tells every player of a multiplayer game to start the level it has generated.
+        /// Room event that tells every player of a multiplayer game to start the level it has generated; each player
+        /// sends it once its level is built, and the first one to arrive starts the level.
         /// </summary>
         public const int StartLevelRoomEvent = 5;
 
@@ -33,7 +34,7 @@ namespace TELVEZO
 
         void RoomEvent(int code, string data)
         {
-            if (code == StartLevelRoomEvent && isGameMultiplayer)
+            if (code == StartLevelRoomEvent && isGameMultiplayer && _currentGameState is GameState_PlayingLevel && !levelInProgress)
             {
                 GetState<GameState_PlayingLevel>().StartLevel();
             }

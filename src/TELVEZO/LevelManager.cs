@@ -130,11 +130,11 @@ namespace TELVEZO
                 {
                     PlayerStat lvl = PlayerStatusManager.Instance.GetStat("level");
                     PlayerStat maxLvlStat = PlayerStatusManager.Instance.GetStat("max_unlocked_level");
-                    // Raises max_unlocked_level to the current level before the level is
-                    // incremented, so it records the level just beaten.
+                    // Raises max_unlocked_level to the level after the one just beaten, so
+                    // that level is unlocked.
                     if(lvl.value >= maxLvlStat.value)
                     {
-                        maxLvlStat.SetValue(lvl.value);
+                        maxLvlStat.SetValue(lvl.value + 1);
                     }
                     // At the last level the game is won and the method returns, so OnLevelWon and
                     // EndLevel are not triggered for that final level.
