@@ -50,6 +50,52 @@ namespace TELVEZO.Tests
             return manager;
         }
 
+        /// <summary>
+        /// The VRManager as the scene holds it: the rig's controllers and the headset collision; wire adds its VR setups.
+        /// </summary>
+        static VRManager VR(VRSetupType type, System.Action<GameObject> wire = null)
+        {
+            var rig = VRTK_SDKManager.instance ? VRTK_SDKManager.instance : Rig();
+            var go = new GameObject("VRManager");
+            go.SetActive(false);
+            var vr = go.AddComponent<VRManager>();
+            vr.currentSetupType = type;
+            vr.controllerLeft = rig.scriptAliasLeftController;
+            vr.controllerRight = rig.scriptAliasRightController;
+            var headset = Child(go, "HeadsetCollision");
+            headset.AddComponent<SphereCollider>().isTrigger = true;
+            headset.AddComponent<VRTK_HeadsetCollision>();
+            wire?.Invoke(go);
+            go.SetActive(true);
+            return vr;
+        }
+
+        static GameObject Avatar(string name, bool rightHand = true)
+        {
+            var avatar = new GameObject(name);
+            avatar.AddComponent<PlayerAvatarVRTK>();
+            Child(avatar, "Head").AddComponent<AvatarJointTransform>().joint = AvatarJointTransform.AvatarJoint.HEAD;
+            Child(avatar, "HandL").AddComponent<AvatarJointTransform>().joint = AvatarJointTransform.AvatarJoint.HAND_LEFT;
+            if (rightHand) Child(avatar, "HandR").AddComponent<AvatarJointTransform>().joint = AvatarJointTransform.AvatarJoint.HAND_RIGHT;
+            return avatar;
+        }
+
+        /// <summary>
+        /// The AvatarManager with its avatar setups (the first starts), the scene avatars and the game's start location at (3, 0, 4).
+        /// </summary>
+        static AvatarManager Avatars(GameObject[] avatars, params System.Type[] setups)
+        {
+            var go = new GameObject("AvatarManager");
+            go.SetActive(false);
+            var manager = go.AddComponent<AvatarManager>();
+            foreach (var setup in setups) Child(go, setup.Name).AddComponent(setup);
+            manager.gameInitLocation = Child(go, "GameInitLocation").transform;
+            manager.gameInitLocation.position = new Vector3(3, 0, 4);
+            manager.sceneAvatars.AddRange(avatars);
+            go.SetActive(true);
+            return manager;
+        }
+
         static GameObject Controller(GameObject root, string name)
         {
             var c = Child(root, name);
@@ -321,6 +367,188 @@ namespace TELVEZO.Tests
             Assert.Contains(VRTK_SDKManager.AvailableControllerSDKInfos, i => i.type == typeof(SDK_XimmerseController) && i.description.prettyName == "Ximmerse (Android:Daydream)");
             var unity = ScriptableObject.CreateInstance<SDK_UnitySystem>();
             Assert.False(unity.IsDisplayOnDesktop() || unity.ShouldAppRenderWithLowResources());
+        }
+
+        [Fact]
+        public void ChosenAvatarStandsOnRigAtStartFollowsSettingAndShowEventAndSeat()
+        {
+            PlayerPrefs.SetInt("avatarSetting", 1);
+            var vr = VR(VRSetupType.STEAM);
+            var playArea = VRTK_DeviceFinder.PlayAreaTransform();
+            var robot = Avatar("Robot");
+            var knight = Avatar("Knight", false);
+            var avatars = Avatars(new[] { robot, knight }, typeof(AvatarSetupVRTK));
+
+            Assert.Same(knight, avatars.currentAvatar);
+            Assert.Same(playArea, knight.transform.parent);
+            Assert.True(knight.transform.position == new Vector3(3, 0, 4));
+            var hands = knight.GetComponent<PlayerAvatarVRTK>();
+            Assert.Same(knight.transform.Find("HandL"), hands.GetTargetTransformForHand(vr.controllerLeft));
+            Assert.Same(vr.controllerRight.GetComponent<VRTK_InteractGrab>().controllerAttachPoint.transform, hands.GetTargetTransformForHand(vr.controllerRight));
+
+            int changes = 0;
+            EventManager.RegisterEvent(GameEventType.OnAvatarDidChange.ToString(), () => changes++);
+            var setting = Make<GameSetting>();
+            setting.settingName = "avatarSetting";
+            setting.SetValue(5);
+            Assert.Same(robot, avatars.currentAvatar);
+            Assert.Equal(1, changes);
+            Assert.False(knight.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("avatarSetting"));
+            Assert.Same(robot.transform.Find("HandR"), robot.GetComponent<PlayerAvatar>().rightHandTarget);
+            EventManager.ExecuteEvent(HelperEventTypes.ShowAvatar, false);
+            Assert.False(robot.activeSelf);
+            EventManager.ExecuteEvent(HelperEventTypes.ShowAvatar, true);
+            Assert.True(robot.activeSelf);
+
+            var setup = avatars.GetComponentInChildren<AvatarSetupVRTK>();
+            setup.staticRig = setup.stayInPlace = true;
+            VRTK_DeviceFinder.HeadsetTransform().localPosition = new Vector3(0.5f, 1.7f, 0.3f);
+            var seat = new GameObject("Seat").transform;
+            seat.position = new Vector3(10, 2, 10);
+            avatars.SetAvatarParent(seat);
+            Assert.Same(seat, VRTK_SDKManager.instance.transform.parent);
+            Assert.True(VRTK_DeviceFinder.HeadsetTransform().position == new Vector3(10, 3.7f, 10));
+            playArea.position = Vector3.zero;
+            UnityHost.Contact(vr.GetComponentInChildren<SphereCollider>(), new GameObject("Wall").AddComponent<BoxCollider>());
+            Assert.True(VRTK_DeviceFinder.HeadsetTransform().position == new Vector3(10, 3.7f, 10));
+            avatars.SetAvatarParent(null);
+            Assert.Null(VRTK_SDKManager.instance.transform.parent);
+        }
+
+        [Fact]
+        public void AppliedSetupSwitchesItsObjectsTheAvatarSetupAndTheSyncedObjects()
+        {
+            GameObject steamOnly = new GameObject("SteamOnly"), desktopOnly = new GameObject("DesktopOnly");
+            var steamBehaviour = Make<FaceCamera>();
+            var vr = VR(VRSetupType.NONE, go =>
+            {
+                var steam = Child(go, "Steam").AddComponent<VRSetup>();
+                steam.type = VRSetupType.STEAM;
+                steam.avatarSetupType = AvatarSetupType.VRTK;
+                steam.gameobjectsOnActive = new[] { steamOnly };
+                steam.behaviorsOnActive = new MonoBehaviour[] { steamBehaviour };
+                var desktop = Child(go, "Desktop").AddComponent<VRSetup>();
+                desktop.gameobjectsOnActive = new[] { desktopOnly };
+            });
+            var avatars = Avatars(new[] { Avatar("Robot") }, typeof(AvatarSetup), typeof(AvatarSetupVRTK));
+            var hud = new GameObject("VRHud");
+            var stateSync = Make<VRSetupStateSync>();
+            stateSync.type = VRSetupType.STEAM;
+            stateSync.gameObjectsToSync.Add(hud);
+            var transformSync = Make<VRSetupTransformSync>();
+            transformSync.locations.Add(new SDKTransform { type = VRSetupType.STEAM, location = VRTK_DeviceFinder.HeadsetTransform() });
+            var canvas = new GameObject("Canvas");
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<VRTK_UICanvas>();
+            canvas.AddComponent<VRCanvas>();
+            UnityHost.Step();
+            Assert.True(desktopOnly.activeSelf);
+            Assert.False(steamOnly.activeSelf || steamBehaviour.enabled || hud.activeSelf || canvas.GetComponent<VRTK_UICanvas>().enabled);
+            Assert.Equal(AvatarSetupType.NONE, avatars.currentAvatarSetup.setupType);
+
+            vr.ApplySetup(VRSetupType.STEAM);
+            Assert.True(steamOnly.activeSelf && steamBehaviour.enabled && hud.activeSelf && canvas.GetComponent<VRTK_UICanvas>().enabled);
+            Assert.False(desktopOnly.activeSelf);
+            Assert.Equal(RenderMode.WorldSpace, canvas.GetComponent<Canvas>().renderMode);
+            Assert.Same(VRTK_DeviceFinder.HeadsetTransform(), transformSync.transform.parent);
+            Assert.Equal(AvatarSetupType.VRTK, avatars.currentAvatarSetup.setupType);
+            Assert.True(VRTK_DeviceFinder.PlayAreaTransform().position == new Vector3(3, 0.5f, 4));
+        }
+
+        static GameObject HandAvatar(string name)
+        {
+            var hand = new GameObject(name);
+            Child(hand, "HandColliders");
+            Child(hand, "GrabAttachPoint").AddComponent<Rigidbody>();
+            return hand;
+        }
+
+        [Fact]
+        public void PointersTurnStraightOverUiAndPresenceSwitchesHandsAndAvatar()
+        {
+            var vr = VR(VRSetupType.STEAM);
+            var setup = VRTK_SDKManager.instance.setups[0];
+            setup.actualRightController.transform.position = new Vector3(5, 0, 0);
+            var robot = Avatar("Robot");
+            Avatars(new[] { robot }, typeof(AvatarSetup));
+            var presence = Child(Make<SettingsManager>().gameObject, "Presence").AddComponent<GameSetting>();
+            presence.settingName = "presenceSetting";
+            var master = new GameObject("MasterCanvas");
+            master.SetActive(false);
+            master.transform.position = new Vector3(0, 100, 0);
+            master.AddComponent<MasterCanvas>();
+            master.AddComponent<VRTK_UICanvas>();
+            Child(master, "GameScreen").AddComponent<GameScreen>();
+            master.SetActive(true);
+            var pointers = new GameObject("Pointers");
+            pointers.SetActive(false);
+            foreach (var side in new[] { "Left", "Right" })
+            {
+                Child(pointers, side + "Straight").AddComponent<VRTK_StraightPointerRenderer>();
+                Child(pointers, side + "Bezier").AddComponent<VRTK_BezierPointerRenderer>();
+            }
+            var crs = pointers.AddComponent<ControllerRendererSwitcher>();
+            crs.layerMask = ~0;
+            crs.uiPolicyList = Make<VRTK_PolicyList>();
+            crs.leftHandAvatar = HandAvatar("LeftHand");
+            crs.rightHandAvatar = HandAvatar("RightHand");
+            pointers.SetActive(true);
+            var listener = new GameObject("PresenceListener");
+            listener.SetActive(false);
+            listener.AddComponent<GameSettingEventListener>().gameSetting = presence;
+            listener.GetComponent<GameSettingEventListener>().onSettingEventInt.AddListener(crs.SetPresenceType);
+            listener.SetActive(true);
+            var panel = new GameObject("Panel");
+            panel.transform.position = new Vector3(0, 0, 3);
+            panel.AddComponent<VRTK_UICanvas>();
+            System.Func<string, bool> on = name => pointers.transform.Find(name).gameObject.activeSelf;
+            VRTK_Pointer left = vr.controllerLeft.GetComponent<VRTK_Pointer>(), right = vr.controllerRight.GetComponent<VRTK_Pointer>();
+
+            UnityHost.Run(0.3f);
+            Assert.True(on("LeftStraight") && on("RightBezier"));
+            Assert.False(on("LeftBezier") || on("RightStraight"));
+            Assert.Same(crs.uiPolicyList, left.targetListPolicy);
+            Assert.Equal(VRTK_ControllerEvents.ButtonAlias.Undefined, left.activationButton);
+            Assert.True(left.IsPointerActive() && left.pointerRenderer.IsTracerVisible());
+            Assert.Equal("RightBezier", right.pointerRenderer.name);
+            Assert.True(right.holdButtonToActivate);
+            Assert.False(robot.activeSelf);
+
+            new GameObject("Crate").AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 1.5f);
+            UnityHost.Run(0.1f);
+            Assert.True(on("LeftStraight"));
+            panel.transform.position = new Vector3(0, 50, 0);
+            UnityHost.Run(0.1f);
+            Assert.True(on("LeftBezier"));
+            Assert.False(on("LeftStraight"));
+
+            EventManager.ExecuteEvent("OnToggleBuildingPlacement", true);
+            UnityHost.Run(0.1f);
+            Assert.True(on("LeftStraight") && on("RightStraight"));
+            Assert.Equal(VRMovementType.TeleportAndRotate, vr.currentMovementType);
+            EventManager.ExecuteEvent("OnToggleBuildingPlacement", false);
+            UnityHost.Run(0.1f);
+            Assert.True(on("RightBezier"));
+            Assert.Equal(VRMovementType.Teleport, vr.currentMovementType);
+
+            var touch = vr.controllerLeft.GetComponent<VRTK_InteractTouch>();
+            var leftModel = setup.actualLeftController.transform.Find("Model").gameObject;
+            presence.SetValue(1);
+            Assert.True(crs.leftHandAvatar.activeSelf && crs.rightHandAvatar.activeSelf);
+            Assert.False(leftModel.activeSelf || robot.activeSelf);
+            Assert.Same(crs.leftHandAvatar.transform.Find("HandColliders").gameObject, touch.customColliderContainer);
+            Assert.Same(crs.rightHandAvatar.GetComponentInChildren<Rigidbody>(), vr.controllerRight.GetComponent<VRTK_InteractGrab>().controllerAttachPoint);
+            presence.SetValue(3);
+            Assert.True(robot.activeSelf && crs.leftHandAvatar.activeSelf);
+            Assert.Equal(Vector3.zero, robot.transform.Find("Head").localScale);
+            presence.SetValue(2);
+            Assert.True(robot.activeSelf && leftModel.activeSelf);
+            Assert.False(crs.leftHandAvatar.activeSelf);
+            Assert.Null(touch.customColliderContainer);
+            Assert.Equal(Vector3.one, robot.transform.Find("Head").localScale);
+            presence.SetValue(0);
+            Assert.False(robot.activeSelf);
         }
     }
 }

@@ -58,6 +58,8 @@ namespace TELVEZO
 			// Later changes to the avatarSetting game setting swap the scene avatar, using the
 			// setting's int value as an index into sceneAvatars.
 			EventManager.RegisterEvent<GameSetting>(EventNameHelper.GetSettingChangeEventName("avatarSetting"), AvatarSettingChanged);
+			// The presence switcher shows or hides the avatar through this event.
+			EventManager.RegisterEvent<bool>(HelperEventTypes.ShowAvatar, ActivateAvatar);
 		}
 
 		#endregion

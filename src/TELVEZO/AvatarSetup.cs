@@ -36,11 +36,16 @@ namespace TELVEZO
         }
 
         /// <summary>
-        /// The avatar was swapped: parent the new one.
+        /// The avatar was swapped: parent the new one and let it find its hand targets.
         /// </summary>
         public virtual void ChangedAvatar()
         {
             SetAvatarParent();
+            var playerAvatar = AvatarManager.Instance.currentAvatar.GetComponent<PlayerAvatar>();
+            if (playerAvatar)
+            {
+                playerAvatar.Setup();
+            }
         }
 
         public virtual void SetAvatarParent()

@@ -411,9 +411,11 @@ namespace TELVEZO
 		        rayLeft = new Ray(controllerAttachPointLeft.transform.position, controllerAttachPointLeft.transform.forward);
 		    }
 
-            if (Physics.RaycastNonAlloc(rayLeft, hitsLeft, selectionDistance, layerMask) > 0)
+			// Only this step's hits count: past the returned count the buffer keeps older hits.
+			int countLeft = Physics.RaycastNonAlloc(rayLeft, hitsLeft, selectionDistance, layerMask);
+			if (countLeft > 0)
 			{
-				for (var i = 0; i < hitsLeft.Length; i++)
+				for (var i = 0; i < countLeft; i++)
 				{
 					if (hitsLeft[i].collider == null) continue;
 					
@@ -452,9 +454,10 @@ namespace TELVEZO
 		    }
 
 			// Look for elements in front of the right hand.
-			if (Physics.RaycastNonAlloc(rayRight, hitsRight, selectionDistance, layerMask) > 0)
+			int countRight = Physics.RaycastNonAlloc(rayRight, hitsRight, selectionDistance, layerMask);
+			if (countRight > 0)
 			{
-				for (var i = 0; i < hitsRight.Length; i++)
+				for (var i = 0; i < countRight; i++)
 				{
 					if (hitsRight[i].collider == null) continue;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using VRTK;
 
 namespace TELVEZO
 {
@@ -15,6 +16,8 @@ namespace TELVEZO
         public GameObject controllerRight;
         public VRMovementType currentMovementType;
         public VRMovementType lastMovementType;
+        public float maxRigidbodyVelocity = 0.001f;
+        public float maxRigidbodAngularVelocity = 0.001f;
 
         protected List<VRSetup> setups = new List<VRSetup>();
 
@@ -52,6 +55,34 @@ namespace TELVEZO
         {
             lastMovementType = currentMovementType;
             currentMovementType = type;
+        }
+
+        /// <summary>
+        /// Which hand a controller object is: one of this manager's controllers, else as the VRTK rig knows it.
+        /// </summary>
+        public SDK_BaseController.ControllerHand GetHand(GameObject controller)
+        {
+            if (controller == controllerLeft)
+            {
+                return SDK_BaseController.ControllerHand.Left;
+            }
+            if (controller == controllerRight)
+            {
+                return SDK_BaseController.ControllerHand.Right;
+            }
+            return VRTK_DeviceFinder.GetControllerHand(controller);
+        }
+
+        /// <summary>
+        /// Vibrates the controller that holds the object, if any holds it.
+        /// </summary>
+        public void VibrateHandHoldingObject(GameObject heldObject, float strength, float duration, float pulseInterval)
+        {
+            var interactable = heldObject.GetComponentInParent<VRTK_InteractableObject>();
+            if (interactable && interactable.IsGrabbed())
+            {
+                VRTK_ControllerHaptics.TriggerHapticPulse(VRTK_ControllerReference.GetControllerReference(interactable.GetGrabbingObject()), strength, duration, pulseInterval);
+            }
         }
     }
 }

@@ -11,10 +11,24 @@ namespace TELVEZO {
 
         public void Activate()
         {
+            SetActive(true);
         }
 
         public void Deactivate()
         {
+            SetActive(false);
+        }
+
+        void SetActive(bool active)
+        {
+            foreach (var behaviour in behaviorsOnActive)
+            {
+                behaviour.enabled = active;
+            }
+            foreach (var go in gameobjectsOnActive)
+            {
+                go.SetActive(active);
+            }
         }
 
         /// <summary>
