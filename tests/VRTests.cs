@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VRTK;
+using TELVEZO.Host;
 using VRTK.Examples;
 using Xunit;
 
@@ -549,6 +550,115 @@ namespace TELVEZO.Tests
             Assert.Equal(Vector3.one, robot.transform.Find("Head").localScale);
             presence.SetValue(0);
             Assert.False(robot.activeSelf);
+        }
+
+        [Fact]
+        public void HandHoldingAnObjectVibratesAndControllersAreKnownByHand()
+        {
+            var vr = VR(VRSetupType.STEAM);
+            var axe = Make<VRTK_InteractableObject>("Axe");
+            axe.isGrabbable = true;
+            var blade = Child(axe.gameObject, "Blade");
+            VRTK_ControllerEvents left = vr.controllerLeft.GetComponent<VRTK_ControllerEvents>(), right = vr.controllerRight.GetComponent<VRTK_ControllerEvents>();
+            vr.VibrateHandHoldingObject(blade, 0.8f, 0.5f, 0.01f);
+            Assert.Equal(0f, right.hapticStrength);
+            axe.Grab(vr.controllerRight);
+            vr.VibrateHandHoldingObject(blade, 0.8f, 0.5f, 0.01f);
+            Assert.Equal(0.8f, right.hapticStrength);
+            Assert.Equal(0f, left.hapticStrength);
+            UnityHost.Run(0.6f);
+            Assert.Equal(0f, right.hapticStrength);
+            Assert.Equal(SDK_BaseController.ControllerHand.Left, vr.GetHand(vr.controllerLeft));
+            Assert.Equal(SDK_BaseController.ControllerHand.Right, vr.GetHand(VRTK_SDKManager.instance.setups[0].actualRightController));
+            Assert.Equal(SDK_BaseController.ControllerHand.None, vr.GetHand(blade));
+        }
+
+        [Fact]
+        public void FallingPlayerReturnsToStartAndOtherFallingObjectsAreDestroyed()
+        {
+            var robot = Avatar("Robot");
+            robot.layer = LayerMask.NameToLayer("PlayerLayer");
+            var body = robot.AddComponent<BoxCollider>();
+            var avatars = Avatars(new[] { robot }, typeof(AvatarSetup));
+            var tutorial = Make<TutorialManager>();
+            var net = Make<FallthroughSafety>("Net");
+            net.playerLayers = 1 << LayerMask.NameToLayer("PlayerLayer");
+            net.otherLayers = 1;
+            var netCollider = net.gameObject.AddComponent<BoxCollider>();
+            netCollider.isTrigger = true;
+            var levelStart = new GameObject("LevelStart").transform;
+            levelStart.position = new Vector3(20, 0, 0);
+            avatars.SetStartingLocation(levelStart);
+
+            robot.transform.position = new Vector3(0, -50, 0);
+            UnityHost.Contact(netCollider, body);
+            Assert.True(robot.transform.position == new Vector3(3, 0, 4));
+            tutorial.isTutorialFinished = true;
+            UnityHost.Contact(netCollider, body);
+            Assert.True(robot.transform.position == levelStart.position);
+            var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+            UnityHost.Contact(netCollider, rock);
+            UnityHost.Step();
+            Assert.False(rock);
+        }
+
+        [Fact]
+        public void NearbyObjectsAreShownAndPlayAreaObjectsKeepWithTheAvatar()
+        {
+            var robot = Avatar("Robot");
+            var knight = Avatar("Knight");
+            var avatars = Avatars(new[] { robot, knight }, typeof(AvatarSetup));
+            Transform tree = new GameObject("Tree").transform, rock = new GameObject("Rock").transform;
+            tree.position = new Vector3(10, 0, 4);
+            rock.position = new Vector3(100, 0, 0);
+            var lod = new GameObject("LOD");
+            lod.SetActive(false);
+            lod.AddComponent<SimpleDistanceLOD>().gameobjects = new[] { tree, rock };
+            lod.SetActive(true);
+            var floor = Make<AlignWithPlayArea>("Floor");
+            floor.yOnly = true;
+
+            UnityHost.Step(0.5f);
+            Assert.True(tree.gameObject.activeSelf);
+            Assert.False(rock.gameObject.activeSelf);
+            Assert.True(floor.transform.position == new Vector3(3, 0, 4));
+            robot.transform.position = new Vector3(100, 0, 2);
+            UnityHost.Run(4.5f, 0.5f);
+            Assert.True(tree.gameObject.activeSelf);
+            UnityHost.Run(1f, 0.5f);
+            Assert.True(rock.gameObject.activeSelf);
+            Assert.False(tree.gameObject.activeSelf);
+
+            robot.transform.position = new Vector3(5, 0, 4);
+            UnityHost.Step();
+            Assert.True(floor.transform.position == new Vector3(5, 0, 4));
+            robot.transform.position = new Vector3(7, 0, 4);
+            robot.transform.rotation = Quaternion.Euler(0, 90, 0);
+            UnityHost.Run(1f);
+            Assert.InRange(floor.transform.eulerAngles.y, 30f, 31f);
+            Assert.True(floor.transform.position == new Vector3(7, 0, 4));
+            avatars.ChangeSceneAvatar(1);
+            knight.transform.position = new Vector3(20, 0, 0);
+            UnityHost.Step();
+            Assert.True(floor.transform.position == knight.transform.position);
+        }
+
+        [Fact]
+        public void HostAvatarStandsAtLevelStartAndControllerTooltipsShowForTheTutorialOnly()
+        {
+            Scene.Build();
+            var tips = Make<MainMenuControllerTooltips>("ControllerTooltips");
+            new GameObject("Step 1").AddComponent<TutorialStep>().transform.SetParent(TutorialManager.Instance.transform);
+            var start = GameObject.Find("Scene/GameManager/LevelManager/Level 1/StartLocation").transform;
+            start.position = new Vector3(7, 0, -2);
+            RunUntil(() => GameManager.Instance.currentGameState is GameState_MainMenu);
+            tips.gameObject.SetActive(false);
+            UnityHost.Click("UIB - Play");
+            RunUntil(() => tips.gameObject.activeSelf);
+            TutorialManager.Instance.NextStep();
+            RunUntil(() => GameManager.Instance.levelInProgress);
+            Assert.False(tips.gameObject.activeSelf);
+            Assert.True(AvatarManager.Instance.currentAvatar.transform.position == start.position);
         }
     }
 }
