@@ -80,6 +80,58 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
+        public void MainMenuButtonsNavigateToSettingsLeaderboardAndLoadSlotsAndBack()
+        {
+            var game = new GameObject("GameManager");
+            game.AddComponent<Serializer>();
+            game.AddComponent<Saver>();
+            game.AddComponent<SaveManager>();
+            var canvas = new GameObject("MasterCanvas");
+            canvas.SetActive(false);
+            var menu = AddScreen<MainMenuScreen>(canvas, "MainMenuScreen", false);
+            foreach (var name in new[] { "Play", "Settings", "Leaderboard", "SelectSaveSlot" }) AddButton(menu.gameObject, "UIB - " + name);
+            var load = menu.transform.Find("UIB - SelectSaveSlot").gameObject.AddComponent<UIButton>();
+            load.onClickNavigation.show.Add(new NavigationPointer("Scene0", "SlotSaveSlotsScreen"));
+            var settings = AddScreen<SettingsScreen>(canvas, "SettingsScreen");
+            var leaderboard = AddScreen<UIScreen>(canvas, "LeaderboardScreen");
+            var slots = AddScreen<SlotSaveSlotsScreen>(canvas, "SlotSaveSlotsScreen");
+            slots.isSaveScreen = true;
+            canvas.AddComponent<MasterCanvasDoozyUI>();
+            canvas.SetActive(true);
+            UnityHost.Step();
+            UnityHost.Click("UIB - SelectSaveSlot");
+            Assert.True(slots.isVisible);
+            Assert.False(slots.isSaveScreen);
+
+            UnityHost.Click("UIB - Settings");
+            Assert.True(settings.isVisible);
+            Assert.False(menu.gameObject.activeSelf);
+            DoozyUI.UIManager.BackButtonEvent();
+            Assert.True(menu.isVisible && !settings.isVisible);
+            UnityHost.Click("UIB - Leaderboard");
+            Assert.True(leaderboard.isVisible && !menu.isVisible);
+            DoozyUI.UIManager.BackButtonEvent();
+            Assert.True(menu.isVisible && !leaderboard.isVisible);
+        }
+
+        [Fact]
+        public void VRCanvasTurnsToAWorldSpacePointerCanvasWhenAHeadsetSetupIsApplied()
+        {
+            var vr = Make<VRManager>();
+            var go = new GameObject("HudCanvas");
+            var canvas = go.AddComponent<Canvas>();
+            var pointerCanvas = go.AddComponent<VRTK.VRTK_UICanvas>();
+            go.AddComponent<VRCanvas>();
+            UnityHost.Step();
+            Assert.False(pointerCanvas.enabled);
+            vr.ApplySetup(VRSetupType.STEAM);
+            Assert.Equal(RenderMode.WorldSpace, canvas.renderMode);
+            Assert.True(pointerCanvas.enabled);
+            vr.ApplySetup(VRSetupType.NONE);
+            Assert.False(pointerCanvas.enabled);
+        }
+
+        [Fact]
         public void DialogShowsTextPassesTheInputToItsActionAndEveryButtonClosesIt()
         {
             var canvas = new GameObject("MasterCanvas");
@@ -249,6 +301,32 @@ namespace TELVEZO.Tests
             next.target = new GameObject("PlayArea2").transform;
             UnityHost.Step();
             Assert.Equal(new Vector3(0.5f, 0f, 0.25f), next.target.localPosition);
+        }
+
+        [Fact]
+        public void TipScreenShowsATipFromTheNewsEachTimeAndHidesAfterTenSeconds()
+        {
+            Make<GameData>().gameNews = new List<TitleNewsBase>
+            {
+                new TitleNewsBase { type = TitleNewsType.Sale, text = "Half price" },
+                new TitleNewsBase { type = TitleNewsType.Tip, text = "Reload with the grip" },
+            };
+            var canvas = new GameObject("MasterCanvas");
+            var tips = AddScreen<TipScreen>(canvas, "TipScreen");
+            var label = new GameObject("Label").AddComponent<TextMeshProUGUI>();
+            label.transform.SetParent(tips.transform);
+            tips.textMeshText = label;
+            canvas.AddComponent<MasterCanvasDoozyUI>();
+            for (int i = 0; i < 2; i++)
+            {
+                label.text = "";
+                MasterCanvas.Instance.ShowScreen<TipScreen>();
+                Assert.Equal("Reload with the grip", label.text);
+                UnityHost.Run(9.9f, 0.1f);
+                Assert.True(tips.isVisible);
+                UnityHost.Run(0.2f, 0.1f);
+                Assert.False(tips.isVisible);
+            }
         }
 
         [Fact]
