@@ -560,10 +560,10 @@ namespace TELVEZO.Tests
             axe.isGrabbable = true;
             var blade = Child(axe.gameObject, "Blade");
             VRTK_ControllerEvents left = vr.controllerLeft.GetComponent<VRTK_ControllerEvents>(), right = vr.controllerRight.GetComponent<VRTK_ControllerEvents>();
-            vr.VibrateHandHoldingObject(blade, 0.8f, 0.5f, 0.01f);
+            vr.VibrateHandHoldingObject(axe.gameObject, 0.8f, 0.5f, 0.01f);
             Assert.Equal(0f, right.hapticStrength);
             axe.Grab(vr.controllerRight);
-            vr.VibrateHandHoldingObject(blade, 0.8f, 0.5f, 0.01f);
+            vr.VibrateHandHoldingObject(axe.gameObject, 0.8f, 0.5f, 0.01f);
             Assert.Equal(0.8f, right.hapticStrength);
             Assert.Equal(0f, left.hapticStrength);
             UnityHost.Run(0.6f);

@@ -16,8 +16,8 @@ namespace TELVEZO
         public GameObject controllerRight;
         public VRMovementType currentMovementType;
         public VRMovementType lastMovementType;
-        public float maxRigidbodyVelocity = 0.001f;
-        public float maxRigidbodAngularVelocity = 0.001f;
+        public float maxRigidbodyVelocity;
+        public float maxRigidbodAngularVelocity;
 
         protected List<VRSetup> setups = new List<VRSetup>();
 
@@ -51,38 +51,38 @@ namespace TELVEZO
             EventManager.ExecuteEvent(GameEventType.OnVRSetupChanged.ToString());
         }
 
+        /// <summary>
+        /// Which hand a controller, or an object on it, is: this manager's own controllers first, then the VR rig's.
+        /// </summary>
+        public SDK_BaseController.ControllerHand GetHand(GameObject controllerOrHand)
+        {
+            if (controllerLeft && controllerOrHand.transform.IsChildOf(controllerLeft.transform))
+            {
+                return SDK_BaseController.ControllerHand.Left;
+            }
+            if (controllerRight && controllerOrHand.transform.IsChildOf(controllerRight.transform))
+            {
+                return SDK_BaseController.ControllerHand.Right;
+            }
+            return VRTK_DeviceFinder.GetControllerHand(controllerOrHand);
+        }
+
+        /// <summary>
+        /// A haptic pulse on the controller that holds the object; nothing when it is not held.
+        /// </summary>
+        public void VibrateHandHoldingObject(GameObject heldObject, float strength, float duration, float interval)
+        {
+            var interactable = heldObject.GetComponent<VRTK_InteractableObject>();
+            if (interactable && interactable.IsGrabbed())
+            {
+                VRTK_ControllerHaptics.TriggerHapticPulse(VRTK_ControllerReference.GetControllerReference(interactable.GetGrabbingObject()), strength, duration, interval);
+            }
+        }
+
         public void SetMovementType(VRMovementType type)
         {
             lastMovementType = currentMovementType;
             currentMovementType = type;
-        }
-
-        /// <summary>
-        /// Which hand a controller object is: one of this manager's controllers, else as the VRTK rig knows it.
-        /// </summary>
-        public SDK_BaseController.ControllerHand GetHand(GameObject controller)
-        {
-            if (controller == controllerLeft)
-            {
-                return SDK_BaseController.ControllerHand.Left;
-            }
-            if (controller == controllerRight)
-            {
-                return SDK_BaseController.ControllerHand.Right;
-            }
-            return VRTK_DeviceFinder.GetControllerHand(controller);
-        }
-
-        /// <summary>
-        /// Vibrates the controller that holds the object, if any holds it.
-        /// </summary>
-        public void VibrateHandHoldingObject(GameObject heldObject, float strength, float duration, float pulseInterval)
-        {
-            var interactable = heldObject.GetComponentInParent<VRTK_InteractableObject>();
-            if (interactable && interactable.IsGrabbed())
-            {
-                VRTK_ControllerHaptics.TriggerHapticPulse(VRTK_ControllerReference.GetControllerReference(interactable.GetGrabbingObject()), strength, duration, pulseInterval);
-            }
         }
     }
 }
