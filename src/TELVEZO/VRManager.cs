@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using VRTK;
 
 namespace TELVEZO
 {
@@ -15,6 +16,8 @@ namespace TELVEZO
         public GameObject controllerRight;
         public VRMovementType currentMovementType;
         public VRMovementType lastMovementType;
+        public float maxRigidbodyVelocity;
+        public float maxRigidbodAngularVelocity;
 
         protected List<VRSetup> setups = new List<VRSetup>();
 
@@ -46,6 +49,34 @@ namespace TELVEZO
             }
             DebugLogger.Log("VR Setup " + type, GetType().Name);
             EventManager.ExecuteEvent(GameEventType.OnVRSetupChanged.ToString());
+        }
+
+        /// <summary>
+        /// Which hand a controller, or an object on it, is: this manager's own controllers first, then the VR rig's.
+        /// </summary>
+        public SDK_BaseController.ControllerHand GetHand(GameObject controllerOrHand)
+        {
+            if (controllerLeft && controllerOrHand.transform.IsChildOf(controllerLeft.transform))
+            {
+                return SDK_BaseController.ControllerHand.Left;
+            }
+            if (controllerRight && controllerOrHand.transform.IsChildOf(controllerRight.transform))
+            {
+                return SDK_BaseController.ControllerHand.Right;
+            }
+            return VRTK_DeviceFinder.GetControllerHand(controllerOrHand);
+        }
+
+        /// <summary>
+        /// A haptic pulse on the controller that holds the object; nothing when it is not held.
+        /// </summary>
+        public void VibrateHandHoldingObject(GameObject heldObject, float strength, float duration, float interval)
+        {
+            var interactable = heldObject.GetComponent<VRTK_InteractableObject>();
+            if (interactable && interactable.IsGrabbed())
+            {
+                VRTK_ControllerHaptics.TriggerHapticPulse(VRTK_ControllerReference.GetControllerReference(interactable.GetGrabbingObject()), strength, duration, interval);
+            }
         }
 
         public void SetMovementType(VRMovementType type)

@@ -30,7 +30,7 @@ namespace VRTK
         void Start() { if (VRTK_SDKManager.GetLoadedSDKSetup()) ModelReady(); }
 
         internal void ModelReady() { if (VRTK_ControllerReference.GetControllerReference(gameObject).model) Raise(ControllerModelAvailable); }
-        internal void Pulse(float strength, float duration) { pulseStrength = strength; pulseEnd = Time.time + duration; }
+        internal void Pulse(float strength, float duration) { pulseStrength = Mathf.Clamp01(strength); pulseEnd = Time.time + duration; }
 
         void Raise(ControllerInteractionEventHandler handler) =>
             handler?.Invoke(this, new ControllerInteractionEventArgs { controllerReference = VRTK_ControllerReference.GetControllerReference(gameObject), touchpadAxis = touchpadAxis });
@@ -38,7 +38,7 @@ namespace VRTK
 
     public static class VRTK_ControllerHaptics
     {
-        /// Vibrates the referenced controller at the given strength for the duration (game time).
+        /// Vibrates the referenced controller at the given strength (0 to 1) for the duration (game time).
         public static void TriggerHapticPulse(VRTK_ControllerReference controllerReference, float strength, float duration, float pulseInterval)
         {
             var alias = controllerReference?.scriptAlias;
