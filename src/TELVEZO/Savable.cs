@@ -37,8 +37,21 @@ namespace TELVEZO
             get { return GetType().Name; }
         }
 
+        /// <summary>
+        /// In a scene with no SaveManager nothing is saved.
+        /// </summary>
         protected virtual void Start()
         {
+            SaveManager saveManager = SingletonInstance<SaveManager>.Instance;
+            if (!saveManager || GetOwner() != null) { return; }
+            if (!(this is ISavableContainer))
+            {
+                saveManager.SpawnedObject(this);
+            }
+            if (GetOwner() == null)
+            {
+                saveManager.RegisterSavable(this);
+            }
         }
 
         public virtual void SetOwner(ISavableContainer s)
@@ -81,6 +94,11 @@ namespace TELVEZO
             if (!unloading && owner != null)
             {
                 owner.DestroyedSavable(this);
+            }
+            SaveManager saveManager = SingletonInstance<SaveManager>.Instance;
+            if (saveManager)
+            {
+                saveManager.UnregisterSavable(this);
             }
         }
     }

@@ -14,6 +14,7 @@ namespace TELVEZO
             SetData(index, screen);
             SetLabel(this, info != null ? info.GetSaveTimeString() + "  " + info.GetCompletionPercentString() : "Empty");
             button.interactable = isSaveScreen || info != null;
+            gameObject.SetActive(true);
         }
 
         /// <summary>
