@@ -10,7 +10,7 @@ namespace TELVEZO
   {
     protected override void DisplaySlots()
     {
-      // n is read once, so levels 0 to n - 1 are shown; a limit of 3 shows slots 0, 1 and 2. The
+      // n is read once, so levels 1 to n are shown; a limit of 3 shows slots 0, 1 and 2. The
       // test i < n inside is always true.
       for (int n = SingletonInstance<PlayerStatusManager>.Instance.maxUnlockedLevel, i = 0; i < n; i++)
       {
@@ -25,9 +25,9 @@ namespace TELVEZO
 
     public override void SelectSlot(int slot)
     {
-      SingletonInstance<PlayerStatusManager>.Instance.level = slot;
-      // The level name is the slot number as text, so slot 2 loads the level named "2".
-      SingletonInstance<LevelManager>.Instance.SetlevelName(string.Format("{0}", slot));
+      // Levels are numbered from 1, so slot 0 loads the level named "1".
+      SingletonInstance<PlayerStatusManager>.Instance.level = slot + 1;
+      SingletonInstance<LevelManager>.Instance.SetlevelName(string.Format("{0}", slot + 1));
 
       // Play game with selected level.
       SingletonInstance<GameManager>.Instance.Play();
