@@ -16,6 +16,7 @@ namespace TELVEZO.Host
     {
         public static GameObject Build(int levelCount = 3)
         {
+            Title.Fill();
             var root = new GameObject("Scene");
             root.SetActive(false);
             var camera = Child(root, "Main Camera");
@@ -27,12 +28,15 @@ namespace TELVEZO.Host
             game.AddComponent<GameState_GameOver>().deleteSavedGameOnGameOver = false;
             Child(game, "HeadsetFade").AddComponent<VRTK_HeadsetFade>();
             Child(game, "UIManager").AddComponent<UIManager>();
-            Child(game, "BackendManager").AddComponent<BackendManager>();
+            Child(game, "BackendManager").AddComponent<BackendManagerPlayfab>();
             Child(game, "GameData").AddComponent<GameData>();
             Child(game, "PlayerManager").AddComponent<PlayerManager>();
             Child(game, "DataCache").AddComponent<DataCache>();
             Child(game, "WordValidator").AddComponent<WordValidator>();
             Child(game, "Serializer").AddComponent<Serializer>();
+            Child(game, "HighscoreManager").AddComponent<HighscoreManager>();
+            Child(game, "StoreManager").AddComponent<StoreManager>();
+            Child(game, "Store").AddComponent<PlayfabStore>().storeName = "Default";
             Child(game, "SoundManager").AddComponent<SoundManager>();
             Child(game, "TutorialManager").AddComponent<TutorialManager>();
             Child(game, "SettingsManager").AddComponent<SettingsManager>();
@@ -93,6 +97,9 @@ namespace TELVEZO.Host
             tips.textMeshText = Child(tips.gameObject, "Tip").AddComponent<TextMeshProUGUI>();
             var menu = Screen<MainMenuScreen>(canvas, "MainMenuScreen");
             foreach (var name in new[] { "Play", "NewGame", "ExitGame" }) Button(menu.gameObject, "UIB - " + name);
+            BuildStore(canvas, menu.gameObject);
+            // With no buttons the sign-in choice signs a new device in anonymously.
+            Screen<AuthModeSelectScreen>(canvas, "AuthModeSelectScreen");
             var gameScreen = Screen<GameScreen>(canvas, "GameScreen");
             var pause = Child(gameScreen.gameObject, "UIB - PauseMenu");
             pause.AddComponent<UIButton>();
@@ -105,6 +112,26 @@ namespace TELVEZO.Host
             dialog.confirmButton = Button(dialog.gameObject, "UIB - Confirm");
             dialog.denyButton = Button(dialog.gameObject, "UIB - Deny");
             canvas.AddComponent<MasterCanvasDoozyUI>();
+        }
+
+        /// <summary>
+        /// The store screen with a view for each item of the "Default" store ("UIB - Buy laser" buys it), opened by the
+        /// main menu's "UIB - Store" and closed by its "UIB - CloseStore".
+        /// </summary>
+        static void BuildStore(GameObject canvas, GameObject menu)
+        {
+            var store = Screen<StoreScreen>(canvas, "StoreScreen");
+            foreach (var sku in new[] { "laser", "shield", "fuel" })
+            {
+                var view = Child(store.gameObject, "Item " + sku).AddComponent<StoreItemView>();
+                view.itemSku = sku;
+                view.nameText = Child(view.gameObject, "Name").AddComponent<Text>();
+                view.priceText = Child(view.gameObject, "Price").AddComponent<Text>();
+                view.buyButton = Button(view.gameObject, "UIB - Buy " + sku);
+            }
+            Child(store.gameObject, "UIB - CloseStore").AddComponent<UIButton>().onClickNavigation.hide.Add(new NavigationPointer("Scene0", "StoreScreen"));
+            var open = Button(menu, "UIB - Store").gameObject.AddComponent<StoreButton>();
+            open.storeScreen = store;
         }
 
         static void BuildVR(GameObject game)

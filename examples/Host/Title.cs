@@ -5,13 +5,14 @@ using PlayFab.ClientModels;
 namespace TELVEZO.Host
 {
     /// <summary>
-    /// Fills the in-memory PlayFab title as the title's owner would: title data, a catalog with a "Default" and a
+    /// Fills a fresh in-memory PlayFab title as the title's owner would: title data, a catalog with a "Default" and a
     /// "Local" store, news with tips, a starting amount of the game's currency and a welcome coupon.
     /// </summary>
     public static class Title
     {
         public static void Fill()
         {
+            PlayFabTitle.Reset();
             PlayFabSettings.TitleId = "5EA1";
             PlayFabTitle.Data["MaxLevel"] = "10";
             PlayFabTitle.InitialCurrency["GC"] = 100;

@@ -712,6 +712,8 @@ namespace TELVEZO
                         return;
                     }
                 }
+                // Nothing cached: the offline login's loading entry is closed before the online paths are tried.
+                CallbackError(apiN);
             }
 
             //full login

@@ -90,7 +90,7 @@ protected Slot GetNextSlot(int slotNumber) //reqiures child position to be same 
     // Determine which view to use
     if (dynamicViewCreation)
     {
-        newView = Instantiate(prototype, prototype.transform.position, prototype.transform.rotation, prototype.transform.parent).GetComponentInChildren<Slot>();
+        newView = Instantiate(prototype, prototype.transform.position, prototype.transform.rotation, prototype.transform.parent).GetComponentInChildren<Slot>(true);
         dynamicViews.Add(newView);
     }
     else
