@@ -31,9 +31,9 @@ namespace TELVEZO.Host
                 new StoreItem { ItemId = "fuel", VirtualCurrencyPrices = { ["GC"] = 10 } },
             };
             PlayFabTitle.Stores["Local"] = new List<StoreItem> { new StoreItem { ItemId = "crate", VirtualCurrencyPrices = { ["GC"] = 25 } } };
-            PlayFabTitle.News.Add(new TitleNewsItem { NewsId = "1", Title = "Tip", Body = "Grab the shield power-up before a big wave." });
-            PlayFabTitle.News.Add(new TitleNewsItem { NewsId = "2", Title = "Tip", Body = "Fuel cells refill your boost." });
-            PlayFabTitle.News.Add(new TitleNewsItem { NewsId = "3", Title = "News", Body = "Season one has started." });
+            PlayFabTitle.News.Add(new TitleNewsItem { Title = "Tip", Body = "Grab the shield power-up before a big wave." });
+            PlayFabTitle.News.Add(new TitleNewsItem { Title = "Tip", Body = "Fuel cells refill your boost." });
+            PlayFabTitle.News.Add(new TitleNewsItem { Title = "News", Body = "Season one has started." });
             PlayFabTitle.Coupons["WELCOME"] = new List<string> { "crate" };
         }
     }

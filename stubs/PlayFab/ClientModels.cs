@@ -36,11 +36,11 @@ namespace PlayFab.ClientModels
     public class UserFacebookInfo { public string FacebookId; }
     public class UserSteamInfo { public string SteamId; }
     public class PlayerProfileModel { public string PlayerId, DisplayName; }
-    public class UserDataRecord { public string Value; public UserDataPermission? Permission; public DateTime LastUpdated; }
+    public class UserDataRecord { public string Value; public UserDataPermission? Permission; }
 
     public class CatalogItem
     {
-        public string ItemId, ItemClass, DisplayName, Description;
+        public string ItemId, DisplayName;
         public Dictionary<string, uint> VirtualCurrencyPrices = new Dictionary<string, uint>();
         public bool IsStackable;
         public CatalogItemConsumableInfo Consumable;
@@ -49,38 +49,36 @@ namespace PlayFab.ClientModels
     public class CatalogItemConsumableInfo { public uint? UsageCount; }
     public class CatalogItemContainerInfo { public List<string> ItemContents = new List<string>(); public Dictionary<string, uint> VirtualCurrencyContents = new Dictionary<string, uint>(); }
     public class StoreItem { public string ItemId; public Dictionary<string, uint> VirtualCurrencyPrices = new Dictionary<string, uint>(); }
-    public class TitleNewsItem { public string NewsId, Title, Body; public DateTime Timestamp; }
+    public class TitleNewsItem { public string Title, Body; public DateTime Timestamp; }
     public class ItemInstance
     {
-        public string ItemId, ItemInstanceId, ItemClass, DisplayName, UnitCurrency;
-        public uint UnitPrice;
+        public string ItemId, DisplayName;
         public int? RemainingUses;
-        public DateTime? PurchaseDate;
     }
     public class StatisticValue { public string StatisticName; public int Value; }
     public class StatisticUpdate { public string StatisticName; public int Value; }
     public class PlayerLeaderboardEntry { public string PlayFabId, DisplayName; public int Position, StatValue; public PlayerProfileModel Profile; }
 
     // Title data, catalog, stores, news
-    public class GetTitleDataRequest { public List<string> Keys; }
+    public class GetTitleDataRequest { }
     public class GetTitleDataResult { public Dictionary<string, string> Data; }
     public class GetCatalogItemsRequest { }
     public class GetCatalogItemsResult { public List<CatalogItem> Catalog; }
     public class GetStoreItemsRequest { public string StoreId; }
-    public class GetStoreItemsResult { public string StoreId; public List<StoreItem> Store; }
-    public class GetTitleNewsRequest { public int? Count; }
+    public class GetStoreItemsResult { public List<StoreItem> Store; }
+    public class GetTitleNewsRequest { }
     public class GetTitleNewsResult { public List<TitleNewsItem> News; }
 
     // Player data, inventory, statistics
     public class GetPlayerCombinedInfoRequest { public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
-    public class GetPlayerCombinedInfoResult { public string PlayFabId; public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
+    public class GetPlayerCombinedInfoResult { public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
     public class GetUserDataRequest { public List<string> Keys; }
     public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; public uint DataVersion; }
     public class UpdateUserDataRequest { public Dictionary<string, string> Data; public List<string> KeysToRemove; public UserDataPermission? Permission; }
     public class UpdateUserDataResult { public uint DataVersion; }
     public class GetUserInventoryRequest { }
     public class GetUserInventoryResult { public List<ItemInstance> Inventory; public Dictionary<string, int> VirtualCurrency; }
-    public class GetPlayerStatisticsRequest { public List<string> StatisticNames; }
+    public class GetPlayerStatisticsRequest { }
     public class GetPlayerStatisticsResult { public List<StatisticValue> Statistics; }
     public class UpdatePlayerStatisticsRequest { public List<StatisticUpdate> Statistics; }
     public class UpdatePlayerStatisticsResult { }
@@ -91,7 +89,7 @@ namespace PlayFab.ClientModels
     public class PurchaseItemRequest { public string ItemId, VirtualCurrency, StoreId; public int Price; }
     public class PurchaseItemResult { public List<ItemInstance> Items; }
     public class UnlockContainerItemRequest { public string ContainerItemId; }
-    public class UnlockContainerItemResult { public string UnlockedItemInstanceId; public List<ItemInstance> GrantedItems; public Dictionary<string, uint> VirtualCurrency; }
+    public class UnlockContainerItemResult { public List<ItemInstance> GrantedItems; }
     public class ValidateGooglePlayPurchaseRequest { public string ReceiptJson, Signature; }
     public class ValidateGooglePlayPurchaseResult { }
     public class ValidateIOSReceiptRequest { public string ReceiptData; }
@@ -109,7 +107,7 @@ namespace PlayFab.ClientModels
     public class ExecuteCloudScriptResult { public string FunctionName; public object FunctionResult; public ScriptExecutionError Error; }
     public class WriteClientPlayerEventRequest { public string EventName; public Dictionary<string, object> Body; }
     public class WriteTitleEventRequest { public string EventName; public Dictionary<string, object> Body; }
-    public class WriteEventResponse { public string EventId; }
+    public class WriteEventResponse { }
 
     // Sign-in
     public class LoginWithCustomIDRequest { public string TitleId, CustomId; public bool? CreateAccount; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
@@ -119,13 +117,13 @@ namespace PlayFab.ClientModels
     public class LoginWithEmailAddressRequest { public string TitleId, Email, Password; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
     public class LoginWithFacebookRequest { public string TitleId, AccessToken; public bool? CreateAccount; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
     public class LoginWithSteamRequest { public string TitleId, SteamTicket; public bool? CreateAccount; public GetPlayerCombinedInfoRequestParams InfoRequestParameters; }
-    public class LoginResult { public string PlayFabId, SessionTicket; public bool NewlyCreated; public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
+    public class LoginResult { public GetPlayerCombinedInfoResultPayload InfoResultPayload; }
 
     // Account management
     public class RegisterPlayFabUserRequest { public string TitleId, Username, DisplayName, Email, Password; }
-    public class RegisterPlayFabUserResult { public string PlayFabId, SessionTicket, Username; }
+    public class RegisterPlayFabUserResult { }
     public class AddUsernamePasswordRequest { public string Username, Email, Password; }
-    public class AddUsernamePasswordResult { public string Username; }
+    public class AddUsernamePasswordResult { }
     public class SendAccountRecoveryEmailRequest { public string TitleId, Email; }
     public class SendAccountRecoveryEmailResult { }
     public class LinkFacebookAccountRequest { public string AccessToken; public bool? ForceLink; }

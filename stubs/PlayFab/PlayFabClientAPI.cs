@@ -27,7 +27,6 @@ namespace PlayFab
     public class PlayFabError
     {
         public string ApiEndpoint;
-        public int HttpCode = 400;
         public PlayFabErrorCode Error;
         public string ErrorMessage;
         public string GenerateErrorReport() => ApiEndpoint + ": " + ErrorMessage;
@@ -89,60 +88,57 @@ namespace PlayFab
         static void Require(bool ok, PlayFabErrorCode code, string message) { if (!ok) throw new Fail(code, message); }
 
         // ---- sign-in ----
-        static void Login(string api, string titleId, Func<PlayFabTitle.Account, bool> match, bool create, Action<PlayFabTitle.Account> claim,
+        static void Login(string api, string titleId, string key, Func<PlayFabTitle.Account, bool> match, bool create, Action<PlayFabTitle.Account> claim,
             GetPlayerCombinedInfoRequestParams info, Action<LoginResult> ok, ErrorCallback fail, Action<PlayFabTitle.Account> password = null)
         {
             Answer(api, () =>
             {
                 Require(!string.IsNullOrEmpty(titleId ?? PlayFabSettings.TitleId), PlayFabErrorCode.InvalidTitleId, "Must have PlayFabSettings.TitleId set to call this method");
+                Require(!string.IsNullOrEmpty(key), PlayFabErrorCode.InvalidParams, "The sign-in identifier is required");
                 var account = PlayFabTitle.accounts.FirstOrDefault(match);
-                bool created = account == null && create;
                 Require(account != null || create, PlayFabErrorCode.AccountNotFound, "User not found");
-                if (created) claim(account = PlayFabTitle.NewAccount());
-                if (password != null) password(account);
-                return SignIn(account, created, info);
+                if (account == null) claim(account = PlayFabTitle.NewAccount());
+                password?.Invoke(account);
+                return SignIn(account, info);
             }, ok, fail, false);
         }
 
-        static LoginResult SignIn(PlayFabTitle.Account account, bool created, GetPlayerCombinedInfoRequestParams info)
+        static LoginResult SignIn(PlayFabTitle.Account account, GetPlayerCombinedInfoRequestParams info)
         {
             player = account;
             session = account.id + "-" + Guid.NewGuid().ToString("N");
-            return new LoginResult { PlayFabId = account.id, SessionTicket = session, NewlyCreated = created, InfoResultPayload = Combined(account, info) };
+            return new LoginResult { InfoResultPayload = Combined(account, info) };
         }
 
-        public static void LoginWithCustomID(LoginWithCustomIDRequest r, Action<LoginResult> ok, ErrorCallback fail)
-        {
-            if (string.IsNullOrEmpty(r.CustomId)) Reject("LoginWithCustomID", PlayFabErrorCode.InvalidParams, "CustomId is required", ok, fail);
-            else Login("LoginWithCustomID", r.TitleId, a => a.customId == r.CustomId, r.CreateAccount == true, a => a.customId = r.CustomId, r.InfoRequestParameters, ok, fail);
-        }
+        public static void LoginWithCustomID(LoginWithCustomIDRequest r, Action<LoginResult> ok, ErrorCallback fail) =>
+            Login("LoginWithCustomID", r.TitleId, r.CustomId, a => a.customId == r.CustomId, r.CreateAccount == true, a => a.customId = r.CustomId, r.InfoRequestParameters, ok, fail);
 
         public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest r, Action<LoginResult> ok, ErrorCallback fail) =>
-            Login("LoginWithAndroidDeviceID", r.TitleId, a => a.androidId == r.AndroidDeviceId, r.CreateAccount == true, a => a.androidId = r.AndroidDeviceId, r.InfoRequestParameters, ok, fail);
+            Login("LoginWithAndroidDeviceID", r.TitleId, r.AndroidDeviceId, a => a.androidId == r.AndroidDeviceId, r.CreateAccount == true, a => a.androidId = r.AndroidDeviceId, r.InfoRequestParameters, ok, fail);
 
         public static void LoginWithIOSDeviceID(LoginWithIOSDeviceIDRequest r, Action<LoginResult> ok, ErrorCallback fail) =>
-            Login("LoginWithIOSDeviceID", r.TitleId, a => a.iosId == r.DeviceId, r.CreateAccount == true, a => a.iosId = r.DeviceId, r.InfoRequestParameters, ok, fail);
+            Login("LoginWithIOSDeviceID", r.TitleId, r.DeviceId, a => a.iosId == r.DeviceId, r.CreateAccount == true, a => a.iosId = r.DeviceId, r.InfoRequestParameters, ok, fail);
 
         public static void LoginWithPlayFab(LoginWithPlayFabRequest r, Action<LoginResult> ok, ErrorCallback fail) =>
-            Login("LoginWithPlayFab", r.TitleId, a => a.username != null && string.Equals(a.username, r.Username, StringComparison.OrdinalIgnoreCase), false, null, r.InfoRequestParameters, ok, fail,
+            Login("LoginWithPlayFab", r.TitleId, r.Username, a => a.username != null && string.Equals(a.username, r.Username, StringComparison.OrdinalIgnoreCase), false, null, r.InfoRequestParameters, ok, fail,
                 a => Require(a.password == r.Password, PlayFabErrorCode.InvalidUsernameOrPassword, "Invalid username or password"));
 
         public static void LoginWithEmailAddress(LoginWithEmailAddressRequest r, Action<LoginResult> ok, ErrorCallback fail) =>
-            Login("LoginWithEmailAddress", r.TitleId, a => a.email != null && string.Equals(a.email, r.Email, StringComparison.OrdinalIgnoreCase), false, null, r.InfoRequestParameters, ok, fail,
+            Login("LoginWithEmailAddress", r.TitleId, r.Email, a => a.email != null && string.Equals(a.email, r.Email, StringComparison.OrdinalIgnoreCase), false, null, r.InfoRequestParameters, ok, fail,
                 a => Require(a.password == r.Password, PlayFabErrorCode.InvalidEmailOrPassword, "Invalid email address or password"));
 
         public static void LoginWithFacebook(LoginWithFacebookRequest r, Action<LoginResult> ok, ErrorCallback fail)
         {
             string fbUser = Facebook.Unity.FB.UserOfToken(r.AccessToken);
             if (fbUser == null) Reject("LoginWithFacebook", PlayFabErrorCode.InvalidFacebookToken, "Invalid Facebook access token", ok, fail);
-            else Login("LoginWithFacebook", r.TitleId, a => a.facebookId == fbUser, r.CreateAccount == true, a => a.facebookId = fbUser, r.InfoRequestParameters, ok, fail);
+            else Login("LoginWithFacebook", r.TitleId, fbUser, a => a.facebookId == fbUser, r.CreateAccount == true, a => a.facebookId = fbUser, r.InfoRequestParameters, ok, fail);
         }
 
         public static void LoginWithSteam(LoginWithSteamRequest r, Action<LoginResult> ok, ErrorCallback fail)
         {
             string steamUser = Steamworks.SteamLocalUser.UserOfTicket(r.SteamTicket);
             if (steamUser == null) Reject("LoginWithSteam", PlayFabErrorCode.InvalidSteamTicket, "Steam ticket could not be validated", ok, fail);
-            else Login("LoginWithSteam", r.TitleId, a => a.steamId == steamUser, r.CreateAccount == true, a => a.steamId = steamUser, r.InfoRequestParameters, ok, fail);
+            else Login("LoginWithSteam", r.TitleId, steamUser, a => a.steamId == steamUser, r.CreateAccount == true, a => a.steamId = steamUser, r.InfoRequestParameters, ok, fail);
         }
 
         // ---- account management ----
@@ -164,7 +160,8 @@ namespace PlayFab
             a.email = r.Email;
             a.password = r.Password;
             if (!string.IsNullOrEmpty(r.DisplayName)) a.displayName = r.DisplayName;
-            return new RegisterPlayFabUserResult { PlayFabId = a.id, Username = a.username, SessionTicket = SignIn(a, true, null).SessionTicket };
+            SignIn(a, null);
+            return new RegisterPlayFabUserResult();
         }, ok, fail, false);
 
         public static void AddUsernamePassword(AddUsernamePasswordRequest r, Action<AddUsernamePasswordResult> ok, ErrorCallback fail) => Answer("AddUsernamePassword", () =>
@@ -175,7 +172,7 @@ namespace PlayFab
             player.username = r.Username;
             player.email = r.Email;
             player.password = r.Password;
-            return new AddUsernamePasswordResult { Username = r.Username };
+            return new AddUsernamePasswordResult();
         }, ok, fail);
 
         public static void SendAccountRecoveryEmail(SendAccountRecoveryEmailRequest r, Action<SendAccountRecoveryEmailResult> ok, ErrorCallback fail) => Answer("SendAccountRecoveryEmail", () =>
@@ -267,7 +264,7 @@ namespace PlayFab
 
         // ---- title data, catalog, stores, news ----
         public static void GetTitleData(GetTitleDataRequest r, Action<GetTitleDataResult> ok, ErrorCallback fail) =>
-            Answer("GetTitleData", () => new GetTitleDataResult { Data = PlayFabTitle.Data.Where(d => r.Keys == null || r.Keys.Contains(d.Key)).ToDictionary(d => d.Key, d => d.Value) }, ok, fail);
+            Answer("GetTitleData", () => new GetTitleDataResult { Data = new Dictionary<string, string>(PlayFabTitle.Data) }, ok, fail);
 
         public static void GetCatalogItems(GetCatalogItemsRequest r, Action<GetCatalogItemsResult> ok, ErrorCallback fail) =>
             Answer("GetCatalogItems", () => new GetCatalogItemsResult { Catalog = PlayFabTitle.Catalog.ToList() }, ok, fail);
@@ -275,15 +272,15 @@ namespace PlayFab
         public static void GetStoreItems(GetStoreItemsRequest r, Action<GetStoreItemsResult> ok, ErrorCallback fail) => Answer("GetStoreItems", () =>
         {
             Require(r.StoreId != null && PlayFabTitle.Stores.ContainsKey(r.StoreId), PlayFabErrorCode.StoreNotFound, "Store not found: " + r.StoreId);
-            return new GetStoreItemsResult { StoreId = r.StoreId, Store = PlayFabTitle.Stores[r.StoreId].ToList() };
+            return new GetStoreItemsResult { Store = PlayFabTitle.Stores[r.StoreId].ToList() };
         }, ok, fail);
 
         public static void GetTitleNews(GetTitleNewsRequest r, Action<GetTitleNewsResult> ok, ErrorCallback fail) =>
-            Answer("GetTitleNews", () => new GetTitleNewsResult { News = PlayFabTitle.News.OrderByDescending(n => n.Timestamp).Take(r.Count ?? 10).ToList() }, ok, fail);
+            Answer("GetTitleNews", () => new GetTitleNewsResult { News = PlayFabTitle.News.OrderByDescending(n => n.Timestamp).ToList() }, ok, fail);
 
         // ---- player data, inventory, statistics ----
         public static void GetPlayerCombinedInfo(GetPlayerCombinedInfoRequest r, Action<GetPlayerCombinedInfoResult> ok, ErrorCallback fail) =>
-            Answer("GetPlayerCombinedInfo", () => new GetPlayerCombinedInfoResult { PlayFabId = player.id, InfoResultPayload = Combined(player, r.InfoRequestParameters) }, ok, fail);
+            Answer("GetPlayerCombinedInfo", () => new GetPlayerCombinedInfoResult { InfoResultPayload = Combined(player, r.InfoRequestParameters) }, ok, fail);
 
         public static void GetUserData(GetUserDataRequest r, Action<GetUserDataResult> ok, ErrorCallback fail) =>
             Answer("GetUserData", () => new GetUserDataResult { Data = player.data.Where(d => r.Keys == null || r.Keys.Contains(d.Key)).ToDictionary(d => d.Key, d => d.Value), DataVersion = player.dataVersion }, ok, fail);
@@ -292,7 +289,7 @@ namespace PlayFab
         {
             foreach (var d in r.Data ?? new Dictionary<string, string>())
                 if (d.Value == null) player.data.Remove(d.Key);
-                else player.data[d.Key] = new UserDataRecord { Value = d.Value, Permission = r.Permission ?? UserDataPermission.Private, LastUpdated = DateTime.UtcNow };
+                else player.data[d.Key] = new UserDataRecord { Value = d.Value, Permission = r.Permission ?? UserDataPermission.Private };
             foreach (var k in r.KeysToRemove ?? new List<string>()) player.data.Remove(k);
             return new UpdateUserDataResult { DataVersion = ++player.dataVersion };
         }, ok, fail);
@@ -301,7 +298,7 @@ namespace PlayFab
             Answer("GetUserInventory", () => new GetUserInventoryResult { Inventory = player.inventory.ToList(), VirtualCurrency = new Dictionary<string, int>(player.currency) }, ok, fail);
 
         public static void GetPlayerStatistics(GetPlayerStatisticsRequest r, Action<GetPlayerStatisticsResult> ok, ErrorCallback fail) => Answer("GetPlayerStatistics", () =>
-            new GetPlayerStatisticsResult { Statistics = player.stats.Where(s => r.StatisticNames == null || r.StatisticNames.Contains(s.Key)).Select(s => new StatisticValue { StatisticName = s.Key, Value = s.Value }).ToList() }, ok, fail);
+            new GetPlayerStatisticsResult { Statistics = player.stats.Select(s => new StatisticValue { StatisticName = s.Key, Value = s.Value }).ToList() }, ok, fail);
 
         public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest r, Action<UpdatePlayerStatisticsResult> ok, ErrorCallback fail) => Answer("UpdatePlayerStatistics", () =>
         {
@@ -313,13 +310,9 @@ namespace PlayFab
         // ---- economy ----
         static CatalogItem CatalogItemOf(string itemId) => PlayFabTitle.Catalog.FirstOrDefault(c => c.ItemId == itemId) ?? throw new Fail(PlayFabErrorCode.ItemNotFound, "Item not found: " + itemId);
 
-        static ItemInstance Grant(CatalogItem item, string currency = null, uint price = 0)
+        static ItemInstance Grant(CatalogItem item)
         {
-            var instance = new ItemInstance
-            {
-                ItemId = item.ItemId, ItemInstanceId = Guid.NewGuid().ToString("N").Substring(0, 16), ItemClass = item.ItemClass, DisplayName = item.DisplayName,
-                RemainingUses = (int?)item.Consumable?.UsageCount, PurchaseDate = DateTime.UtcNow, UnitCurrency = currency, UnitPrice = price,
-            };
+            var instance = new ItemInstance { ItemId = item.ItemId, DisplayName = item.DisplayName, RemainingUses = (int?)item.Consumable?.UsageCount };
             player.inventory.Add(instance);
             return instance;
         }
@@ -339,13 +332,13 @@ namespace PlayFab
             Require(r.Price == price, PlayFabErrorCode.WrongPrice, "Price does not match the item's price " + price);
             Require(player.currency.TryGetValue(r.VirtualCurrency, out int balance) && balance >= price, PlayFabErrorCode.InsufficientFunds, "Insufficient funds");
             player.currency[r.VirtualCurrency] = balance - (int)price;
-            return new PurchaseItemResult { Items = new List<ItemInstance> { Grant(item, r.VirtualCurrency, price) } };
+            return new PurchaseItemResult { Items = new List<ItemInstance> { Grant(item) } };
         }, ok, fail);
 
         public static void RedeemCoupon(RedeemCouponRequest r, Action<RedeemCouponResult> ok, ErrorCallback fail) => Answer("RedeemCoupon", () =>
         {
             Require(r.CouponCode != null && PlayFabTitle.Coupons.ContainsKey(r.CouponCode), PlayFabErrorCode.CouponCodeNotFound, "Coupon code not found");
-            var granted = PlayFabTitle.Coupons[r.CouponCode].Select(CatalogItemOf).ToList().Select(i => Grant(i)).ToList();
+            var granted = PlayFabTitle.Coupons[r.CouponCode].Select(CatalogItemOf).ToList().Select(Grant).ToList();
             PlayFabTitle.Coupons.Remove(r.CouponCode);
             return new RedeemCouponResult { GrantedItems = granted };
         }, ok, fail);
@@ -356,9 +349,9 @@ namespace PlayFab
             var contents = CatalogItemOf(owned.ItemId).Container ?? throw new Fail(PlayFabErrorCode.InvalidParams, "Not a container: " + r.ContainerItemId);
             if (owned.RemainingUses > 1) owned.RemainingUses--;
             else player.inventory.Remove(owned);
-            var granted = contents.ItemContents.Select(CatalogItemOf).ToList().Select(i => Grant(i)).ToList();
+            var granted = contents.ItemContents.Select(CatalogItemOf).ToList().Select(Grant).ToList();
             foreach (var vc in contents.VirtualCurrencyContents) player.currency[vc.Key] = player.currency.GetValueOrDefault(vc.Key) + (int)vc.Value;
-            return new UnlockContainerItemResult { UnlockedItemInstanceId = owned.ItemInstanceId, GrantedItems = granted, VirtualCurrency = new Dictionary<string, uint>(contents.VirtualCurrencyContents) };
+            return new UnlockContainerItemResult { GrantedItems = granted };
         }, ok, fail);
 
         // No store account or receipt service is reachable here: no receipt is ever found paid.
@@ -404,7 +397,7 @@ namespace PlayFab
         {
             Require(!string.IsNullOrEmpty(name) && name.Length <= 64 && name.All(c => char.IsLetterOrDigit(c) || c == '_'), PlayFabErrorCode.InvalidParams, "EventName must be 1 to 64 letters, digits or underscores");
             PlayFabTitle.Events.Add((playFabId, name, body));
-            return new WriteEventResponse { EventId = Guid.NewGuid().ToString("N") };
+            return new WriteEventResponse();
         }
     }
 }
