@@ -119,5 +119,78 @@ namespace TELVEZO.Tests
             Assert.Null(stool.GetComponent<MeshRenderer>().sharedMaterial);
             Assert.True(fire != null);
         }
-    }
+    
+        [Fact]
+        public void TesterHarvestsWhatItPointsAtWithItsTypeDropsOnDeathAndRemovesTheRock()
+        {
+            Make<SoundManager>();
+            var stone = Prefab("Stone", g => g.AddComponent<BoxCollider>());
+            var boulder = Scene("Boulder", g =>
+            {
+                var rock = g.AddComponent<HarvestableMineable>();
+                rock.resourceAmount = 10;
+                rock.removeTime = 5;
+                rock.hitSFX = new[] { AudioClip.Create("Clang", 44100, 1, 44100, false) };
+                g.AddComponent<BoxCollider>();
+                Child(g, "StoneDrop").AddComponent<HarvestableDropResource>().prefab = stone;
+            });
+            boulder.transform.position = new Vector3(0f, 0f, 5f);
+            var tester = Scene("Player", g => { g.AddComponent<HarvestabeTester>().layers = ~0; Child(g, "Camera").AddComponent<Camera>(); }).GetComponent<HarvestabeTester>();
+            void Click() { UnityHost.Run(1.1f); UnityHost.Press("Mouse0"); UnityHost.Step(); UnityHost.Release("Mouse0"); }
+
+            Click();
+            Assert.NotNull(GameObject.Find("One shot audio"));
+            UnityHost.Step();
+            tester.type = ResourceType.ROCK;
+            tester.dmg = 6;
+            Click();
+            Assert.Null(GameObject.Find("Stone(Clone)"));
+            Click();
+            Assert.NotNull(GameObject.Find("Stone(Clone)"));
+            Assert.True(boulder != null);
+            UnityHost.Run(5f);
+            Assert.True(boulder == null);
+        }
+
+        [Fact]
+        public void KilledAnimalHarvestsAllOnceAndDropsItsMeat()
+        {
+            var meat = Prefab("Meat", g => g.AddComponent<BoxCollider>());
+            var deer = Scene("Deer", g =>
+            {
+                g.AddComponent<ObjectStatGenericHealth>();
+                g.AddComponent<HarvestabeKillable>().resourceAmount = 40;
+                Child(g, "MeatDrop").AddComponent<HarvestableDropResource>().prefab = meat;
+            });
+            var health = deer.GetComponent<IDamagable>();
+            deer.GetComponent<HarvestabeKillable>().Harvest(10, ResourceType.FOOD, Vector3.zero);
+            Assert.Equal(30f, health.currentHealth);
+            UnityHost.Run(1.1f);
+            health.Kill();
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<BoxCollider>());
+            Assert.Equal(0f, health.currentHealth);
+            health.Kill();
+            UnityHost.Run(26f, 0.5f);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<BoxCollider>());
+            Assert.True(deer == null);
+        }
+
+        [Fact]
+        public void DrinkingWaterAtTheMouthRaisesHydrationOnlyDuringALevel()
+        {
+            var mouth = Scene("Mouth", g => { g.AddComponent<MouthTrigger>(); g.AddComponent<SphereCollider>().isTrigger = true; });
+            var lake = Scene("Lake", g => g.AddComponent<BoxCollider>());
+            lake.tag = "Water";
+            PlayLevel();
+            var hydration = Scene("Hydration", g => { var stat = g.AddComponent<PlayerStat>(); stat.statName = PlayerStatDefinitions.hydration; stat.maxValue = 100; stat.startingValue = 10; });
+            PlayerStatusManager.Instance.AddStat(hydration.GetComponent<PlayerStat>());
+            hydration.GetComponent<PlayerStat>().value = 10;
+            UnityHost.Contact(mouth.GetComponent<Collider>(), lake.GetComponent<Collider>());
+            Assert.Equal(35f, hydration.GetComponent<PlayerStat>().value);
+            GameManager.Instance.QuitGame();
+            RunUntil(() => !GameManager.Instance.levelInProgress);
+            UnityHost.Contact(mouth.GetComponent<Collider>(), lake.GetComponent<Collider>());
+            Assert.Equal(35f, hydration.GetComponent<PlayerStat>().value);
+        }
+}
 }

@@ -73,6 +73,8 @@ namespace TELVEZO.SurvivalSystem
                         // Needs a Rigidbody on the point, or the joint connects to the world.
                         fixJoint.connectedBody = pickablePoints[i].GetComponent<Rigidbody>();
                         spawnedPickables.Add(pick);
+                        // The pickable learns its tree, so picking it takes it off the tree's list.
+                        pick.GetComponent<IConsumable>()?.GenerateFood(this);
                     }
                 }
             }
