@@ -1,76 +1,140 @@
 using System.Collections.Generic;
 using System.Linq;
+using TELVEZO.Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace TELVEZO.Tests
 {
     /// <summary>
-    /// Multiplayer: rooms on the in-memory server, room events, the lobby and the match.
+    /// Multiplayer: rooms on the in-memory server, the room list, the match's start and end, spawning for the room.
     /// </summary>
     public class MultiplayerTests : GameTest
     {
-        static MultiplayerConnection Connected(string name)
+        static NetworkManager network => NetworkManager.Instance;
+        static GameManager game => GameManager.Instance;
+
+        /// The example host's scene with the game's transport and a two-player match set up on its NetworkManager,
+        /// run to the main menu; player 0 starts at the second start as the second avatar, player 1 at the first as the first.
+        static void MultiplayerScene()
         {
-            var connection = Make<MultiplayerConnection>(name);
-            connection.Connect();
+            Scene.Build();
+            var config = network.GetComponent<MultiplayerGameConfig>().config;
+            config.spawnPositions.Reverse();
+            config.avatarPrefabs.Reverse();
+            for (int i = 0; i < 2; i++) AvatarManager.Instance.multiplayerStartingLocations[i].position = new Vector3(10 * i, 0, 5);
+            RunUntil(() => game.currentGameState is GameState_MainMenu);
+        }
+
+        /// Another player's connection: its game runs elsewhere, so no NetworkManager hears it.
+        static MultiplayerConnection Guest(string name)
+        {
+            var guest = Make<MultiplayerConnection>(name);
+            guest.Connect();
             UnityHost.Step();
-            return connection;
+            return guest;
+        }
+
+        /// The host opens multiplayer and creates a room; a guest's quick play joins it, which starts the match.
+        static MultiplayerConnection StartMatch(List<int> guestHeard)
+        {
+            MultiplayerScene();
+            var screen = MasterCanvas.Instance.GetScreen<MultiplayerPlaySelectScreen>();
+            game.PlayMultiplayer();
+            var guest = Guest("Guest");
+            guest.OnRoomEvent += (code, data) => guestHeard.Add(code);
+            UnityHost.Click("UIB - CreateRoom");
+            UnityHost.Step();
+            guest.JoinRandomRoom();
+            RunUntil(() => game.levelInProgress);
+            return guest;
         }
 
         [Fact]
-        public void TwoConnectionsMeetInARoomAndBothHearItsEvents()
+        public void TwoConnectionsMeetInARoomAndEnoughPlayersStartTheMatchForTheRoom()
         {
-            var host = Connected("Host");
-            var guest = Connected("Guest");
-            Assert.Equal(NetworkState.IN_LOBBY, guest.state);
-            host.JoinRoom("", "");
-            UnityHost.Step();
-            guest.JoinRandomRoom();
-            UnityHost.Step();
-            Assert.Equal(NetworkState.ROOM_JOINED, guest.state);
-            Assert.True(host.isServer);
+            var guestHeard = new List<int>();
+            var guest = StartMatch(guestHeard);
+            Assert.True(network.isServer);
             Assert.False(guest.isServer);
+            Assert.Equal(new[] { 0, 1 }, network.connectedPlayers.Select(p => p.index));
+            Assert.Same(network.myPlayer, network.serverPlayer);
+            Assert.Equal("MultiplayerAvatar 1(Clone)", AvatarManager.Instance.currentAvatar.name);
+            Assert.Equal(new Vector3(10, 0, 5), AvatarManager.Instance.currentAvatar.transform.position);
+            Assert.Equal(new[] { MultiplayerGameEvent.LOAD_GAME, MultiplayerGameEvent.GAME_LOADED }, guestHeard);
 
-            var heard = new List<string>();
-            host.OnRoomEvent += (code, data) => heard.Add("host " + code + data);
-            guest.OnRoomEvent += (code, data) => heard.Add("guest " + code + data);
-            guest.SendRoomEvent(MultiplayerGameEvent.GAME_LOADED, "!");
-            UnityHost.Step();
-            Assert.Equal(new[] { "guest 5!", "host 5!" }, heard.OrderBy(h => h));
-        }
-
-        [Fact]
-        public void AClosedRoomTakesNoOneAndTheNextPlayerServesWhenTheHostLeaves()
-        {
-            var host = Connected("Host");
-            var guest = Connected("Guest");
-            var late = Connected("Late");
-            host.JoinRoom("", "");
-            UnityHost.Step();
-            guest.JoinRandomRoom();
-            UnityHost.Step();
-            host.CloseRoom();
+            var late = Guest("Late");
             late.JoinRandomRoom();
             UnityHost.Step();
             Assert.True(late.isServer);
-            int heard = 0;
-            late.OnRoomEvent += (code, data) => heard++;
-            host.SendRoomEvent(MultiplayerGameEvent.START_GAME, "");
+            Assert.Equal(2, network.playerCount);
+        }
 
-            host.LeaveRoom();
+        [Fact]
+        public void TheRoomListShowsOpenRoomsAndASlotJoinsItsRoom()
+        {
+            MultiplayerScene();
+            var screen = MasterCanvas.Instance.GetScreen<MultiplayerPlaySelectScreen>();
+            game.PlayMultiplayer();
+            RunUntil(() => network.connection.state == NetworkState.IN_LOBBY);
+            var first = Guest("First");
+            first.JoinRoom("", "");
+            var second = Guest("Second");
+            second.JoinRoom("", "");
             UnityHost.Step();
-            Assert.Equal(NetworkState.LEFT_ROOM, host.state);
+            var shown = screen.GetComponentsInChildren<RoomSelectSlot>().Select(s => s.GetComponentInChildren<TMPro.TMP_Text>().text).ToList();
+            // The guests' rooms have no player limit.
+            Assert.Equal(network.rooms.Select(r => r.Name + "  1/0"), shown);
+
+            UnityHost.Click("UIB - Room 1");
+            UnityHost.Step();
+            Assert.Equal(NetworkState.ROOM_JOINED, network.connection.state);
+            Assert.False(network.isServer);
+            Assert.Equal(2, network.playerCount);
+        }
+
+        [Fact]
+        public void ADepartureEndsTheMatchUnlessDroppedGamesGoOn()
+        {
+            var guest = StartMatch(new List<int>());
+            network.tryReconnectDroppedGame = true;
+            var other = Guest("Other");
+            network.connection.OpenRoom();
+            other.JoinRandomRoom();
+            UnityHost.Step();
+            other.LeaveRoom();
+            UnityHost.Step();
+            Assert.True(game.levelInProgress);
+            Assert.Equal(2, network.playerCount);
+
+            network.tryReconnectDroppedGame = false;
+            guest.LeaveRoom();
+            UnityHost.Step();
+            Assert.IsType<GameState_EndingGame>(game.currentGameState);
+            RunUntil(() => game.currentGameState is GameState_MainMenu);
+            Assert.False(network.isInRoom);
+            Assert.Empty(network.connectedPlayers);
+            Assert.Equal("Avatar", AvatarManager.Instance.currentAvatar.name);
+        }
+
+        [Fact]
+        public void QuittingTheMatchLeavesTheRoom()
+        {
+            var guest = StartMatch(new List<int>());
+            game.QuitGame();
+            RunUntil(() => game.currentGameState is GameState_MainMenu);
+            Assert.False(network.isInRoom);
             Assert.True(guest.isServer);
-            Assert.Equal(0, heard);
         }
 
         [Fact]
         public void ASpawnByPathAppearsForEveryPlayerInTheRoomWhereAsked()
         {
+            MultiplayerScene();
             Resources.assets["Ships/Fighter"] = new GameObject("Fighter");
-            var host = Connected("Host");
-            var guest = Connected("Guest");
+            var host = Guest("Host");
+            var guest = Guest("Guest");
             host.JoinRoom("", "");
             UnityHost.Step();
             guest.JoinRandomRoom();

@@ -112,6 +112,30 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
+        public void WaveGameBridgeRunsTheWaveGameWithTheLevelsAndThePauseMenu()
+        {
+            StartToMainMenu();
+            Object.DestroyImmediate(Object.FindObjectOfType<AsteroidsVRGameEventHooks>().gameObject);
+            Make<WaveGameBridge>();
+            var waves = WaveManager.Instance;
+            var heard = new List<string>();
+            waves.OnGameStarted += () => heard.Add("started");
+            waves.OnGamePaused += () => heard.Add("paused");
+            waves.OnGameUnpaused += () => heard.Add("unpaused");
+            waves.OnGameEnded += () => heard.Add("ended");
+            Assert.True(UnityHost.Click("UIB - Play"));
+            RunUntil(() => GameManager.Instance.levelInProgress);
+            Assert.True(waves.currentLevel.gameObject.activeSelf);
+            Assert.True(UnityHost.Click("UIB - PauseMenu"));
+            UnityHost.Step();
+            DoozyUI.UIManager.BackButtonEvent();
+            UnityHost.Step();
+            LevelManager.Instance.LoseLevel(0);
+            Assert.Equal(new[] { "started", "paused", "unpaused", "ended" }, heard);
+            Assert.False(waves.currentLevel.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void PauseStopsSpawningAndUnpauseResumesIt()
         {
             var items = Items((Prefab("Ufo"), 1f));
@@ -399,6 +423,36 @@ namespace TELVEZO.Tests
             UnityHost.Run(0.5f);
             Assert.False(first);
             Assert.InRange(spawner.transform.Cast<Transform>().Single().position.z, 850f, 900f);
+        }
+
+        [Fact]
+        public void UfoTurnsAndFliesAtThePlayerShattersOnceForItsPointsAndReturnsToThePool()
+        {
+            PlayLevel();
+            var player = AvatarManager.Instance.currentAvatar.transform;
+            var saucer = Prefab("Saucer");
+            saucer.AddComponent<Ufo>().explosionVFX = Prefab("Blast");
+            saucer.AddComponent<Rigidbody>().useGravity = false;
+            saucer.AddComponent<SphereCollider>();
+            saucer.AddComponent<SolvoVik.ObjectPool>();
+            var start = player.position + new Vector3(30, 0, 0);
+            var ufo = PoolManager.Instance.Spawn(saucer, start, Quaternion.identity);
+            UnityHost.Run(1f);
+            Assert.InRange(Vector3.Distance(ufo.transform.position, player.position), 25f, 29f);
+            Assert.InRange(Vector3.Angle(ufo.transform.forward, player.position - ufo.transform.position), 0f, 45f);
+
+            ufo.SendMessage("ApplyDamage", 5);
+            ufo.SendMessage("ApplyDamage", 5f);
+            Assert.Equal(20, PlayerStatusManager.Instance.score);
+            Assert.NotNull(GameObject.Find("Blast(Clone)"));
+            Assert.False(ufo.activeSelf);
+
+            Assert.Same(ufo, PoolManager.Instance.Spawn(saucer, start, Quaternion.identity));
+            var body = new GameObject("Body") { tag = "Player" }.AddComponent<SphereCollider>();
+            body.isTrigger = true;
+            UnityHost.Contact(ufo.GetComponent<SphereCollider>(), body);
+            Assert.Equal(40, PlayerStatusManager.Instance.score);
+            Assert.False(ufo.activeSelf);
         }
 
         [Fact]
