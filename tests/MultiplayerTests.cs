@@ -77,8 +77,7 @@ namespace TELVEZO.Tests
             MultiplayerScene();
             var screen = MasterCanvas.Instance.GetScreen<MultiplayerPlaySelectScreen>();
             game.PlayMultiplayer();
-            UnityHost.Step();
-            Assert.Equal(NetworkState.IN_LOBBY, network.connection.state);
+            RunUntil(() => network.connection.state == NetworkState.IN_LOBBY);
             var first = Guest("First");
             first.JoinRoom("", "");
             var second = Guest("Second");

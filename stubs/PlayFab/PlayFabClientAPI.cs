@@ -226,11 +226,8 @@ namespace PlayFab
         public static void GetPlayerProfile(GetPlayerProfileRequest r, Action<GetPlayerProfileResult> ok, ErrorCallback fail) =>
             Answer("GetPlayerProfile", () => new GetPlayerProfileResult { PlayerProfile = Profile(r.PlayFabId == null ? player : Find(r.PlayFabId)) }, ok, fail);
 
-        public static void GetPhotonAuthenticationToken(GetPhotonAuthenticationTokenRequest r, Action<GetPhotonAuthenticationTokenResult> ok, ErrorCallback fail) => Answer("GetPhotonAuthenticationToken", () =>
-        {
-            Require(!string.IsNullOrEmpty(r.PhotonApplicationId), PlayFabErrorCode.InvalidParams, "PhotonApplicationId is required");
-            return new GetPhotonAuthenticationTokenResult { PhotonCustomAuthenticationToken = session };
-        }, ok, fail);
+        public static void GetPhotonAuthenticationToken(GetPhotonAuthenticationTokenRequest r, Action<GetPhotonAuthenticationTokenResult> ok, ErrorCallback fail) =>
+            Answer("GetPhotonAuthenticationToken", () => new GetPhotonAuthenticationTokenResult { PhotonCustomAuthenticationToken = session }, ok, fail);
 
         static PlayFabTitle.Account Find(string id) => PlayFabTitle.accounts.FirstOrDefault(a => a.id == id) ?? throw new Fail(PlayFabErrorCode.AccountNotFound, "User not found");
 
