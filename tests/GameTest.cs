@@ -15,6 +15,7 @@ namespace TELVEZO.Tests
         protected GameTest()
         {
             UnityHost.Reset();
+            PlayFab.PlayFabTitle.Reset();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "telvezo-tests", Guid.NewGuid().ToString("N"));
         }
 

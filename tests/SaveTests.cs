@@ -122,6 +122,7 @@ namespace TELVEZO.Tests
             screen.isSaveScreen = true;
             UnityHost.Click("UIB - Save");
             Assert.True(UnityHost.Click("Slot 1"));
+            UnityHost.Step();
             Assert.True(gameMenu.GetComponent<UIScreen>().isVisible && !screen.isVisible);
             PlayerStatusManager.Instance.completionPercent = 60;
             game.QuitGame();
