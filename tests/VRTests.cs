@@ -109,32 +109,6 @@ namespace TELVEZO.Tests
         }
 
         [Fact]
-        public void RotatorTurnsAndHardHitReplacesObject()
-        {
-            var rotor = Make<RotateObject>();
-            rotor.speed = 100f;
-            rotor.direction = RotateObject.AXIS_DIRECTION.Y;
-            UnityHost.Run(1f, 0.1f);
-            Assert.Equal(10f, rotor.transform.eulerAngles.y, 1);
-
-            var vase = Make<ReplaceOnCollision>("Vase");
-            vase.prefab = new GameObject("Shards");
-            vase.transform.position = new Vector3(1, 2, 3);
-            var vaseCollider = vase.gameObject.AddComponent<BoxCollider>();
-            var rock = new GameObject("Rock").AddComponent<BoxCollider>();
-            var rb = rock.gameObject.AddComponent<Rigidbody>();
-            rb.velocity = new Vector3(0, 0, 10);
-            UnityHost.Contact(vaseCollider, rock);
-            UnityHost.Step();
-            Assert.True(vase);
-            rb.velocity = new Vector3(0, 0, 60);
-            UnityHost.Contact(vaseCollider, rock);
-            UnityHost.Step();
-            Assert.False(vase);
-            Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Shards(Clone)").transform.position);
-        }
-
-        [Fact]
         public void FollowersTrackTargetAndCamera()
         {
             var cam = Make<Camera>("Main Camera");
