@@ -16,6 +16,7 @@ namespace TELVEZO.Host
     {
         public static GameObject Build(int levelCount = 3)
         {
+            Title.Fill();
             var root = new GameObject("Scene");
             root.SetActive(false);
             var camera = Child(root, "Main Camera");
@@ -27,12 +28,15 @@ namespace TELVEZO.Host
             game.AddComponent<GameState_GameOver>().deleteSavedGameOnGameOver = false;
             Child(game, "HeadsetFade").AddComponent<VRTK_HeadsetFade>();
             Child(game, "UIManager").AddComponent<UIManager>();
-            Child(game, "BackendManager").AddComponent<BackendManager>();
+            Child(game, "BackendManager").AddComponent<BackendManagerPlayfab>();
             Child(game, "GameData").AddComponent<GameData>();
             Child(game, "PlayerManager").AddComponent<PlayerManager>();
             Child(game, "DataCache").AddComponent<DataCache>();
             Child(game, "WordValidator").AddComponent<WordValidator>();
             Child(game, "Serializer").AddComponent<Serializer>();
+            Child(game, "HighscoreManager").AddComponent<HighscoreManager>();
+            Child(game, "StoreManager").AddComponent<StoreManager>();
+            Child(game, "Store").AddComponent<PlayfabStore>().storeName = "Default";
             Child(game, "SoundManager").AddComponent<SoundManager>();
             Child(game, "TutorialManager").AddComponent<TutorialManager>();
             Child(game, "SettingsManager").AddComponent<SettingsManager>();
@@ -40,8 +44,11 @@ namespace TELVEZO.Host
             save.AddComponent<Saver>();
             save.AddComponent<SaveManager>();
             var network = Child(game, "NetworkManager");
-            network.AddComponent<Connection>();
-            network.AddComponent<NetworkManager>();
+            network.AddComponent<MultiplayerConnection>();
+            network.AddComponent<NetworkManager>().playerCountToStart = 2;
+            var match = network.AddComponent<MultiplayerGameConfig>().config;
+            match.spawnPositions.AddRange(new[] { 0, 1 });
+            match.avatarPrefabs.AddRange(new[] { 0, 1 });
             BuildVR(game);
             BuildLevels(game, levelCount);
             var stats = Child(game, "PlayerStatusManager").AddComponent<PlayerStatusManager>();
@@ -92,7 +99,15 @@ namespace TELVEZO.Host
             var tips = Screen<TipScreen>(canvas, "TipScreen");
             tips.textMeshText = Child(tips.gameObject, "Tip").AddComponent<TextMeshProUGUI>();
             var menu = Screen<MainMenuScreen>(canvas, "MainMenuScreen");
-            foreach (var name in new[] { "Play", "NewGame", "ExitGame" }) Button(menu.gameObject, "UIB - " + name);
+            foreach (var name in new[] { "Play", "NewGame", "PlayMultiplayer", "ExitGame" }) Button(menu.gameObject, "UIB - " + name);
+            BuildStore(canvas, menu.gameObject);
+            // With no buttons the sign-in choice signs a new device in anonymously.
+            Screen<AuthModeSelectScreen>(canvas, "AuthModeSelectScreen");
+            var rooms = Screen<MultiplayerPlaySelectScreen>(canvas, "MultiplayerPlaySelectScreen");
+            rooms.startHostingImmediately = true;
+            rooms.quickPlayButton = Button(rooms.gameObject, "UIB - QuickPlay");
+            rooms.createRoomButton = Button(rooms.gameObject, "UIB - CreateRoom");
+            for (int i = 0; i < 4; i++) Button(rooms.gameObject, "UIB - Room " + i).gameObject.AddComponent<RoomSelectSlot>();
             var gameScreen = Screen<GameScreen>(canvas, "GameScreen");
             var pause = Child(gameScreen.gameObject, "UIB - PauseMenu");
             pause.AddComponent<UIButton>();
@@ -105,6 +120,26 @@ namespace TELVEZO.Host
             dialog.confirmButton = Button(dialog.gameObject, "UIB - Confirm");
             dialog.denyButton = Button(dialog.gameObject, "UIB - Deny");
             canvas.AddComponent<MasterCanvasDoozyUI>();
+        }
+
+        /// <summary>
+        /// The store screen with a view for each item of the "Default" store ("UIB - Buy laser" buys it), opened by the
+        /// main menu's "UIB - Store" and closed by its "UIB - CloseStore".
+        /// </summary>
+        static void BuildStore(GameObject canvas, GameObject menu)
+        {
+            var store = Screen<StoreScreen>(canvas, "StoreScreen");
+            foreach (var sku in new[] { "laser", "shield", "fuel" })
+            {
+                var view = Child(store.gameObject, "Item " + sku).AddComponent<StoreItemView>();
+                view.itemSku = sku;
+                view.nameText = Child(view.gameObject, "Name").AddComponent<Text>();
+                view.priceText = Child(view.gameObject, "Price").AddComponent<Text>();
+                view.buyButton = Button(view.gameObject, "UIB - Buy " + sku);
+            }
+            Child(store.gameObject, "UIB - CloseStore").AddComponent<UIButton>().onClickNavigation.hide.Add(new NavigationPointer("Scene0", "StoreScreen"));
+            var open = Button(menu, "UIB - Store").gameObject.AddComponent<StoreButton>();
+            open.storeScreen = store;
         }
 
         static void BuildVR(GameObject game)
@@ -121,6 +156,11 @@ namespace TELVEZO.Host
             Child(avatars, "AvatarSetup").AddComponent<AvatarSetup>();
             avatarManager.gameInitLocation = Child(avatars, "GameInitLocation").transform;
             avatarManager.sceneAvatars.Add(Child(avatars, "Avatar"));
+            for (int i = 0; i < 2; i++)
+            {
+                avatarManager.multiplayerStartingLocations.Add(Child(avatars, "MultiplayerStart " + i).transform);
+                avatarManager.multiplayerAvatarPrefabs.Add(Child(avatars, "MultiplayerAvatar " + i));
+            }
         }
 
         static void BuildLevels(GameObject game, int levelCount)
@@ -136,7 +176,7 @@ namespace TELVEZO.Host
         }
 
         /// <summary>
-        /// A wave game of enemy ships: one level of waves, repeated with growth, started by the asteroid rules.
+        /// A wave game of UFOs flying at the player: one level of waves, repeated with growth, started by the asteroid rules.
         /// </summary>
         static AsteroidsVRGameEventHooks BuildWaves(GameObject game)
         {
@@ -144,6 +184,12 @@ namespace TELVEZO.Host
             var manager = waves.AddComponent<WaveManager>();
             var enemy = Child(waves, "Ufo");
             enemy.SetActive(false);
+            var explosion = Child(waves, "Explosion");
+            explosion.SetActive(false);
+            enemy.AddComponent<Ufo>().explosionVFX = explosion;
+            enemy.AddComponent<Rigidbody>().useGravity = false;
+            enemy.AddComponent<SphereCollider>();
+            enemy.AddComponent<SolvoVik.ObjectPool>();
             var list = Child(waves, "Enemies").AddComponent<SpawnableObjectList>();
             Child(list.gameObject, "Ufo").AddComponent<SpawnableObject>().objectToSpawn = enemy;
             var items = Child(waves, "Pool::Enemies").AddComponent<BasePoolSpawnable>();

@@ -5,13 +5,14 @@ using PlayFab.ClientModels;
 namespace TELVEZO.Host
 {
     /// <summary>
-    /// Fills the in-memory PlayFab title as the title's owner would: title data, a catalog with a "Default" and a
+    /// Fills a fresh in-memory PlayFab title as the title's owner would: title data, a catalog with a "Default" and a
     /// "Local" store, news with tips, a starting amount of the game's currency and a welcome coupon.
     /// </summary>
     public static class Title
     {
         public static void Fill()
         {
+            PlayFabTitle.Reset();
             PlayFabSettings.TitleId = "5EA1";
             PlayFabTitle.Data["MaxLevel"] = "10";
             PlayFabTitle.InitialCurrency["GC"] = 100;
@@ -30,9 +31,9 @@ namespace TELVEZO.Host
                 new StoreItem { ItemId = "fuel", VirtualCurrencyPrices = { ["GC"] = 10 } },
             };
             PlayFabTitle.Stores["Local"] = new List<StoreItem> { new StoreItem { ItemId = "crate", VirtualCurrencyPrices = { ["GC"] = 25 } } };
-            PlayFabTitle.News.Add(new TitleNewsItem { NewsId = "1", Title = "Tip", Body = "Grab the shield power-up before a big wave." });
-            PlayFabTitle.News.Add(new TitleNewsItem { NewsId = "2", Title = "Tip", Body = "Fuel cells refill your boost." });
-            PlayFabTitle.News.Add(new TitleNewsItem { NewsId = "3", Title = "News", Body = "Season one has started." });
+            PlayFabTitle.News.Add(new TitleNewsItem { Title = "Tip", Body = "Grab the shield power-up before a big wave." });
+            PlayFabTitle.News.Add(new TitleNewsItem { Title = "Tip", Body = "Fuel cells refill your boost." });
+            PlayFabTitle.News.Add(new TitleNewsItem { Title = "News", Body = "Season one has started." });
             PlayFabTitle.Coupons["WELCOME"] = new List<string> { "crate" };
         }
     }
