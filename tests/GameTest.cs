@@ -16,6 +16,7 @@ namespace TELVEZO.Tests
         {
             UnityHost.Reset();
             PlayFab.PlayFabTitle.Reset();
+            DoozyUI.UINavigation.ClearNavigationHistory();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "telvezo-tests", Guid.NewGuid().ToString("N"));
         }
 

@@ -13,11 +13,6 @@ namespace TELVEZO.Tests
     /// </summary>
     public class MenuTests : GameTest
     {
-        public MenuTests()
-        {
-            UINavigation.ClearNavigationHistory();
-        }
-
         static bool Visible(string screen) => GameObject.Find("Scene/MasterCanvas/" + screen) != null;
         static GameObject Find(string path) => GameObject.Find("Scene/MasterCanvas/" + path);
 

@@ -31,7 +31,6 @@ namespace TELVEZO.Tests
 
         public SaveTests()
         {
-            UINavigation.ClearNavigationHistory();
             foreach (var e in new[] { GameEventType.OnGameWillSave, GameEventType.OnGameDidSave, GameEventType.OnGameWillLoad, GameEventType.OnGameDidLoad })
                 EventManager.RegisterEvent(e.ToString(), () => heard.Add(e.ToString()));
         }

@@ -12,11 +12,6 @@ namespace TELVEZO.Tests
     /// </summary>
     public class ScreenTests : GameTest
     {
-        public ScreenTests()
-        {
-            UINavigation.ClearNavigationHistory();
-        }
-
         /// A screen under the canvas as a scene holds it: its UIElement in category "Scene0", named after the object.
         internal static T AddScreen<T>(GameObject canvas, string name, bool startHidden = true) where T : UIScreen
         {

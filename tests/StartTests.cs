@@ -16,7 +16,6 @@ namespace TELVEZO.Tests
 
         public StartTests()
         {
-            UINavigation.ClearNavigationHistory();
             foreach (var e in new[] { GameEventType.OnInitialized, GameEventType.OnMainMenu, GameEventType.OnGameDidStart, GameEventType.OnLevelDidStart,
                 GameEventType.OnLevelWon, GameEventType.OnLevelLost, GameEventType.OnGameWon, GameEventType.OnGameLost, GameEventType.OnTutorialDidStart })
             {
