@@ -83,12 +83,12 @@ namespace TELVEZO
 
         public virtual Vector3 currentAvatarPosition
         {
-            get { return lastPosition ?? currentAvatarMasterTransform.position; }
+            get { return currentAvatarMasterTransform.position; }
         }
 
         public virtual Vector3 currentAvatarRotation
         {
-            get { return lastRotation ?? currentAvatarMasterTransform.eulerAngles; }
+            get { return currentAvatarMasterTransform.eulerAngles; }
         }
 
         /// <summary>
