@@ -15,6 +15,8 @@ namespace TELVEZO.SurvivalSystem
 			if (consumable != null) {
 				DebugLogger.Log("Mouth Enter" + other.name + " Consumable " + consumable, GetType().Name);
 				consumable.Consume();
+				// Food feeds the player by its nutrition (cooked more, rotten less), as water below quenches thirst.
+				SingletonInstance<PlayerStatusManager>.Instance.GetStat(PlayerStatDefinitions.satiety).value += 25 * consumable.nutritionModifier;
 			}
 
 			// Water is checked separately, so a tagged object that is also consumable does both.
