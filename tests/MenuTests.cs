@@ -42,6 +42,7 @@ namespace TELVEZO.Tests
             var element = go.AddComponent<UIElement>();
             element.elementCategory = "Scene0";
             element.elementName = "LevelSelectScreen";
+            element.startHidden = element.disableWhenHidden = true;
             var screen = go.AddComponent<LevelSelectScreen>();
             element.OnInAnimationsStart.AddListener(screen.OnScreenShowed);
             for (int i = 0; i < 3; i++)
@@ -60,6 +61,8 @@ namespace TELVEZO.Tests
             UnityHost.Click("Level 2");
             RunUntil(() => GameManager.Instance.levelInProgress);
             Assert.Equal("2", LevelManager.Instance.currentLevel.levelName);
+            LevelManager.Instance.WinLevel();
+            Assert.Equal(3, PlayerStatusManager.Instance.maxUnlockedLevel);
         }
 
         [Fact]

@@ -102,9 +102,11 @@ namespace TELVEZO.Tests
         {
             Scene.Build();
             var canvas = new GameObject("SlotsCanvas");
+            canvas.SetActive(false);
             var screen = ScreenTests.AddScreen<SlotSaveSlotsScreen>(canvas, "SaveSlotsScreen");
             screen.GetComponent<UIElement>().disableWhenHidden = false;
             var slots = Enumerable.Range(0, 3).Select(i => ScreenTests.AddButton(screen.gameObject, "Slot " + i).gameObject.AddComponent<SaveSlot>()).ToArray();
+            canvas.SetActive(true);
             canvas.AddComponent<MasterCanvasDoozyUI>();
             saves.saveSlotCount = 3;
             var gameMenu = GameObject.Find("Scene/MasterCanvas").transform.Find("GameMenuScreen").gameObject;

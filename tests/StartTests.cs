@@ -42,6 +42,9 @@ namespace TELVEZO.Tests
             Scene.Build();
             var step = new GameObject("Step 1").AddComponent<TutorialStep>();
             step.transform.SetParent(TutorialManager.Instance.transform);
+            var boat = new GameObject("Boat");
+            boat.transform.SetParent(TutorialManager.Instance.transform);
+            new GameObject("Boat 0").AddComponent<TutorialStep>().transform.SetParent(boat.transform);
             RunUntil(() => game.currentGameState is GameState_MainMenu);
             UnityHost.Click("UIB - Play");
             RunUntil(() => heard.Contains("OnTutorialDidStart"));

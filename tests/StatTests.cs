@@ -216,9 +216,17 @@ namespace TELVEZO.Tests
             complex.eventName = "OnDoorLocked";
             bool? got = null;
             complex.onEventBool.AddListener(b => got = b);
+            var typed = new List<object>();
+            complex.onEventFloat.AddListener(f => typed.Add(f));
+            complex.onEventInt.AddListener(i => typed.Add(i));
+            complex.onEventString.AddListener(s => typed.Add(s));
             listener.SetActive(true);
             EventManager.ExecuteEvent("OnDoorLocked", true);
             Assert.True(got);
+            EventManager.ExecuteEvent("OnDoorLocked", 0.5f);
+            EventManager.ExecuteEvent("OnDoorLocked", 7);
+            EventManager.ExecuteEvent("OnDoorLocked", "hi");
+            Assert.Equal(new object[] { 0.5f, 7, "hi" }, typed);
         }
     }
 }

@@ -215,6 +215,8 @@ namespace TELVEZO.Tests
             // A level number that matches no level starts nothing.
             manager.StartGame(7);
             Assert.False(level.gameObject.activeSelf);
+            manager.StartGame(1);
+            Assert.True(level.gameObject.activeSelf);
         }
 
         [Fact]
@@ -407,6 +409,7 @@ namespace TELVEZO.Tests
             spawner.player = player;
             spawner.terrainLayer = 1;
             spawner.updateInterval = 0.5f;
+            spawner.maxItems = 1;
             spawner.isSpawningEnabled = true;
             spawner.biomes = new[]
             {
@@ -420,7 +423,7 @@ namespace TELVEZO.Tests
             Assert.InRange(first.position.z, 250f, 300f);
 
             player.position = new Vector3(500, 0, 700);
-            UnityHost.Run(0.5f);
+            UnityHost.Run(1f);
             Assert.False(first);
             Assert.InRange(spawner.transform.Cast<Transform>().Single().position.z, 850f, 900f);
         }

@@ -1,5 +1,6 @@
 // The example host: does the host's part of the game (Unity's) and no more. It builds the scene in code,
-// runs the frame loop in real time and passes typed input in: "click <button name>", "key <KeyCode>", "quit".
+// runs the frame loop in real time and passes typed input in: "click <button name>", "key <KeyCode>", "button two"
+// (the right controller's button two), "quit".
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -46,13 +47,16 @@ namespace TELVEZO.Host
                 case "key":
                     UnityHost.Press(arg);
                     break;
+                case "button" when arg == "two":
+                    SingletonInstance<VRManager>.Instance.controllerRight.GetComponent<VRTK.VRTK_ControllerEvents>().PressButtonTwo();
+                    break;
                 case "quit":
                     Application.Quit();
                     break;
                 case "":
                     break;
                 default:
-                    Console.WriteLine("Commands: click <button name>, key <KeyCode>, quit");
+                    Console.WriteLine("Commands: click <button name>, key <KeyCode>, button two, quit");
                     break;
             }
         }

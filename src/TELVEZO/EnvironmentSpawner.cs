@@ -56,13 +56,11 @@ namespace TELVEZO
             {
                 timeElapsed = 0;
 
-                // Both spawn and despawn are skipped once maxItems is reached, so far-away items
-                // stay alive until the count drops below the cap.
                 if (spawnedObjects.Count < maxItems)
                 {
                     CheckSpawn();
-                    CheckDespawn();
                 }
+                CheckDespawn();
             }
         }
 

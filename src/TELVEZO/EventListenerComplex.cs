@@ -35,9 +35,8 @@ namespace TELVEZO
         public StringEvent onEventString;
 
         /// <summary>
-        /// Only the first non-null typed event is registered, checked in the order bool, float,
-        /// int, string. base.Awake is not called, so the parameterless action is not registered by
-        /// this method.
+        /// Each non-null typed event is registered. base.Awake is not called, so the parameterless
+        /// action is not registered by this method.
         /// </summary>
         protected override void Awake()
         {
@@ -47,15 +46,15 @@ namespace TELVEZO
                 // is not reached.
                 EventManager.RegisterEvent<bool>(eventName, OnBoolEvent);
             }
-            else if (onEventFloat != null)
+            if (onEventFloat != null)
             {
                 EventManager.RegisterEvent<float>(eventName, OnFloatEvent);
             }
-            else if (onEventInt != null)
+            if (onEventInt != null)
             {
                 EventManager.RegisterEvent<int>(eventName, OnIntEvent);
             }
-            else if (onEventString != null)
+            if (onEventString != null)
             {
                 EventManager.RegisterEvent<string>(eventName, OnStringEvent);
             }

@@ -59,10 +59,14 @@ namespace TELVEZO
             stoppedLevel = false;
 
             // With no explicit name, the level stat picks the level, e.g. a level value of 3
-            // generates the Level named "3".
+            // generates the Level named "3"; an explicit number becomes the level stat.
             if (string.IsNullOrEmpty(levelToGenerateName))
             {
                 _levelToGenerateName = string.Format("{0}", PlayerStatusManager.Instance.level);
+            }
+            else if (int.TryParse(levelToGenerateName, out int levelNumber))
+            {
+                PlayerStatusManager.Instance.GetStat("level").SetValue(levelNumber);
             }
             _currentLevel = null;
 

@@ -21,8 +21,9 @@ namespace TELVEZO
         /// </summary>
         public bool startHostingImmediately;
         
-        void Awake()
+        protected override void Awake()
         {
+            base.Awake();
             var allButtons = GetComponentsInChildren<Button>().ToList();
 
             if (quickPlayButton)

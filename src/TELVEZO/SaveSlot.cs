@@ -11,10 +11,10 @@ namespace TELVEZO
     {
         public void SetData(int index, SlotSaveSlotsScreen screen, SaveGameInfo info, bool isSaveScreen)
         {
+            gameObject.SetActive(true);
             SetData(index, screen);
             SetLabel(this, info != null ? info.GetSaveTimeString() + "  " + info.GetCompletionPercentString() : "Empty");
             button.interactable = isSaveScreen || info != null;
-            gameObject.SetActive(true);
         }
 
         /// <summary>

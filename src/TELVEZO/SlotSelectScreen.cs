@@ -16,9 +16,9 @@ public class SlotSelectScreen : UIScreen
         private List<Slot> dynamicViews = new List<Slot>();
 #region UNITY_RUNTIME 
 
-protected virtual void Start()
+protected virtual void Awake()
 {
-     // Decided once at Start; setting a prototype later has no effect.
+     // Decided once at Awake, before the first show; setting a prototype later has no effect.
      dynamicViewCreation = prototype != null;
         if (!dynamicViewCreation)
         {

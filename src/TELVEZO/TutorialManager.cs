@@ -5,8 +5,9 @@ using UnityEngine;
 namespace TELVEZO
 {
     /// <summary>
-    /// Runs the tutorial: its TutorialStep children in stepIndex order, one shown at a time, or the steps of a
-    /// named section (a child object of that name). Whether the tutorial was finished is kept in PlayerPrefs.
+    /// Runs the tutorial: the TutorialSteps directly under it in stepIndex order, one shown at a time, or those
+    /// directly under a named section (a child object of that name), which the main tutorial leaves out. Whether the
+    /// tutorial was finished is kept in PlayerPrefs.
     /// </summary>
     public class TutorialManager : SingletonInstance<TutorialManager>
     {
@@ -43,7 +44,7 @@ namespace TELVEZO
 
         void Run(Transform root)
         {
-            steps = root.GetComponentsInChildren<TutorialStep>(true).OrderBy(s => s.stepIndex).ToArray();
+            steps = root.GetComponentsInChildren<TutorialStep>(true).Where(s => s.transform.parent == root).OrderBy(s => s.stepIndex).ToArray();
             foreach (var step in steps)
             {
                 step.gameObject.SetActive(false);

@@ -63,9 +63,7 @@ namespace TELVEZO
 
         public void StartGame(int level = 1)
         {
-            // This checks the old currentLevelNumber, before the level argument is applied, so a
-            // stale number can block a valid start.
-            if (NotEnoughLevels())
+            if (levels.FirstOrDefault(l => l.levelNumber == level) == null)
             {
                 return;
             }
@@ -80,8 +78,6 @@ namespace TELVEZO
             isPaused = false;
 
             isGameStarted = true;
-            // An int argument that matches no level leaves NotEnoughLevels true from here on, so
-            // PauseGame, UnpauseGame and EndGame all return early.
             currentLevelNumber = level;
 
             StartLevel();

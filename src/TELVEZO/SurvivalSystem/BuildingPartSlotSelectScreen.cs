@@ -19,9 +19,9 @@ namespace TELVEZO.SurvivalSystem
 		#region STANDARD_METHODS
 		protected List<InventoryItemView> resourceAmountView = new List<InventoryItemView>();
 
-		void Awake()
+		protected override void Awake()
 		{
-			
+			base.Awake();
 
 			// Starts hidden until a matching toggle event arrives.
 			viewGameobject.SetActive(false);
@@ -30,9 +30,8 @@ namespace TELVEZO.SurvivalSystem
 			resourceAmountView = GetComponentsInChildren<InventoryItemView>(true).ToList();
 		}
 
-		protected override void Start()
+		void Start()
 		{
-			base.Start();
 
 			
 		}
