@@ -30,12 +30,6 @@ namespace TELVEZO.SurvivalSystem
 			resourceAmountView = GetComponentsInChildren<InventoryItemView>(true).ToList();
 		}
 
-		void Start()
-		{
-
-			
-		}
-
 
 		/// <summary>
 		/// Events are bound only while enabled, so a disabled screen ignores toggles.
