@@ -204,12 +204,13 @@ namespace TELVEZO.Tests
         public void KilledAnimalHarvestsAllOnceAndDropsItsMeat()
         {
             var meat = Prefab("Meat", g => g.AddComponent<BoxCollider>());
-            var deer = Scene("Deer", g =>
+            GameObject Animal(string name) => Scene(name, g =>
             {
                 g.AddComponent<ObjectStatGenericHealth>();
                 g.AddComponent<HarvestabeKillable>().resourceAmount = 40;
                 Child(g, "MeatDrop").AddComponent<HarvestableDropResource>().prefab = meat;
             });
+            var deer = Animal("Deer");
             var health = deer.GetComponent<IDamagable>();
             deer.GetComponent<HarvestabeKillable>().Harvest(10, ResourceType.FOOD, Vector3.zero);
             Assert.Equal(30f, health.currentHealth);
@@ -221,6 +222,12 @@ namespace TELVEZO.Tests
             UnityHost.Run(26f, 0.5f);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<BoxCollider>());
             Assert.True(deer == null);
+
+            // Killed within the harvest interval of a hit, it still harvests all and drops its meat.
+            var boar = Animal("Boar");
+            boar.GetComponent<HarvestabeKillable>().Harvest(10, ResourceType.FOOD, Vector3.zero);
+            boar.GetComponent<IDamagable>().Kill();
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<BoxCollider>().Length);
         }
 
         [Fact]
@@ -437,6 +444,7 @@ namespace TELVEZO.Tests
             Use(gun, hand);
             UnityHost.Step();
             Assert.Equal(1, Flares());
+            Assert.NotNull(GameObject.Find("Muzzle(Clone)"));
             Assert.True(GameObject.Find("Flare(Clone)").GetComponent<Rigidbody>().velocity.z > 30f);
             gun.GetComponent<VRTK_InteractableObject>().Unuse();
             Use(gun, hand);

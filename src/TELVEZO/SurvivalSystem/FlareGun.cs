@@ -38,7 +38,7 @@ namespace TELVEZO.SurvivalSystem
                 // bulletSpeed is applied as a force, not a velocity.
                 fbullet.AddForce(barrelEnd.forward * bulletSpeed);
                 GameObject particle = Instantiate(muzzleParticles, barrelEnd.position, barrelEnd.rotation);
-                Destroy(particle);
+                Destroy(particle, 1.5f);
                 // Each load gives one shot; later uses only click until Reload runs.
                 loaded = false;
             }

@@ -15,7 +15,13 @@ namespace TELVEZO.SurvivalSystem
 
             resourceType = ResourceType.FOOD;
             health = GetComponent<IDamagable>();
-            // Requires an IDamagable on the same object.
+        }
+
+        protected override void OnEnable() {
+            base.OnEnable();
+            // Requires an IDamagable on the same object. Subscribed on each enable, so a pooled
+            // animal harvests again when it dies again.
+            health.OnDeath -= Die;
             health.OnDeath += Die;
         }
 

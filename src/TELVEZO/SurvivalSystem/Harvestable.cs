@@ -167,8 +167,9 @@ namespace TELVEZO.SurvivalSystem
 
         public void HarvestAll()
         {
-            // Uses the FOOD type, so this drains the resource only when it accepts food, and only
-            // when harvesting is not locked.
+            // Uses the FOOD type, so this drains the resource only when it accepts food; the
+            // harvest interval of an earlier hit does not hold it back.
+            canHarvest = true;
             Harvest(remainingResourceAmount, ResourceType.FOOD, transform.position);
         }
     }

@@ -16,6 +16,11 @@ namespace TELVEZO.SurvivalSystem
 			EventManager.RegisterEvent(GameEventType.OnVRSetupChanged.ToString(), VRSetupChanged);
 		}
 
+		protected virtual void OnDestroy()
+		{
+			EventManager.UnregisterEvent(GameEventType.OnVRSetupChanged.ToString(), VRSetupChanged);
+		}
+
 		void VRSetupChanged()
 		{
 			// Control is restarted only when a vehicle is held and being controlled, so a setup
