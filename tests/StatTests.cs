@@ -123,11 +123,17 @@ namespace TELVEZO.Tests
         public void DamageLowersHealthPlaysItsEffectsAndKillsAtZero()
         {
             PlayLevel();
-            var crate = Make<ObjectStatGenericHealth>();
+            var box = new GameObject("Crate");
+            box.SetActive(false);
+            var crate = box.AddComponent<ObjectStatGenericHealth>();
+            typeof(ObjectStatGenericHealth).GetField("_maxHealth", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(crate, 150f);
+            box.SetActive(true);
             crate.destroyOnDeath = true;
             bool died = false;
             crate.OnDeath += () => died = true;
             crate.Damage(60);
+            crate.Damage(60);
+            Assert.False(died);
             Assert.True(crate);
             crate.Damage(60);
             Assert.True(died);
@@ -147,25 +153,32 @@ namespace TELVEZO.Tests
         public void AProjectileHitSpawnsItsImpactSendsItsDamageAndHurtsThePlayerWhenAnEnemyFired()
         {
             PlayLevel();
-            var shot = new GameObject("Shot");
-            shot.SetActive(false);
-            var projectile = shot.AddComponent<Projectile>();
-            projectile.projectileParticle = new GameObject("Trail");
-            projectile.impactParticle = new GameObject("Impact");
-            projectile.isEnemyProjectile = true;
-            projectile.damage = 25;
-            shot.AddComponent<Rigidbody>();
-            var shotCollider = shot.AddComponent<SphereCollider>();
-            shot.SetActive(true);
-            projectile.damageMethodName = "Damage";
+            GameObject shot = null;
+            SphereCollider Fire()
+            {
+                shot = new GameObject("Shot");
+                shot.SetActive(false);
+                var projectile = shot.AddComponent<Projectile>();
+                projectile.projectileParticle = new GameObject("Trail");
+                projectile.impactParticle = new GameObject("Impact");
+                projectile.isEnemyProjectile = true;
+                projectile.damage = 25;
+                shot.AddComponent<Rigidbody>();
+                var shotCollider = shot.AddComponent<SphereCollider>();
+                shot.SetActive(true);
+                projectile.damageMethodName = "Damage";
+                UnityHost.Step();
+                return shotCollider;
+            }
             var target = new GameObject("Target").AddComponent<ObjectStatGenericHealth>();
             var targetCollider = target.gameObject.AddComponent<BoxCollider>();
-            UnityHost.Step();
-            UnityHost.Contact(shotCollider, targetCollider);
+            UnityHost.Contact(Fire(), targetCollider);
             UnityHost.Step();
             Assert.False(shot);
             Assert.NotNull(GameObject.Find("Impact(Clone)"));
             Assert.Equal(75, target.currentHealth);
+            Assert.Equal(100, stats.health);
+            UnityHost.Contact(Fire(), new GameObject("Player") { tag = "Player" }.AddComponent<BoxCollider>());
             Assert.Equal(75, stats.health);
         }
 

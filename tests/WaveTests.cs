@@ -116,6 +116,8 @@ namespace TELVEZO.Tests
         {
             StartToMainMenu();
             Object.DestroyImmediate(Object.FindObjectOfType<AsteroidsVRGameEventHooks>().gameObject);
+            var texts = new List<string>();
+            EventManager.RegisterEvent<string>("OnShowAnimatedText", texts.Add);
             Make<WaveGameBridge>();
             var waves = WaveManager.Instance;
             var heard = new List<string>();
@@ -133,6 +135,7 @@ namespace TELVEZO.Tests
             LevelManager.Instance.LoseLevel(0);
             Assert.Equal(new[] { "started", "paused", "unpaused", "ended" }, heard);
             Assert.False(waves.currentLevel.gameObject.activeSelf);
+            Assert.Empty(texts);
         }
 
         [Fact]
@@ -249,6 +252,12 @@ namespace TELVEZO.Tests
             Assert.Single(spawner.spawnedObjects);
             Assert.False(spawner.CanSpawn());
             p.onlyCountAlive = true;
+            Assert.True(spawner.CanSpawn());
+
+            // Only the newest item counts when onlyToLastSpawned is set.
+            p.useAmountControl = false;
+            p.useDistanceControl = p.onlyToLastSpawned = true;
+            spawner.Spawn(ufo).transform.position = new Vector3(0, 0, 20f);
             Assert.True(spawner.CanSpawn());
         }
 
@@ -426,6 +435,13 @@ namespace TELVEZO.Tests
             UnityHost.Run(1f);
             Assert.False(first);
             Assert.InRange(spawner.transform.Cast<Transform>().Single().position.z, 850f, 900f);
+
+            // Items that pass the roll together are each raised from the ground, not one on another.
+            Random.InitState(1);
+            spawner.maxItems = 20;
+            spawner.biomes[1].spawnItems = new[] { "Bush", "Fern" }.Select(n => new SpawnParameter { item = new GameObject(n), spawnChance = 1f, spawnRadius = 0f, heighRangeMin = 0f }).ToArray();
+            UnityHost.Run(5f);
+            Assert.All(spawner.transform.Cast<Transform>(), t => Assert.InRange(t.position.y, 1f, 1.5f));
         }
 
         [Fact]

@@ -17,6 +17,17 @@ namespace TELVEZO
       SingletonInstance<WaveManager>.Instance.OnWaveCompleted += WaveCompleted;
     }
 
+    protected override void OnDestroy()
+    {
+      base.OnDestroy();
+
+      if (SingletonInstance<WaveManager>.Instance)
+      {
+        SingletonInstance<WaveManager>.Instance.OnWaveStarted -= WaveStarted;
+        SingletonInstance<WaveManager>.Instance.OnWaveCompleted -= WaveCompleted;
+      }
+    }
+
     void WaveStarted(WaveSettings wave)
     {
       // Shows the repetition count, not waveNumber.

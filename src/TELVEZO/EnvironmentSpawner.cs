@@ -96,7 +96,7 @@ namespace TELVEZO
                     {
                         for (int j = 0; j < biomes[i].textures.Length; j++)
                         {
-                            if (biomes[i].textures[j].name == currentTexture.name)
+                            if (currentTexture != null && biomes[i].textures[j].name == currentTexture.name)
                             {
                                 SpawnItem(biomes[i], hit.point);
                                 break;
@@ -165,6 +165,7 @@ namespace TELVEZO
             coord.x = Mathf.InverseLerp(0.0f, terrain.terrainData.size.x, tempCoord.x);
             coord.y = Mathf.InverseLerp(0.0f, terrain.terrainData.size.z, tempCoord.z);
             float steepness = (terrainData.GetSteepness(coord.x, coord.y));
+            float groundHeight = pos.y;
 
             for (int i = 0; i < biome.spawnItems.Length; i++)
             {
@@ -196,9 +197,9 @@ namespace TELVEZO
                         bounds = agent.height;
                     }
 
-                    // pos is changed in place and not reset, so later items in the loop start from
-                    // an already raised height.
-                    pos.y += bounds;
+                    // Each item raises pos from the ground by its own bounds; the spawn uses the last
+                    // raised height.
+                    pos.y = groundHeight + bounds;
 
                     Collider[] hitCollides = Physics.OverlapSphere(pos, bounds * biome.spawnItems[i].boundsModifier, nonSpawnableLayers);
 
@@ -259,16 +260,19 @@ namespace TELVEZO
 
         void CheckDespawn()
         {
-            for (int i = 0; i < spawnedObjects.Count; i++)
+            // Walks backwards so removing entries from the list does not skip the next one.
+            for (int i = spawnedObjects.Count - 1; i >= 0; i--)
             {
                 if (spawnedObjects[i] != null)
                 {
-                    // Despawn removes from the list while this loop moves forward, so the next
-                    // entry after each removal is skipped this pass.
                     if (Vector3.Distance(spawnedObjects[i].transform.position, player.position) > despawnRange)
                     {
                         Despawn(spawnedObjects[i]);
                     }
+                }
+                else
+                {
+                    spawnedObjects.RemoveAt(i);
                 }
 
             }

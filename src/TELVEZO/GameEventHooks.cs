@@ -39,10 +39,45 @@ using UnityEngine;
             EventManager.RegisterEvent(GameEventType.OnInitialized.ToString(), OnInitialized);
             EventManager.RegisterEvent(GameEventType.OnMainMenu.ToString(), OnMainMenu);
          
-            // Tutorial events are registered the same way as the rest. Adding a hook requires both
-            // the virtual method and a registration line here.
+            // Tutorial events are registered the same way as the rest. Adding a hook requires the
+            // virtual method, a registration line here and an unregistration line in OnDestroy.
             EventManager.RegisterEvent(GameEventType.OnTutorialDidStart.ToString(), OnTutorialDidStart);
             EventManager.RegisterEvent(GameEventType.OnTutorialDidEnd.ToString(), OnTutorialDidEnd);
+        }
+
+        /// <summary>
+        /// Unregisters every hook Awake registered, so the manager drops a destroyed object's hooks.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            EventManager.UnregisterEvent(GameEventType.OnGameWillStart.ToString(), OnGameWillStart);
+            EventManager.UnregisterEvent(GameEventType.OnGameDidStart.ToString(), OnGameDidStart);
+            EventManager.UnregisterEvent(GameEventType.OnGameWillEnd.ToString(), OnGameWillEnd);
+            EventManager.UnregisterEvent(GameEventType.OnGameDidEnd.ToString(), OnGameDidEnd);
+            EventManager.UnregisterEvent(GameEventType.OnLevelWillStart.ToString(), OnLevelWillStart);
+            EventManager.UnregisterEvent(GameEventType.OnLevelDidStart.ToString(), OnLevelDidStart);
+            EventManager.UnregisterEvent(GameEventType.OnLevelWillEnd.ToString(), OnLevelWillEnd);
+            EventManager.UnregisterEvent(GameEventType.OnLevelDidEnd.ToString(), OnLevelDidEnd);
+            EventManager.UnregisterEvent(GameEventType.OnAvatarWillChange.ToString(), OnAvatarWillChange);
+            EventManager.UnregisterEvent(GameEventType.OnAvatarDidChange.ToString(), OnAvatarDidChange);
+            EventManager.UnregisterEvent(GameEventType.OnLevelLost.ToString(), OnLevelLost);
+            EventManager.UnregisterEvent(GameEventType.OnLevelWon.ToString(), OnLevelWon);
+            EventManager.UnregisterEvent(GameEventType.OnGameLost.ToString(), OnGameLost);
+            EventManager.UnregisterEvent(GameEventType.OnGameWon.ToString(), OnGameWon);
+            EventManager.UnregisterEvent(GameEventType.OnNewGame.ToString(), OnNewGame);
+            EventManager.UnregisterEvent(GameEventType.OnGamePaused.ToString(), OnGamePaused);
+            EventManager.UnregisterEvent(GameEventType.OnGameUnpaused.ToString(), OnGameUnpaused);
+            EventManager.UnregisterEvent(GameEventType.OnVRSetupChanged.ToString(), OnVRSetupChanged);
+            EventManager.UnregisterEvent(GameEventType.OnVREnabled.ToString(), OnVREnabled);
+            EventManager.UnregisterEvent(GameEventType.OnVRDisabled.ToString(), OnVRDisabled);
+            EventManager.UnregisterEvent(GameEventType.OnGameWillSave.ToString(), OnGameWillSave);
+            EventManager.UnregisterEvent(GameEventType.OnGameDidSave.ToString(), OnGameDidSave);
+            EventManager.UnregisterEvent(GameEventType.OnGameWillLoad.ToString(), OnGameWillLoad);
+            EventManager.UnregisterEvent(GameEventType.OnGameDidLoad.ToString(), OnGameDidLoad);
+            EventManager.UnregisterEvent(GameEventType.OnInitialized.ToString(), OnInitialized);
+            EventManager.UnregisterEvent(GameEventType.OnMainMenu.ToString(), OnMainMenu);
+            EventManager.UnregisterEvent(GameEventType.OnTutorialDidStart.ToString(), OnTutorialDidStart);
+            EventManager.UnregisterEvent(GameEventType.OnTutorialDidEnd.ToString(), OnTutorialDidEnd);
         }
 
         /// <summary>

@@ -26,6 +26,11 @@ namespace TELVEZO
 
         public bool destroyOnDeath = false;
 
+        private void Awake()
+        {
+            this._currentHealth = this._maxHealth;
+        }
+
         /// <summary>
         /// The stat name is ignored; every set or change acts on health.
         /// </summary>

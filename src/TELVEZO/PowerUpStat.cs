@@ -52,8 +52,9 @@ namespace TELVEZO
 
             // Adds the stat and signed amount to the name; for example "_speed+5".
             string changeValStr = string.Format("_{0}{1}{2}", statName, valueChange < 0 ? "-" : "+", Mathf.Abs(valueChange));
-            // The object name is rebuilt each validation and this suffix is appended after it.
-            name += changeValStr;
+            // Appended once, so repeated validations do not add it again.
+            if (!name.EndsWith(changeValStr))
+                name += changeValStr;
         }
 
         private void Reset()

@@ -45,20 +45,20 @@ namespace TELVEZO
     {
       if (!ignoreTriggerEnter && !other.CompareTag(ignoreTriggerTag))
       {
-        Hit(transform.eulerAngles);
+        Hit(transform.eulerAngles, other);
       }
     }
 
     private void OnCollisionEnter(Collision collision)
     {
-      Hit(collision.contacts[0].normal);
+      Hit(collision.contacts[0].normal, collision.collider);
 
       // Sent even when Hit returned early. The receiver needs a method with this name that accepts
       // a float, such as Ufo.ApplyDamage(float).
       collision.collider.gameObject.SendMessage(damageMethodName, damage, SendMessageOptions.DontRequireReceiver);
     }
 
-    void Hit(Vector3 normal)
+    void Hit(Vector3 normal, Collider other)
     {
       // With no level in progress a hit leaves no effects; the projectile still expires after
       // lifeTime.
@@ -86,9 +86,9 @@ namespace TELVEZO
         Destroy(projectileParticle, 3f);
         Destroy(impactParticle, 5f);
         Destroy(gameObject);
-        if (isEnemyProjectile)
+        if (isEnemyProjectile && other.CompareTag(Tags.TAG_PLAYER))
         {
-          // Only enemy projectiles hurt the player, by the full damage.
+          // Only enemy projectiles that hit the player hurt the player, by the full damage.
           SingletonInstance<PlayerStatusManager>.Instance.health -= damage;
         }
       }

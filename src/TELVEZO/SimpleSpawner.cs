@@ -19,8 +19,8 @@ namespace TELVEZO
             {
                 if (spawnerParams.onlyToLastSpawned)
                 {
-                    // Random.Range is rerolled for each object, so every one is checked against a
-                    // different threshold.
+                    // Only the newest active object is checked, against a distance rolled between
+                    // minDistance and maxDistance.
                     for (int i = spawnedObjects.Count - 1; i >= 0; i--)
                     {
                         if (spawnedObjects[i].gameObject.activeInHierarchy)
@@ -29,6 +29,7 @@ namespace TELVEZO
                             {
                                 return false;
                             }
+                            break;
                         }
                     }
                 }

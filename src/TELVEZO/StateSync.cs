@@ -30,15 +30,14 @@ namespace TELVEZO
 		protected void ActivateObjects()
 		{
 			for (int i = 0; i < gameObjectsToSync.Count; i++) {
-				// Activation does not skip destroyed entries; a missing object here throws, unlike
-				// in deactivation.
-				if (!gameObjectsToSync[i].activeInHierarchy) {
+				// Destroyed entries are skipped, as in deactivation.
+				if (gameObjectsToSync[i] && !gameObjectsToSync[i].activeInHierarchy) {
 					gameObjectsToSync[i].SetActive(true);
 				}
 			}
 
 			for (int j = 0; j < componentsToSync.Count; j++) {
-				if (!componentsToSync[j].enabled) {
+				if (componentsToSync[j] && !componentsToSync[j].enabled) {
 					componentsToSync[j].enabled = true;
 				}
 			}
