@@ -373,9 +373,16 @@ namespace TELVEZO.Tests
             backend.SaveAllPlayerData();
             Run();
             data.SetPlayerData(null, 0);
-            backend.GetAllPlayerData(() => { });
+            backend.GetAllPlayerData();
             Run();
             Assert.Equal("Comet", data.playerData["ship"]);
+            data.SetPlayerData(null, 0);
+            data.inventory.Clear();
+            backend.GetPlayerCombinedInfo();
+            Run();
+            Assert.Equal("Comet", data.playerData["ship"]);
+            Assert.Equal(100, data.inventory.currencies["GC"]);
+            Assert.False(loading.loadingScreenSmall.activeSelf);
         }
 
         void LoadAll()
@@ -454,6 +461,14 @@ namespace TELVEZO.Tests
             Assert.Equal("TOP GLOBAL SCORES", screen.currentlyShowingText.text);
             Assert.Equal(new[] { "1 Orion 900", "3 Nova 500", "4 Vega 300" }, Rows(screen));
 
+            UnityHost.Click("Friends");
+            Run();
+            Assert.Equal("TOP FRIEND SCORES", screen.currentlyShowingText.text);
+            Assert.Equal(new[] { "1 Nova 500", "2 Vega 300" }, Rows(screen));
+
+            // The global board still on its way when the friends board is asked for (and cannot come) is not shown.
+            UnityHost.Click("Global");
+            Application.internetReachability = NetworkReachability.NotReachable;
             UnityHost.Click("Friends");
             Run();
             Assert.Equal("TOP FRIEND SCORES", screen.currentlyShowingText.text);

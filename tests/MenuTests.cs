@@ -87,6 +87,14 @@ namespace TELVEZO.Tests
             Assert.False(Visible("GameMenuScreen"));
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(new[] { "OnGamePaused", "OnGameUnpaused" }, heard);
+
+            // A pause button made anew (as a scene load does) is the only one the controllers reach.
+            var pause = GamePauseMenuButton.Instance.gameObject;
+            Object.Destroy(pause.GetComponent<GamePauseMenuButton>());
+            UnityHost.Step();
+            pause.AddComponent<GamePauseMenuButton>();
+            controller.PressButtonTwo();
+            Assert.True(Visible("GameMenuScreen"));
         }
 
         [Fact]

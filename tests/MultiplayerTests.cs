@@ -69,6 +69,10 @@ namespace TELVEZO.Tests
             UnityHost.Step();
             Assert.True(late.isServer);
             Assert.Equal(2, network.playerCount);
+
+            var offline = Make<Connection>("Offline");
+            offline.JoinRandomRoom();
+            Assert.True(offline.isInRoom);
         }
 
         [Fact]

@@ -51,7 +51,9 @@ namespace TELVEZO
             if (gameObject.activeInHierarchy)
             {
                 textMeshText.text = sctText;
-                // A call during an animation starts a second coroutine, and both write the scale.
+                // A call during an animation stops the earlier one, so the new text runs its full
+                // animation alone.
+                StopAllCoroutines();
                 StartCoroutine(AnimateTextComponent());
             }
         }

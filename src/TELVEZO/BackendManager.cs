@@ -176,6 +176,10 @@ namespace TELVEZO
 			SingletonInstance<PlayerManager>.Instance.SetPlayerProfile(null);
 			SingletonInstance<GameData>.Instance.SetPlayerData(null, 0);
 			SingletonInstance<GameData>.Instance.inventory.Clear();
+			if(callback != null)
+			{
+				callback();
+			}
 		}
 
 		#endregion

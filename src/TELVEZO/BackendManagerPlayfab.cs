@@ -176,46 +176,40 @@ namespace TELVEZO
             PlayFabClientAPI.GetPlayerCombinedInfo(request,
                 result =>
                 {
-                    // Everything in this branch, including CallbackSuccess, runs only when a
-                    // callback was passed. With a null callback the loading entry for apiN is
-                    // never closed.
-                    if (callback != null)
+                    if (result.InfoResultPayload.UserData != null)
                     {
-                        if (result.InfoResultPayload.UserData != null)
+                        // Cached data wins when the server's UserDataVersion is equal to or
+                        // lower than the cached "pdv" version. With local version 5 and server
+                        // version 5, the local copy is kept, so unsynced offline edits survive
+                        // the fetch.
+                        DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.InfoResultPayload.UserDataVersion + " Using Server Version: " + ((long) result.InfoResultPayload.UserDataVersion > localDataVersion), GetType().Name);
+                        DebugLogger.Log("Retrieved Player Data  " + SingletonInstance <Serializer>.Instance.Serialize(result), GetType().Name);
+                        // The version is compared as long against the int read from "pdv". A
+                        // missing "pdv" leaves localDataVersion at 0, so any server version of
+                        // 1 or more replaces the cache.
+                        if ((long) result.InfoResultPayload.UserDataVersion > localDataVersion)
                         {
-                            // Cached data wins when the server's UserDataVersion is equal to or
-                            // lower than the cached "pdv" version. With local version 5 and server
-                            // version 5, the local copy is kept, so unsynced offline edits survive
-                            // the fetch.
-                            DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.InfoResultPayload.UserDataVersion + " Using Server Version: " + ((long) result.InfoResultPayload.UserDataVersion > localDataVersion), GetType().Name);
-                            DebugLogger.Log("Retrieved Player Data  " + SingletonInstance <Serializer>.Instance.Serialize(result), GetType().Name);
-                            // The version is compared as long against the int read from "pdv". A
-                            // missing "pdv" leaves localDataVersion at 0, so any server version of
-                            // 1 or more replaces the cache.
-                            if ((long) result.InfoResultPayload.UserDataVersion > localDataVersion)
-                            {
-                                // The server's UserDataRecord values are flattened to plain
-                                // strings. Permission and last-updated metadata are dropped at
-                                // this point.
-                                SingletonInstance <GameData>.Instance.SetPlayerData(result.InfoResultPayload.UserData.ToDictionary(d => d.Key, d => d.Value.Value), (int) result.InfoResultPayload.UserDataVersion);
-                            }
-                            else
-                            {
-                                SingletonInstance <GameData>.Instance.SetPlayerData(localData, localDataVersion);
-                            }
+                            // The server's UserDataRecord values are flattened to plain
+                            // strings. Permission and last-updated metadata are dropped at
+                            // this point.
+                            SingletonInstance <GameData>.Instance.SetPlayerData(result.InfoResultPayload.UserData.ToDictionary(d => d.Key, d => d.Value.Value), (int) result.InfoResultPayload.UserDataVersion);
                         }
-                        if (result.InfoResultPayload.UserInventory != null)
+                        else
                         {
-                            List <ItemInstanceBase> items = result.InfoResultPayload.UserInventory.Select(i => (ItemInstanceBase) new ItemInstancePlayfab(i)).ToList();
-                            SingletonInstance <GameData>.Instance.inventory.UpdatePlayerInventory(items);
+                            SingletonInstance <GameData>.Instance.SetPlayerData(localData, localDataVersion);
                         }
-                        if (result.InfoResultPayload.UserVirtualCurrency != null)
-                        {
-                            SingletonInstance <GameData>.Instance.inventory.UpdatePlayerCurrencies(result.InfoResultPayload.UserVirtualCurrency);
-                        }
-                        callback?.Invoke();
-                        CallbackSuccess(apiN);
                     }
+                    if (result.InfoResultPayload.UserInventory != null)
+                    {
+                        List <ItemInstanceBase> items = result.InfoResultPayload.UserInventory.Select(i => (ItemInstanceBase) new ItemInstancePlayfab(i)).ToList();
+                        SingletonInstance <GameData>.Instance.inventory.UpdatePlayerInventory(items);
+                    }
+                    if (result.InfoResultPayload.UserVirtualCurrency != null)
+                    {
+                        SingletonInstance <GameData>.Instance.inventory.UpdatePlayerCurrencies(result.InfoResultPayload.UserVirtualCurrency);
+                    }
+                    callback?.Invoke();
+                    CallbackSuccess(apiN);
                 },
                 error =>
                 {
@@ -244,26 +238,21 @@ namespace TELVEZO
             PlayFabClientAPI.GetUserData(request,
                 result =>
                 {
-                    // With a null callback the result is discarded, nothing is stored, and apiN is
-                    // never closed.
-                    if (callback != null)
+                    DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.DataVersion + " Using Server Version: " + ((long) result.DataVersion > localDataVersion), GetType().Name);
+                    DebugLogger.Log("Retrieved Player Data  " + SingletonInstance <Serializer>.Instance.Serialize(result), GetType().Name);
+                    // This applies the same version rule as GetPlayerCombinedInfo: server data
+                    // is used only when its DataVersion is strictly greater than the cached
+                    // "pdv" value.
+                    if ((long) result.DataVersion > localDataVersion)
                     {
-                        DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.DataVersion + " Using Server Version: " + ((long) result.DataVersion > localDataVersion), GetType().Name);
-                        DebugLogger.Log("Retrieved Player Data  " + SingletonInstance <Serializer>.Instance.Serialize(result), GetType().Name);
-                        // This applies the same version rule as GetPlayerCombinedInfo: server data
-                        // is used only when its DataVersion is strictly greater than the cached
-                        // "pdv" value.
-                        if ((long) result.DataVersion > localDataVersion)
-                        {
-                            SingletonInstance <GameData>.Instance.SetPlayerData(result.Data.ToDictionary(d => d.Key, d => d.Value.Value), (int) result.DataVersion);
-                        }
-                        else
-                        {
-                            SingletonInstance <GameData>.Instance.SetPlayerData(localData, localDataVersion);
-                        }
-                        callback?.Invoke();
-                        CallbackSuccess(apiN);
+                        SingletonInstance <GameData>.Instance.SetPlayerData(result.Data.ToDictionary(d => d.Key, d => d.Value.Value), (int) result.DataVersion);
                     }
+                    else
+                    {
+                        SingletonInstance <GameData>.Instance.SetPlayerData(localData, localDataVersion);
+                    }
+                    callback?.Invoke();
+                    CallbackSuccess(apiN);
                 },
                 error =>
                 {
@@ -290,12 +279,8 @@ namespace TELVEZO
             request.Keys = keys;
             PlayFabClientAPI.GetUserData(request, result =>
                 {
-                    // With a null callback the loading entry opened for apiN stays open.
-                    if (callback != null)
-                    {
-                        callback?.Invoke(result.Data.ToDictionary(d => d.Key, d => d.Value.Value));
-                        CallbackSuccess(apiN);
-                    }
+                    callback?.Invoke(result.Data.ToDictionary(d => d.Key, d => d.Value.Value));
+                    CallbackSuccess(apiN);
                 },
                 error =>
                 {
@@ -1171,6 +1156,7 @@ namespace TELVEZO
             SingletonInstance <GameData>.Instance.inventory.Clear();
             wasLoggedOut = true;
             SingletonInstance <GameManager>.Instance.ChangeGameState <GameState_Initializing>();
+            callback?.Invoke();
         }
 
         void OnLoginSuccess(LoginResult result)

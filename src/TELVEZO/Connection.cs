@@ -38,11 +38,13 @@ namespace TELVEZO
         public virtual void JoinRoom(string roomName, string password)
         {
             state = NetworkState.ROOM_JOINED;
+            _isInRoom = true;
         }
 
         public virtual void JoinRandomRoom()
         {
             state = NetworkState.ROOM_JOINED;
+            _isInRoom = true;
         }
 
         public virtual void CloseRoom()
@@ -72,11 +74,13 @@ namespace TELVEZO
         public virtual void LeaveRoom()
         {
             state = NetworkState.LEFT_ROOM;
+            _isInRoom = false;
         }
 
         public virtual void Disconnect()
         {
             state = NetworkState.INITIALIZING;
+            _isInRoom = false;
         }
 
         public virtual void SetRoomOptions(string s)

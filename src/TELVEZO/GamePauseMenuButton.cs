@@ -25,16 +25,27 @@ namespace TELVEZO
 			// The parent element must exist, otherwise this throws.
 			uiElement.disableWhenHidden = true;
 
-			// Handlers are never removed, so the controllers keep calling this after it is
-			// destroyed.
-			SingletonInstance<VRManager>.Instance.controllerLeft.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed += delegate(object o, ControllerInteractionEventArgs e) {
-				ToggleMenu();
-			};
+			// The handlers are removed in OnDestroy, as the controllers outlive this button.
+			SingletonInstance<VRManager>.Instance.controllerLeft.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed += ButtonTwoPressed;
 
-			SingletonInstance<VRManager>.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed += delegate(object o, ControllerInteractionEventArgs e) {
-				ToggleMenu();
-			};
+			SingletonInstance<VRManager>.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed += ButtonTwoPressed;
 
+		}
+
+		void OnDestroy()
+		{
+			VRManager vrManager = SingletonInstance<VRManager>.Instance;
+			if (vrManager && vrManager.controllerLeft) {
+				vrManager.controllerLeft.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed -= ButtonTwoPressed;
+			}
+			if (vrManager && vrManager.controllerRight) {
+				vrManager.controllerRight.GetComponent<VRTK_ControllerEvents>().ButtonTwoPressed -= ButtonTwoPressed;
+			}
+		}
+
+		void ButtonTwoPressed(object o, ControllerInteractionEventArgs e)
+		{
+			ToggleMenu();
 		}
 
 		void Update()

@@ -38,9 +38,10 @@ namespace TELVEZO
     public Button showFriendsButton;
 
     /// <summary>
-    /// This holds the stat last asked for, so that answers for an older request can be told apart.
+    /// This holds the stat and board last asked for, so that answers for an older request can be told apart.
     /// </summary>
     string currentlyShowingStat = string.Empty;
+    bool currentlyShowingFriends;
     List<LeaderboardEntryBase> leaderboardEntries = new List<LeaderboardEntryBase>();
 
     void Awake()
@@ -98,15 +99,16 @@ namespace TELVEZO
     public void ShowLeaderboard(string statName, LeaderboardPeriod period, bool friendLeaderboard)
     {
       currentlyShowingStat = statName;
+      currentlyShowingFriends = friendLeaderboard;
 
       //Request leaderboard from Highscore Manager
-      SingletonInstance<HighscoreManager>.Instance.GetLeaderboard(statName, period, friendLeaderboard, GotLeaderboard);
+      SingletonInstance<HighscoreManager>.Instance.GetLeaderboard(statName, period, friendLeaderboard, (stat, board) => GotLeaderboard(stat, board, friendLeaderboard));
     }
 
-    void GotLeaderboard(string statName, List<LeaderboardEntryBase> leaderboard)
+    void GotLeaderboard(string statName, List<LeaderboardEntryBase> leaderboard, bool friendLeaderboard)
     {
       //We don't care if this is old news.
-      if (statName != currentlyShowingStat)
+      if (statName != currentlyShowingStat || friendLeaderboard != currentlyShowingFriends)
       {
         return;
       }

@@ -18,8 +18,8 @@ namespace TELVEZO
 		{
 			Button button = GetComponent<Button>();
 			text = GetComponentInChildren<Text>();
-			// Refreshes the label after login or account info arrives; the subscription is never
-			// removed.
+			// Refreshes the label after login or account info arrives; the subscription is removed
+			// in OnDestroy.
 			SingletonInstance<BackendManager>.Instance.OnApiCallbackSuccess += HandleApicallbackSuccess;
 			if (type == ServiceType.PLAYFAB) {
 				button.onClick.AddListener(LinkPlayFab);
@@ -31,6 +31,13 @@ namespace TELVEZO
 		void OnEnable()
 		{
 			UpdateLinkStatus();
+		}
+
+		void OnDestroy()
+		{
+			if (SingletonInstance<BackendManager>.Instance) {
+				SingletonInstance<BackendManager>.Instance.OnApiCallbackSuccess -= HandleApicallbackSuccess;
+			}
 		}
 
 		void HandleApicallbackSuccess(APIMethod method, string msg = "")
@@ -87,9 +94,9 @@ namespace TELVEZO
 			if (!SingletonInstance<PlayerManager>.Instance.isLoggedIn) {
 				return;
 			}
-			// Decides link or unlink from cached account info, and updates the label only in the
-			// success callback.
-			if (SingletonInstance<PlayerManager>.Instance.currentPlayerAccountInfo.linkedLoginMethods.ContainsKey("FacebookInfo")) {
+			// Decides link or unlink from cached account info (none yet means link, as the label
+			// shows), and updates the label only in the success callback.
+			if (SingletonInstance<PlayerManager>.Instance.currentPlayerAccountInfo != null && SingletonInstance<PlayerManager>.Instance.currentPlayerAccountInfo.linkedLoginMethods.ContainsKey("FacebookInfo")) {
 				Action action = delegate {
 					text.text = "Link FB";
 				};
