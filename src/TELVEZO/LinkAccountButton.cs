@@ -94,9 +94,9 @@ namespace TELVEZO
 			if (!SingletonInstance<PlayerManager>.Instance.isLoggedIn) {
 				return;
 			}
-			// Decides link or unlink from cached account info (none yet means link, as the label
-			// shows), and updates the label only in the success callback.
-			if (SingletonInstance<PlayerManager>.Instance.currentPlayerAccountInfo != null && SingletonInstance<PlayerManager>.Instance.currentPlayerAccountInfo.linkedLoginMethods.ContainsKey("FacebookInfo")) {
+			// Decides link or unlink from cached account info, and updates the label only in the
+			// success callback.
+			if (SingletonInstance<PlayerManager>.Instance.currentPlayerAccountInfo.linkedLoginMethods.ContainsKey("FacebookInfo")) {
 				Action action = delegate {
 					text.text = "Link FB";
 				};
