@@ -633,6 +633,13 @@ namespace TELVEZO.Tests
             RunUntil(() => GameManager.Instance.levelInProgress);
             Assert.False(tips.gameObject.activeSelf);
             Assert.True(AvatarManager.Instance.currentAvatar.transform.position == start.position);
+
+            Make<VRTK_SDKManager>();
+            bool moved = false;
+            start.position = new Vector3(1, 0, 1);
+            Make<AvatarSetupVRTK>().MovePlayerToLocation(start, true, () => moved = true);
+            Assert.True(moved && AvatarManager.Instance.currentAvatar.transform.position == start.position);
+            Assert.False(MasterCanvas.Instance.GetScreen<LoadingScreen>().loadingScreenBig.activeSelf);
         }
     }
 }

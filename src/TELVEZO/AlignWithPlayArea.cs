@@ -28,6 +28,11 @@ namespace TELVEZO
             enabled = startActive;
         }
 
+        private void OnDestroy()
+        {
+            EventManager.UnregisterEvent(GameEventType.OnAvatarDidChange.ToString(), OnAvatarDidChange);
+        }
+
         private void OnEnable()
         {
             if (target)
@@ -73,16 +78,18 @@ namespace TELVEZO
             {
                 if (yOnly)
                 {
-                    // This compares raw Euler Y values, so with maxYAngle 60, angles of 350 and 10
-                    // differ by 340 and count as past the limit.
-                    if (Mathf.Abs(transform.eulerAngles.y - rotationTargetTransform.eulerAngles.y) > maxYAngle)
+                    // The shortest turn between the headings counts, so 350 and 10 are 20 apart.
+                    if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, rotationTargetTransform.eulerAngles.y)) > maxYAngle)
                     {
                         // The Slerp factor is smoothingSpeed * deltaTime, so with speed 1 at 60
                         // fps each frame closes about 1/60 of the remaining gap.
                         transform.rotation = Quaternion.Slerp(transform.rotation,
                             Quaternion.Euler(transform.eulerAngles.x, rotationTargetTransform.eulerAngles.y,
                                 transform.eulerAngles.z), smoothingSpeed * Time.deltaTime);
-                        transform.position = targetTransform.position;
+                        if (targetTransform)
+                        {
+                            transform.position = targetTransform.position;
+                        }
                     }
                 }
                 else

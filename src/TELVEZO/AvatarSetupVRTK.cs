@@ -145,8 +145,7 @@ namespace TELVEZO
 			}
 			else
 			{
-				base.MovePlayerToLocation(loc, hideCamera, callback);
-				return;
+				base.MovePlayerToLocation(loc, hideCamera);
 			}
 			bool flag3 = hideCamera;
 			if (flag3)

@@ -282,8 +282,8 @@ namespace TELVEZO
 			gameScreen = MasterCanvas.Instance.GetScreen<GameScreen>();
 
 			// Cache controllers
-			controllerLeft = VRManager.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>();
-			controllerRight = VRManager.Instance.controllerLeft.GetComponent<VRTK_ControllerEvents>();
+			controllerLeft = VRManager.Instance.controllerLeft.GetComponent<VRTK_ControllerEvents>();
+			controllerRight = VRManager.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>();
 
 			// Cache pointers
 			pointerLeft = VRManager.Instance.controllerLeft.GetComponent<VRTK_Pointer>();

@@ -61,8 +61,14 @@ namespace TELVEZO
 			EventManager.RegisterEvent("OnHideSettings", HideSettings);
 
 			// Events are registered before the object is deactivated, because nothing here
-			// registers them again on enable.
+			// registers them again on enable; they are removed only when it is destroyed.
 			gameObject.SetActive(false);
+		}
+
+		private void OnDestroy()
+		{
+			EventManager.UnregisterEvent("OnShowSettings", ShowSettings);
+			EventManager.UnregisterEvent("OnHideSettings", HideSettings);
 		}
 
 		private void ShowSettings()

@@ -21,6 +21,11 @@ namespace TELVEZO {
 		
 		}
 
+		private void OnDestroy()
+		{
+			EventManager.UnregisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
+		}
+
 		private void OnApplicationQuit()
 		{
 			isQuitting = true;

@@ -14,6 +14,14 @@ namespace VRTK.Examples
       VRTK_SDKManager.instance.LoadedSetupChanged += VRTK_SDKManager_instance_LoadedSetupChanged;
     }
 
+    private void OnDestroy()
+    {
+      if (VRTK_SDKManager.instance)
+      {
+        VRTK_SDKManager.instance.LoadedSetupChanged -= VRTK_SDKManager_instance_LoadedSetupChanged;
+      }
+    }
+
     private void VRTK_SDKManager_instance_LoadedSetupChanged(VRTK_SDKManager sender, VRTK_SDKManager.LoadedSetupChangeEventArgs e)
     {
       // Invoked by string name, so renaming MoveToLocation silently stops these calls.
