@@ -524,6 +524,15 @@ namespace TELVEZO.Tests
             Assert.Equal(Vector3.one, robot.transform.Find("Head").localScale);
             presence.SetValue(0);
             Assert.False(robot.activeSelf);
+
+            presence.SetValue(2);
+            Object.Destroy(pointers);
+            UnityHost.Step();
+            EventManager.ExecuteEvent(HelperEventTypes.ShowAvatar, false);
+            vr.controllerLeft.SetActive(false);
+            vr.controllerLeft.SetActive(true);
+            UnityHost.Run(0.2f);
+            Assert.False(robot.activeSelf);
         }
 
         [Fact]

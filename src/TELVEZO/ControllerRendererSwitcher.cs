@@ -341,6 +341,18 @@ namespace TELVEZO
 			EventManager.RegisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
 		}
 
+		private void OnDestroy()
+		{
+			EventManager.UnregisterEvent(GameEventType.OnVRSetupChanged.ToString(), SetupChanged);
+			controllerLeft.ControllerEnabled -= OnControllerEnabled;
+			controllerRight.ControllerEnabled -= OnControllerEnabled;
+			controllerLeft.ControllerModelAvailable -= OnControllerModelAvailable;
+			controllerRight.ControllerModelAvailable -= OnControllerModelAvailable;
+			controllerRight.ControllerDisabled -= OnControllerDisabled;
+			controllerLeft.ControllerDisabled -= OnControllerDisabled;
+			EventManager.UnregisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
+		}
+
 		// ======= Main logic loop ======= //
 		/// <summary>
 		/// Runs main logic every frame on a fixed update cycle.
