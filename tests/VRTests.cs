@@ -524,6 +524,15 @@ namespace TELVEZO.Tests
             Assert.Equal(Vector3.one, robot.transform.Find("Head").localScale);
             presence.SetValue(0);
             Assert.False(robot.activeSelf);
+
+            presence.SetValue(2);
+            Object.Destroy(pointers);
+            UnityHost.Step();
+            EventManager.ExecuteEvent(HelperEventTypes.ShowAvatar, false);
+            vr.controllerLeft.SetActive(false);
+            vr.controllerLeft.SetActive(true);
+            UnityHost.Run(0.2f);
+            Assert.False(robot.activeSelf);
         }
 
         [Fact]
@@ -633,6 +642,13 @@ namespace TELVEZO.Tests
             RunUntil(() => GameManager.Instance.levelInProgress);
             Assert.False(tips.gameObject.activeSelf);
             Assert.True(AvatarManager.Instance.currentAvatar.transform.position == start.position);
+
+            Make<VRTK_SDKManager>();
+            bool moved = false;
+            start.position = new Vector3(1, 0, 1);
+            Make<AvatarSetupVRTK>().MovePlayerToLocation(start, true, () => moved = true);
+            Assert.True(moved && AvatarManager.Instance.currentAvatar.transform.position == start.position);
+            Assert.False(MasterCanvas.Instance.GetScreen<LoadingScreen>().loadingScreenBig.activeSelf);
         }
     }
 }

@@ -282,8 +282,8 @@ namespace TELVEZO
 			gameScreen = MasterCanvas.Instance.GetScreen<GameScreen>();
 
 			// Cache controllers
-			controllerLeft = VRManager.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>();
-			controllerRight = VRManager.Instance.controllerLeft.GetComponent<VRTK_ControllerEvents>();
+			controllerLeft = VRManager.Instance.controllerLeft.GetComponent<VRTK_ControllerEvents>();
+			controllerRight = VRManager.Instance.controllerRight.GetComponent<VRTK_ControllerEvents>();
 
 			// Cache pointers
 			pointerLeft = VRManager.Instance.controllerLeft.GetComponent<VRTK_Pointer>();
@@ -339,6 +339,18 @@ namespace TELVEZO
 
 			// Toggle our ground based on building placement value
 			EventManager.RegisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
+		}
+
+		private void OnDestroy()
+		{
+			EventManager.UnregisterEvent(GameEventType.OnVRSetupChanged.ToString(), SetupChanged);
+			controllerLeft.ControllerEnabled -= OnControllerEnabled;
+			controllerRight.ControllerEnabled -= OnControllerEnabled;
+			controllerLeft.ControllerModelAvailable -= OnControllerModelAvailable;
+			controllerRight.ControllerModelAvailable -= OnControllerModelAvailable;
+			controllerRight.ControllerDisabled -= OnControllerDisabled;
+			controllerLeft.ControllerDisabled -= OnControllerDisabled;
+			EventManager.UnregisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
 		}
 
 		// ======= Main logic loop ======= //
