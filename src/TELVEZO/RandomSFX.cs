@@ -49,9 +49,9 @@ namespace TELVEZO
                 }
                 else
                 {
-                    // The pause between sequences falls between half and all of randomPause. With
-                    // 10, that is 5 to 10 s.
-                    ScheduleManager.Schedule(Random.Range(randomPause / 2, randomPause), PlaySequence);
+                    // The pause between sequences follows the last clip and falls between half and
+                    // all of randomPause. With 10, that is 5 to 10 s.
+                    ScheduleManager.Schedule(nextClip.length + Random.Range(randomPause / 2, randomPause), PlaySequence);
                 }
             }
         }
