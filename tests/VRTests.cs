@@ -208,7 +208,7 @@ namespace TELVEZO.Tests
             Assert.Equal(2, source.oneShots.Count);
             UnityHost.Run(1.85f, 0.05f);
             Assert.Equal(2, source.oneShots.Count);
-            UnityHost.Run(2.2f, 0.05f);
+            UnityHost.Run(3.2f, 0.05f);
             Assert.InRange(source.oneShots.Count, 3, 4);
 
             sfx.clips = new List<AudioClip> { null };
