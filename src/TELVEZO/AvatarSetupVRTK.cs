@@ -41,8 +41,7 @@ namespace TELVEZO
 			DebugLogger.Log(string.Format("set avatar parent  instance {0}  setup {1} ", VRTK_SDKManager.instance, VRTK_SDKManager.instance.loadedSetup), string.Empty);
 			// When a setup is loaded, the master transform is the boundaries object, so the avatar
 			// becomes its child at zero offset.
-			bool flag = VRTK_SDKManager.instance.loadedSetup;
-			if (flag)
+			if (VRTK_SDKManager.instance.loadedSetup)
 			{
 				AvatarManager.Instance.currentAvatar.transform.parent = this.currentAvatarMasterTransform;
 				AvatarManager.Instance.currentAvatar.transform.localPosition = Vector3.zero;
@@ -78,30 +77,28 @@ namespace TELVEZO
 		}
 		protected virtual Vector3 GetCompensatedPosition(Vector3 givenPosition, Vector3 defaultPosition)
 		{
-			float num = 0f;
+			float x = 0f;
 			float y = 0f;
-			float num2 = 0f;
-			Transform transform = VRTK_DeviceFinder.PlayAreaTransform();
-			Transform transform2 = VRTK_DeviceFinder.HeadsetTransform();
+			float z = 0f;
+			Transform playArea = VRTK_DeviceFinder.PlayAreaTransform();
+			Transform headset = VRTK_DeviceFinder.HeadsetTransform();
 			// If the headset or play area is missing, the result stays at the origin (0, 0, 0).
-			bool flag = this.ValidRigObjects(transform, transform2);
-			if (flag)
+			if (this.ValidRigObjects(playArea, headset))
 			{
 				// Shifts the play area by the headset's horizontal offset within it, so the
 				// headset, not the play-area origin, lands over the given point. Example: given x
 				// 2.0, headset x 1.3 and play area x 1.0 give 1.7.
-				num = givenPosition.x - (transform2.position.x - transform.position.x);
+				x = givenPosition.x - (headset.position.x - playArea.position.x);
 				// Height comes from the default position, not from the headset.
 				y = defaultPosition.y;
-				num2 = givenPosition.z - (transform2.position.z - transform.position.z);
+				z = givenPosition.z - (headset.position.z - playArea.position.z);
 			}
-			return new Vector3(num, y, num2);
+			return new Vector3(x, y, z);
 		}
 		protected virtual bool ValidRigObjects(Transform playArea, Transform headset)
 		{
-			bool flag = headset == null;
 			bool result;
-			if (flag)
+			if (headset == null)
 			{
 				VRTK_Logger.Warn(VRTK_Logger.GetCommonMessage(VRTK_Logger.CommonMessageKeys.REQUIRED_COMPONENT_MISSING_FROM_SCENE, new object[]
 				{
@@ -113,8 +110,7 @@ namespace TELVEZO
 			}
 			else
 			{
-				bool flag2 = playArea == null;
-				if (flag2)
+				if (playArea == null)
 				{
 					VRTK_Logger.Warn(VRTK_Logger.GetCommonMessage(VRTK_Logger.CommonMessageKeys.REQUIRED_COMPONENT_MISSING_FROM_SCENE, new object[]
 					{
@@ -137,8 +133,7 @@ namespace TELVEZO
 		    {
 		        SingletonInstance<UIManager>.Instance.ShowLoadingScreen();
 		    }
-			bool flag = VRTK_SDKManager.instance.loadedSetup;
-			if (flag)
+			if (VRTK_SDKManager.instance.loadedSetup)
 			{
 				DebugLogger.Log(string.Format("Move Player to Location  instance {0}  setup {1}  boundaries {2}", VRTK_SDKManager.instance, VRTK_SDKManager.instance.loadedSetup, VRTK_SDKManager.instance.loadedSetup.actualBoundaries), string.Empty);
 				base.SetAvatarTransform(loc.position, loc.eulerAngles);
@@ -147,13 +142,11 @@ namespace TELVEZO
 			{
 				base.MovePlayerToLocation(loc, hideCamera);
 			}
-			bool flag3 = hideCamera;
-			if (flag3)
+			if (hideCamera)
 			{
 				SingletonInstance<UIManager>.Instance.HideLoadingScreen();
 			}
-			bool flag4 = callback != null;
-			if (flag4)
+			if (callback != null)
 			{
 				callback();
 			}
@@ -162,9 +155,8 @@ namespace TELVEZO
 		{
 			get
 			{
-				bool flag = VRTK_SDKManager.instance.loadedSetup;
 				Vector3 result;
-				if (flag)
+				if (VRTK_SDKManager.instance.loadedSetup)
 				{
 					result = this.currentAvatarMasterTransform.position;
 				}
@@ -172,8 +164,7 @@ namespace TELVEZO
 				{
 					// With no setup loaded, a stored last position takes priority over the
 					// avatar's own transform.
-					bool flag2 = this.lastPosition != null;
-					if (flag2)
+					if (this.lastPosition != null)
 					{
 						result = this.lastPosition.Value;
 					}
@@ -189,16 +180,14 @@ namespace TELVEZO
 		{
 			get
 			{
-				bool flag = VRTK_SDKManager.instance.loadedSetup;
 				Vector3 result;
-				if (flag)
+				if (VRTK_SDKManager.instance.loadedSetup)
 				{
 					result = this.currentAvatarMasterTransform.eulerAngles;
 				}
 				else
 				{
-					bool flag2 = this.lastRotation != null;
-					if (flag2)
+					if (this.lastRotation != null)
 					{
 						result = this.lastRotation.Value;
 					}
@@ -216,9 +205,8 @@ namespace TELVEZO
 			{
 				// With a setup loaded, the rig's boundaries object stands for the avatar.
 				// Otherwise the avatar's own transform does.
-				bool flag = VRTK_SDKManager.instance.loadedSetup;
 				Transform result;
-				if (flag)
+				if (VRTK_SDKManager.instance.loadedSetup)
 				{
 					result = VRTK_SDKManager.instance.loadedSetup.actualBoundaries.transform;
 				}
