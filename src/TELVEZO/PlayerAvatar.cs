@@ -12,20 +12,18 @@ namespace TELVEZO
 		{
 			// Includes inactive children. If several joints name the same hand, the last one found
 			// wins. A hand with no joint keeps its previous target, null at first.
-			AvatarJointTransform[] componentsInChildren = base.GetComponentsInChildren<AvatarJointTransform>(true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			AvatarJointTransform[] joints = base.GetComponentsInChildren<AvatarJointTransform>(true);
+			for (int i = 0; i < joints.Length; i++)
 			{
-				bool flag = componentsInChildren[i].joint == AvatarJointTransform.AvatarJoint.HAND_LEFT;
-				if (flag)
+				if (joints[i].joint == AvatarJointTransform.AvatarJoint.HAND_LEFT)
 				{
-					this._leftHandTarget = componentsInChildren[i].transform;
+					this._leftHandTarget = joints[i].transform;
 				}
 				else
 				{
-					bool flag2 = componentsInChildren[i].joint == AvatarJointTransform.AvatarJoint.HAND_RIGHT;
-					if (flag2)
+					if (joints[i].joint == AvatarJointTransform.AvatarJoint.HAND_RIGHT)
 					{
-						this._rightHandTarget = componentsInChildren[i].transform;
+						this._rightHandTarget = joints[i].transform;
 					}
 				}
 			}

@@ -14,7 +14,7 @@ namespace TELVEZO
                     // When no left target is assigned, the grab controller's attach point is
                     // returned but not cached, so the device lookup runs on every read.
                     VRTK_InteractGrab GrabController = VRTK_DeviceFinder.GetControllerLeftHand().GetComponent<VRTK_InteractGrab>();
-                    if (GrabController != ((GameObject)null))
+                    if (GrabController != null)
                         return GrabController.controllerAttachPoint.transform;
                 }
                 return _leftHandTarget;  
@@ -31,7 +31,7 @@ namespace TELVEZO
                 if (_rightHandTarget == null)
                 {
                     VRTK_InteractGrab GrabController = VRTK_DeviceFinder.GetControllerRightHand().GetComponent<VRTK_InteractGrab>();
-                    if (GrabController != ((GameObject)null))
+                    if (GrabController != null)
                         return GrabController.controllerAttachPoint.transform;
                 }
                 return _rightHandTarget;
