@@ -65,31 +65,31 @@ namespace TELVEZO
             {
                 // These names must match private fields of VRTK_ArtificialRotator exactly;
                 // GetField returns null for a name that does not exist.
-                FieldInfo field = artificialRotator.GetType().GetField("previousValue", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo field2 = artificialRotator.GetType().GetField("previousAngleTarget", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo previousValueField = artificialRotator.GetType().GetField("previousValue", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo previousAngleTargetField = artificialRotator.GetType().GetField("previousAngleTarget", BindingFlags.NonPublic | BindingFlags.Instance);
 
-                field.SetValue(artificialRotator, 0f);
-                field2.SetValue(artificialRotator, 0f);
+                previousValueField.SetValue(artificialRotator, 0f);
+                previousAngleTargetField.SetValue(artificialRotator, 0f);
 
-                FieldInfo field3 = artificialRotator.GetType().GetField("rotationReset", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo field4 = artificialRotator.GetType().GetField("stillResting", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo rotationResetField = artificialRotator.GetType().GetField("rotationReset", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo stillRestingField = artificialRotator.GetType().GetField("stillResting", BindingFlags.NonPublic | BindingFlags.Instance);
 
-                field3.SetValue(artificialRotator, true);
-                field4.SetValue(artificialRotator, true);
+                rotationResetField.SetValue(artificialRotator, true);
+                stillRestingField.SetValue(artificialRotator, true);
 
-                FieldInfo field5 = artificialRotator.GetType().GetField("atMinLimit", BindingFlags.NonPublic | BindingFlags.Instance);
-                field5.SetValue(artificialRotator, true);
+                FieldInfo atMinLimitField = artificialRotator.GetType().GetField("atMinLimit", BindingFlags.NonPublic | BindingFlags.Instance);
+                atMinLimitField.SetValue(artificialRotator, true);
             }
 
             if (rotateGrabAttach)
             {
                 // Clearing the stored rotation and speed means the next grab starts from the
                 // closed pose with no leftover spin.
-                FieldInfo field = rotateGrabAttach.GetType().GetField("currentRotation", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo field2 = rotateGrabAttach.GetType().GetField("currentRotationSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo currentRotationField = rotateGrabAttach.GetType().GetField("currentRotation", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo currentRotationSpeedField = rotateGrabAttach.GetType().GetField("currentRotationSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
 
-                field.SetValue(rotateGrabAttach, Vector3.zero);
-                field2.SetValue(rotateGrabAttach, Vector3.zero);
+                currentRotationField.SetValue(rotateGrabAttach, Vector3.zero);
+                currentRotationSpeedField.SetValue(rotateGrabAttach, Vector3.zero);
             }
         }
 
@@ -98,32 +98,32 @@ namespace TELVEZO
             //VRTK stuff
             if (artificialRotator)
             {
-                FieldInfo field = artificialRotator.GetType().GetField("previousValue", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo field2 = artificialRotator.GetType().GetField("previousAngleTarget", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo previousValueField = artificialRotator.GetType().GetField("previousValue", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo previousAngleTargetField = artificialRotator.GetType().GetField("previousAngleTarget", BindingFlags.NonPublic | BindingFlags.Instance);
 
-                field.SetValue(artificialRotator, end);
-                field2.SetValue(artificialRotator, 0f);
+                previousValueField.SetValue(artificialRotator, end);
+                previousAngleTargetField.SetValue(artificialRotator, 0f);
 
-                FieldInfo field3 = artificialRotator.GetType().GetField("rotationReset", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo field4 = artificialRotator.GetType().GetField("stillResting", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo rotationResetField = artificialRotator.GetType().GetField("rotationReset", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo stillRestingField = artificialRotator.GetType().GetField("stillResting", BindingFlags.NonPublic | BindingFlags.Instance);
 
-                field3.SetValue(artificialRotator, false);
-                field4.SetValue(artificialRotator, false);
+                rotationResetField.SetValue(artificialRotator, false);
+                stillRestingField.SetValue(artificialRotator, false);
 
-                FieldInfo field5 = artificialRotator.GetType().GetField("atMaxLimit", BindingFlags.NonPublic | BindingFlags.Instance);
-                field5.SetValue(artificialRotator, true);
+                FieldInfo atMaxLimitField = artificialRotator.GetType().GetField("atMaxLimit", BindingFlags.NonPublic | BindingFlags.Instance);
+                atMaxLimitField.SetValue(artificialRotator, true);
             }
 
             if (rotateGrabAttach)
             {
 
-                FieldInfo field = rotateGrabAttach.GetType().GetField("currentRotation", BindingFlags.NonPublic | BindingFlags.Instance);
-                FieldInfo field2 = rotateGrabAttach.GetType().GetField("currentRotationSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo currentRotationField = rotateGrabAttach.GetType().GetField("currentRotation", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo currentRotationSpeedField = rotateGrabAttach.GetType().GetField("currentRotationSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
 
                 // Seeded from the current local angles so the next grab continues from the open
                 // pose.
-                field.SetValue(rotateGrabAttach, transform.localEulerAngles);
-                field2.SetValue(rotateGrabAttach, Vector3.zero);
+                currentRotationField.SetValue(rotateGrabAttach, transform.localEulerAngles);
+                currentRotationSpeedField.SetValue(rotateGrabAttach, Vector3.zero);
             }
         }
 
