@@ -86,17 +86,13 @@ namespace TELVEZO
 			// The new setup starts where the old avatar stood, half a unit higher, with the same
 			// rotation. For example, an avatar at y = 1.2 reappears at y = 1.7.
 			Vector3 pos = AvatarManager.Instance.currentAvatarSetup.currentAvatarPosition + new Vector3(0, 0.5f, 0);
-			Vector3 newPos = pos;
-			newPos = pos;
 			Vector3 rot = AvatarManager.Instance.currentAvatarSetup.currentAvatarRotation;
-			Vector3 newRot = rot;
-			newRot = rot;
 
 			// Position and rotation were read from the old setup above, before it is deactivated
 			// here.
 			currentSetup.Deactivate();
 			currentSetup = setup;
-			currentSetup.Activate(newPos, newRot);
+			currentSetup.Activate(pos, rot);
 		}
 
 		protected void FindSceneAvatar()
