@@ -612,7 +612,7 @@ namespace TELVEZO
 		private void TogglePointer(bool showStraight, bool disableBezier, VRTK_InteractGrab grab, VRTK_Pointer pointer, VRTK_UIPointer uiPointer, VRTK_BasePointerRenderer straightRenderer, VRTK_BasePointerRenderer bezierRenderer)
 		{
 			// Safety check before returning a Component...
-			if(!pointer.gameObject.gameObject.activeInHierarchy) return;
+			if(!pointer.gameObject.activeInHierarchy) return;
 
 			// True when the pointer currently uses the straight renderer. Switching to bezier
 			// first deactivates the pointer so the old straight activation state does not linger.
@@ -805,7 +805,7 @@ namespace TELVEZO
 			if (type == PresenceType.Avatar || type == PresenceType.AvatarAndHands)
 			{
 				// Enable the user's avatar
-				EventManager.ExecuteEvent("ShowAvatar", true);
+				EventManager.ExecuteEvent(HelperEventTypes.ShowAvatar, true);
 
 				// Cache joints
 				AvatarJointTransform[] avatarJoints = AvatarManager.Instance.currentAvatar.GetComponentsInChildren<AvatarJointTransform>();
@@ -847,7 +847,7 @@ namespace TELVEZO
 			else
 			{
 				// Disable the user's avatar
-				EventManager.ExecuteEvent("ShowAvatar", false);
+				EventManager.ExecuteEvent(HelperEventTypes.ShowAvatar, false);
 			}
 
 			// Call Update Control method
