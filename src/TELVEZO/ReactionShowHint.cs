@@ -127,8 +127,6 @@ namespace TELVEZO
             }
             else
             {
-                bool isVR = VRManager.Instance && VRManager.Instance.currentSetupType != VRSetupType.NONE;
-
                 if (vrTooltip)
                 {
                     vrTooltip.gameObject.SetActive(false);

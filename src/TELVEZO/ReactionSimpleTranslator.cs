@@ -31,7 +31,6 @@ namespace TELVEZO
             // start and end are local to this transform. Example: (0,0,-1) to (0,0,1) at a curve
             // value of 0.5 gives this transform's origin in world space.
             Vector3 newPosition = transform.TransformPoint(Vector3.Lerp(start, end, animationPos));
-            Vector3 velocity = newPosition - rigidbody.position;
 
             // Outside play mode no physics step runs, so the transform is set directly for editor
             // previews.
