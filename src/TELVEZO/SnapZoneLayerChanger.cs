@@ -18,7 +18,7 @@ namespace TELVEZO {
 		int ignoreLayer;
 
 		Collider[] colliders = new Collider[0];
-		List<Collider> originaTriggerColliders = new List<Collider>();
+		List<Collider> originalTriggerColliders = new List<Collider>();
 
 		private void Awake()
 		{
@@ -37,14 +37,14 @@ namespace TELVEZO {
 				originalLayer = e.snappedObject.layer;
 				e.snappedObject.layer = ignoreLayer;
 
-				originaTriggerColliders.Clear();
+				originalTriggerColliders.Clear();
 
 				colliders = e.snappedObject.GetComponentsInChildren<Collider>();
 				for (int i = 0; i < colliders.Length; i++)
 				{
 					if (colliders[i].isTrigger)
 					{
-						originaTriggerColliders.Add(colliders[i]);
+						originalTriggerColliders.Add(colliders[i]);
 					}
 					else
 					{
@@ -79,14 +79,14 @@ namespace TELVEZO {
 					if (colliders[i]) colliders[i].isTrigger = false;
 				}
 
-				for (int i = 0; i < originaTriggerColliders.Count; i++)
+				for (int i = 0; i < originalTriggerColliders.Count; i++)
 				{
-					if (originaTriggerColliders[i])
+					if (originalTriggerColliders[i])
 					{
-						originaTriggerColliders[i].isTrigger = true;
+						originalTriggerColliders[i].isTrigger = true;
 					}
 				}
-				originaTriggerColliders.Clear();
+				originalTriggerColliders.Clear();
 			}
 		}
 	}
