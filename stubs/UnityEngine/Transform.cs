@@ -58,7 +58,7 @@ namespace UnityEngine
             }
             World.Reconcile(gameObject);
         }
-        internal void _parentSet(Transform p) { _parent?.children.Remove(this); _parent = p; p?.children.Add(this); }
+        internal void SetParentQuietly(Transform p) { _parent?.children.Remove(this); _parent = p; p?.children.Add(this); }
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void DetachChildren() { foreach (var c in children.ToList()) c.SetParent(null); }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }

@@ -164,7 +164,7 @@ namespace UnityEngine
                 if (pair.Key is Component sc) CopyFields(sc, pair.Value, map, 0);
             root.name = src.name + "(Clone)";
             var rt = root.transform;
-            if (parent != null) { rt._parentSet(parent); }
+            if (parent != null) { rt.SetParentQuietly(parent); }
             if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
             else if (parent != null && worldPositionStays) { rt.position = src.transform.position; rt.rotation = src.transform.rotation; }
             Reconcile(root);
@@ -195,7 +195,7 @@ namespace UnityEngine
                 map[c] = copy;
             }
             foreach (var child in st.children.Where(x => !x.gameObject.destroyed))
-                CopyHierarchy(child.gameObject, map).transform._parentSet(t);
+                CopyHierarchy(child.gameObject, map).transform.SetParentQuietly(t);
             return g;
         }
 
