@@ -52,7 +52,7 @@ namespace TELVEZO
         public override void GetItemsCatalog(Action callback = null)
         {
             APIMethod apiN = SingletonInstance <UIManager>.Instance.ShowApiLoadingScreen(APIMethod.GetCatalogMain);
-            List<CatalogItemBase> localCatalog = new List<global::CatalogItemBase>();
+            List<CatalogItemBase> localCatalog = new List<CatalogItemBase>();
             if (ConnectionMonitor.NotConnected() && SingletonInstance <DataCache>.Instance.TryGetData("ItemsCatalog", out localCatalog, true))
             {
                 DebugLogger.Log("Using Local Catalog", GetType().Name);
@@ -107,7 +107,7 @@ namespace TELVEZO
 
         public override void GetLocalStoreItems(Action callback = null)
         {
-            List <StoreItemBase> localStoreItems = new List <global::StoreItemBase>();
+            List <StoreItemBase> localStoreItems = new List <StoreItemBase>();
             // The cached "LocalStore" list is used only when offline. When online, or when the
             // cache misses, the store named "Local" is fetched through GetStoreItems.
             if (ConnectionMonitor.NotConnected() && SingletonInstance <DataCache>.Instance.TryGetData("LocalStore", out localStoreItems, true))
@@ -126,7 +126,7 @@ namespace TELVEZO
         public override void GetTitleNews(Action callback = null)
         {
             APIMethod apiN = SingletonInstance <UIManager>.Instance.ShowApiLoadingScreen(APIMethod.GetTitleNews);
-            List <TitleNewsBase> localTitleNews = new List <global::TitleNewsBase>();
+            List <TitleNewsBase> localTitleNews = new List <TitleNewsBase>();
             if (ConnectionMonitor.NotConnected() && SingletonInstance <DataCache>.Instance.TryGetData("TitleNews", out localTitleNews, true))
             {
                 SingletonInstance <GameData>.Instance.SetTitleNews(localTitleNews);
@@ -182,12 +182,12 @@ namespace TELVEZO
                         // lower than the cached "pdv" version. With local version 5 and server
                         // version 5, the local copy is kept, so unsynced offline edits survive
                         // the fetch.
-                        DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.InfoResultPayload.UserDataVersion + " Using Server Version: " + ((long) result.InfoResultPayload.UserDataVersion > localDataVersion), GetType().Name);
+                        DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.InfoResultPayload.UserDataVersion + " Using Server Version: " + (result.InfoResultPayload.UserDataVersion > localDataVersion), GetType().Name);
                         DebugLogger.Log("Retrieved Player Data  " + SingletonInstance <Serializer>.Instance.Serialize(result), GetType().Name);
                         // The version is compared as long against the int read from "pdv". A
                         // missing "pdv" leaves localDataVersion at 0, so any server version of
                         // 1 or more replaces the cache.
-                        if ((long) result.InfoResultPayload.UserDataVersion > localDataVersion)
+                        if (result.InfoResultPayload.UserDataVersion > localDataVersion)
                         {
                             // The server's UserDataRecord values are flattened to plain
                             // strings. Permission and last-updated metadata are dropped at
@@ -238,12 +238,12 @@ namespace TELVEZO
             PlayFabClientAPI.GetUserData(request,
                 result =>
                 {
-                    DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.DataVersion + " Using Server Version: " + ((long) result.DataVersion > localDataVersion), GetType().Name);
+                    DebugLogger.Log("Player Data loc: " + localDataVersion + " ser: " + result.DataVersion + " Using Server Version: " + (result.DataVersion > localDataVersion), GetType().Name);
                     DebugLogger.Log("Retrieved Player Data  " + SingletonInstance <Serializer>.Instance.Serialize(result), GetType().Name);
                     // This applies the same version rule as GetPlayerCombinedInfo: server data
                     // is used only when its DataVersion is strictly greater than the cached
                     // "pdv" value.
-                    if ((long) result.DataVersion > localDataVersion)
+                    if (result.DataVersion > localDataVersion)
                     {
                         SingletonInstance <GameData>.Instance.SetPlayerData(result.Data.ToDictionary(d => d.Key, d => d.Value.Value), (int) result.DataVersion);
                     }
