@@ -565,8 +565,8 @@ namespace TELVEZO
                 // The statistic name is read back from the request echoed in the result, so each
                 // callback is paired with the statistic it actually asked for, even when several
                 // requests overlap.
-                var request2 = (GetLeaderboardAroundPlayerRequest) result.Request;
-                ProcessLeaderboard(request2.StatisticName, result.Leaderboard, callback);
+                var sentRequest = (GetLeaderboardAroundPlayerRequest) result.Request;
+                ProcessLeaderboard(sentRequest.StatisticName, result.Leaderboard, callback);
                 CallbackSuccess(apiN);
             },
             error =>
@@ -582,8 +582,8 @@ namespace TELVEZO
             var      request = new GetFriendLeaderboardAroundPlayerRequest {MaxResultsCount = 100, StatisticName = statName};
             PlayFabClientAPI.GetFriendLeaderboardAroundPlayer(request, result =>
                 {
-                    var request2 = (GetFriendLeaderboardAroundPlayerRequest) result.Request;
-                    ProcessLeaderboard(request2.StatisticName, result.Leaderboard, callback);
+                    var sentRequest = (GetFriendLeaderboardAroundPlayerRequest) result.Request;
+                    ProcessLeaderboard(sentRequest.StatisticName, result.Leaderboard, callback);
                     CallbackSuccess(apiN);
                 },
                 error =>
@@ -1250,8 +1250,8 @@ namespace TELVEZO
         public override void GetUserAccountInfo(Action callback = null)
         {
             APIMethod apiN = SingletonInstance <UIManager>.Instance.ShowApiLoadingScreen(APIMethod.GetAccountInfo);
-            var       info = new GetAccountInfoRequest();
-            PlayFabClientAPI.GetAccountInfo(info, result =>
+            var       request = new GetAccountInfoRequest();
+            PlayFabClientAPI.GetAccountInfo(request, result =>
                 {
                     // Account info is replaced wholesale, which refreshes linked login methods
                     // after link or add calls.
