@@ -63,17 +63,12 @@ namespace TELVEZO
             //Get the last keyframe time
             animDuration = animCurveScale.keys[animCurveScale.length - 1].time;
             float timer = 0.0f;
-            float scaleTimer = 0.0f;
-
-            float animationTime = animDuration;
 
           
-            while (timer < animationTime)
+            while (timer < animDuration)
             {
                 //Get the animated value
-                scaleTimer = animCurveScale.Evaluate(timer);
-                // The scale follows the curve's value.
-                float scale = scaleTimer;
+                float scale = animCurveScale.Evaluate(timer);
                 transform.localScale = startScale * scale;
                 textMeshText.enabled = true;
                 //Increment our timer
