@@ -304,9 +304,7 @@ namespace TELVEZO
           // so the spinner stays.
           if (Time.time > outgoingCalls[i].time + timeOutLength)
           {
-            var capturedDetails = outgoingCalls[i].method;
-
-            DebugLogger.LogError("API Call " + capturedDetails.ToString() + " Timed Out", GetType().Name);
+            DebugLogger.LogError("API Call " + outgoingCalls[i].method.ToString() + " Timed Out", GetType().Name);
           }
         }
 
