@@ -40,11 +40,11 @@ namespace TELVEZO
       {
         // An unassigned button is looked up by child name, for example "UIB - Leaderboard" after
         // trimming.
-        leaderBoardButton = screenButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "Leaderboard"));
+        leaderBoardButton = screenButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_Leaderboard));
       }
       if (leaderBoardButton)
       {
-        var navigate = new NavigationPointer("Scene0", "LeaderboardScreen");
+        var navigate = new NavigationPointer(GlobalStringDefinitions.MAIN_UI_CATEGORY, GlobalStringDefinitions.Leaderboard_SCREEN);
         // GetOrAddComponent puts a DoozyUI button on the child if none is there, and the show is
         // handled by navigation, not onClick.
         leaderBoardButton.GetOrAddComponent<UIButton>().onClickNavigation.show.Add(navigate);
@@ -63,11 +63,11 @@ namespace TELVEZO
       // Settings button get or create.
       if (!settingsButton)
       {
-        settingsButton = screenButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "Settings"));
+        settingsButton = screenButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_Settings));
       }
       if (settingsButton)
       {
-        var navigate = new NavigationPointer("Scene0", "SettingsScreen");
+        var navigate = new NavigationPointer(GlobalStringDefinitions.MAIN_UI_CATEGORY, GlobalStringDefinitions.Settings_SCREEN);
         settingsButton.GetOrAddComponent<UIButton>().onClickNavigation.show.Add(navigate);
 
         if (!keepGameMenuVisible)
@@ -84,7 +84,7 @@ namespace TELVEZO
       {
         // Only inactive children are skipped by GetComponentsInChildren here, so a hidden exit
         // button is not found.
-        exitGameButton = screenButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "ExitGame"));
+        exitGameButton = screenButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_ExitGame));
       }
       if (exitGameButton)
       {

@@ -80,12 +80,12 @@ namespace TELVEZO
 		void Reset()
 		{
 			gameObject.GetOrAddComponent<UIButton>();
-			gameObject.GetOrAddComponent<UIButton>().buttonCategory = "Scene0";
-			gameObject.GetOrAddComponent<UIButton>().buttonName = "PauseMenu";
-			gameObject.name = string.Format("UIB - {0}", "PauseMenu");
-			NavigationPointer show = new NavigationPointer("Scene0", "GameMenuScreen");
+			gameObject.GetOrAddComponent<UIButton>().buttonCategory = GlobalStringDefinitions.MAIN_UI_CATEGORY;
+			gameObject.GetOrAddComponent<UIButton>().buttonName = GlobalStringDefinitions.BUTTON_PauseMenu;
+			gameObject.name = string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_PauseMenu);
+			NavigationPointer show = new NavigationPointer(GlobalStringDefinitions.MAIN_UI_CATEGORY, GlobalStringDefinitions.GameMenu_SCREEN);
 			gameObject.GetOrAddComponent<UIButton>().onClickNavigation.show.Add(show);
-			NavigationPointer hide = new NavigationPointer("Scene0", "GameScreen");
+			NavigationPointer hide = new NavigationPointer(GlobalStringDefinitions.MAIN_UI_CATEGORY, GlobalStringDefinitions.Game_SCREEN);
 			gameObject.GetOrAddComponent<UIButton>().onClickNavigation.hide.Add(hide);
 			gameObject.GetOrAddComponent<UIButton>().onClickNavigation.addToNavigationHistory = true;
 		}
