@@ -376,17 +376,17 @@ namespace TELVEZO
         {
             GetSaveSlotsInfo((result) =>
             {
-                int hasSave = 0;
+                int filledCount = 0;
                 for (int i = 0; i < result.Count; i++)
                 {
                     if (result[i] != null)
                     {
-                        hasSave++;
+                        filledCount++;
                     }
                 }
 
                 if (callback != null)
-                    callback(hasSave);
+                    callback(filledCount);
             });
         }
 
