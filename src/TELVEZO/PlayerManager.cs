@@ -50,8 +50,7 @@ namespace TELVEZO
 
         public string DefaultDeviceId {
             get {
-                string deviceId = SystemInfo.deviceUniqueIdentifier;
-                return deviceId;
+                return SystemInfo.deviceUniqueIdentifier;
             }
         }
     }
