@@ -1,7 +1,5 @@
 namespace TELVEZO
 {
-    using System.Linq;
-
     using UnityEngine;
     using UnityEngine.UI;
     /// <inheritdoc />
@@ -24,7 +22,6 @@ namespace TELVEZO
         protected override void Awake()
         {
             base.Awake();
-            var allButtons = GetComponentsInChildren<Button>().ToList();
 
             if (quickPlayButton)
             {
