@@ -71,10 +71,10 @@ namespace TELVEZO
             MasterCanvas.Instance.ShowScreen<MultiplayerPlaySelectScreen>(true);
         }
 
-        public void UpdateRoomList(List<RoomInfo> rms)
+        public void UpdateRoomList(List<RoomInfo> roomList)
         {
             rooms.Clear();
-            rooms.AddRange(rms);
+            rooms.AddRange(roomList);
             EventManager.ExecuteEvent("OnRoomListUpdated");
         }
 
