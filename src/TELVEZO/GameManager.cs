@@ -13,7 +13,7 @@ namespace TELVEZO
         /// Room event that tells every player of a multiplayer game to start the level it has generated; each player
         /// sends it once its level is built, and the first one to arrive starts the level.
         /// </summary>
-        public const int StartLevelRoomEvent = 5;
+        public const int StartLevelRoomEvent = MultiplayerGameEvent.GAME_LOADED;
 
         public bool isGameMultiplayer;
 

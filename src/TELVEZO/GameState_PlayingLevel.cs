@@ -22,7 +22,7 @@ namespace TELVEZO
                 {
                     // Multiplayer does not call StartLevel here; it has to be called once room
                     // event 5 is handled.
-                    SingletonInstance<NetworkManager>.Instance.connection.SendRoomEvent(5, string.Empty);
+                    SingletonInstance<NetworkManager>.Instance.connection.SendRoomEvent(MultiplayerGameEvent.GAME_LOADED, string.Empty);
                 }
                 else
                 {
