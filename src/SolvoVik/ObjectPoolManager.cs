@@ -38,7 +38,7 @@ namespace SolvoVik
                 }
             }
             //not found in pool, instantiate it
-            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation) as GameObject;
+            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
 
             var pp = bullet.GetComponent<ObjectPool>();
 
@@ -79,7 +79,7 @@ namespace SolvoVik
                         continue;
                 }
             }
-            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation) as GameObject;
+            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
             var pp = bullet.GetComponent<ObjectPool>();
             if (pp != null)
             {

@@ -26,7 +26,7 @@ namespace TELVEZO
         /// </summary>
         public float healthPercentage
         {
-            get { return (float)damageManager.HP / (float)health; }
+            get { return (float)damageManager.HP / health; }
         }
 
 

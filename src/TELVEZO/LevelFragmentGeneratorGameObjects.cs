@@ -56,7 +56,7 @@ namespace TELVEZO
         {
             // The clone is placed at the prototype's world pose and then moved under the
             // container.
-            GameObject spawnedPrototype = Instantiate(prototype, prototype.transform.position, prototype.transform.rotation) as GameObject;
+            GameObject spawnedPrototype = Instantiate(prototype, prototype.transform.position, prototype.transform.rotation);
             spawnedPrototype.SetActive(true);
             spawnedPrototype.transform.parent = currentParent.transform;
             return spawnedPrototype;
