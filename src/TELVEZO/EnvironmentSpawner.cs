@@ -320,13 +320,9 @@ namespace TELVEZO
                 // The inner radius of twice the height keeps members off the centre point.
                 Vector3 itemSpawnPos = GetPointOnTerrainAround(pos, 2.0f * bounds, spawnParam.groupRadius);
 
-                bool canSpawn = false;
-
                 Collider[] hitCollides = Physics.OverlapSphere(itemSpawnPos, bounds * spawnParam.boundsModifier, nonSpawnableLayers);
 
-                canSpawn = hitCollides.Length > 0;
-
-                if (canSpawn == false)
+                if (hitCollides.Length == 0)
                     return itemSpawnPos;
             }
 
