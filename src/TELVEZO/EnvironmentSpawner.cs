@@ -78,10 +78,10 @@ namespace TELVEZO
 
             // Samples one point straight ahead of the player, between spawnRangeMin and
             // spawnRangeMax, 150 to 200 units by default.
-            Vector3 positioninEnvirnoment = player.position + player.forward * Random.Range(spawnRangeMin, spawnRangeMax);
+            Vector3 positionInEnvironment = player.position + player.forward * Random.Range(spawnRangeMin, spawnRangeMax);
             // The ray starts 100 units above the sample and reaches 250, so ground from 100 above
             // to 150 below the player's forward point can be found.
-            Vector3 rayOrigin = new Vector3(positioninEnvirnoment.x, positioninEnvirnoment.y + 100.0f, positioninEnvirnoment.z);
+            Vector3 rayOrigin = new Vector3(positionInEnvironment.x, positionInEnvironment.y + 100.0f, positionInEnvironment.z);
 
             if (Physics.Raycast(rayOrigin, Vector3.down, out hit, 250.0f, terrainLayer))
             {
@@ -239,21 +239,21 @@ namespace TELVEZO
                     {
                         Vector3 itemSpawnPos = GetNextGroupSpawnPos(nextToSpawn, pos);
 
-                        GameObject spobject = Instantiate(nextToSpawn.item, itemSpawnPos, Quaternion.identity);
-                        DebugLogger.Log("Spawned " + spobject.name, GetType().Name);
+                        GameObject spawnedObject = Instantiate(nextToSpawn.item, itemSpawnPos, Quaternion.identity);
+                        DebugLogger.Log("Spawned " + spawnedObject.name, GetType().Name);
 
-                        spawnedObjects.Add(spobject.gameObject);
+                        spawnedObjects.Add(spawnedObject.gameObject);
                         if (parentSpawnedObjects)
-                            spobject.transform.parent = transform;
+                            spawnedObject.transform.parent = transform;
                     }
                 }
                 else
                 {
-                    GameObject spobject = Instantiate(nextToSpawn.item, pos, Quaternion.identity);
-                    DebugLogger.Log("Spawned " + spobject.name, GetType().Name);
-                    spawnedObjects.Add(spobject.gameObject);
+                    GameObject spawnedObject = Instantiate(nextToSpawn.item, pos, Quaternion.identity);
+                    DebugLogger.Log("Spawned " + spawnedObject.name, GetType().Name);
+                    spawnedObjects.Add(spawnedObject.gameObject);
                     if (parentSpawnedObjects)
-                        spobject.transform.parent = transform;
+                        spawnedObject.transform.parent = transform;
                 }
             }
         }
