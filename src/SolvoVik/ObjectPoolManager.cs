@@ -40,14 +40,14 @@ namespace SolvoVik
             //not found in pool, instantiate it
             var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
 
-            var pp = bullet.GetComponent<ObjectPool>();
+            var pooled = bullet.GetComponent<ObjectPool>();
 
             // Objects without an ObjectPool component are created on every call and never tracked,
             // so they are never reused.
-            if (pp != null)
+            if (pooled != null)
             {
-                pp.OnSpawn(position, bullet.transform.localScale, rotation, obj, lifeTime);
-                usedObject.Add(pp);
+                pooled.OnSpawn(position, bullet.transform.localScale, rotation, obj, lifeTime);
+                usedObject.Add(pooled);
             }
             bullet.transform.parent = transform;
             return bullet;
@@ -80,11 +80,11 @@ namespace SolvoVik
                 }
             }
             var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
-            var pp = bullet.GetComponent<ObjectPool>();
-            if (pp != null)
+            var pooled = bullet.GetComponent<ObjectPool>();
+            if (pooled != null)
             {
-                pp.OnSpawn(position, bullet.transform.localScale, rotation, obj, -1);
-                usedObject.Add(pp);
+                pooled.OnSpawn(position, bullet.transform.localScale, rotation, obj, -1);
+                usedObject.Add(pooled);
             }
 
             bullet.transform.parent = transform;
