@@ -100,11 +100,11 @@ namespace TELVEZO
                 float x = Mathf.Lerp(0, textSetting.animationDirection.x, curveTimerX);
                 float y = Mathf.Lerp(0, textSetting.animationDirection.y, curveTimerY);
 
-                Vector3 RIGHT = transform.TransformDirection(Vector3.right);
+                Vector3 right = transform.TransformDirection(Vector3.right);
                 Vector3 newPosition = startPosition + new Vector3(0, y, 0);
                 // The horizontal move follows the text's own right axis, which is rotated toward
                 // the camera below.
-                newPosition += x * RIGHT;
+                newPosition += x * right;
                 transform.localPosition = newPosition;
 
                 if (!cameraTransform)

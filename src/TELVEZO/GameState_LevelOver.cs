@@ -31,11 +31,11 @@ namespace TELVEZO
         /// Returns this so a caller can configure and pass the state in one expression, for example
         /// ChangeGameState(GetState&lt;...&gt;().SetParameters(false, 0, false)).
         /// </summary>
-        public BaseGameState SetParameters(bool restart = true, float delay = 0, bool savePrgrs = true)
+        public BaseGameState SetParameters(bool restart = true, float delay = 0, bool save = true)
         {
             restartLevel = restart;
             restartDelay = delay;
-            saveProgress = savePrgrs;
+            saveProgress = save;
             return this;
         }
 

@@ -16,9 +16,9 @@ namespace TELVEZO
         /// <summary>
         /// Lets outside code set the playing-level flag while this state is active.
         /// </summary>
-        public void SetPlayingLevelState(bool pl)
+        public void SetPlayingLevelState(bool playing)
         {
-            _isPlayingLevel = pl;
+            _isPlayingLevel = playing;
         }
 
         public override void InitState()
