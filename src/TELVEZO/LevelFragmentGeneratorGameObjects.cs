@@ -41,7 +41,7 @@ namespace TELVEZO
                 currentParent = new GameObject(string.Format("{0}_GameObjects", this.name));
             }
 
-            GameObject spawnedPrototype = Createprototype();
+            GameObject spawnedPrototype = CreatePrototype();
 
             FindAndAddSavables(spawnedPrototype);
 
@@ -52,7 +52,7 @@ namespace TELVEZO
             FragmentGenerated();
         }
 
-        protected GameObject Createprototype()
+        protected GameObject CreatePrototype()
         {
             // The clone is placed at the prototype's world pose and then moved under the
             // container.

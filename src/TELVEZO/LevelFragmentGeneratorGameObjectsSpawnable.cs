@@ -36,7 +36,7 @@ namespace TELVEZO
             }
             else
             {
-                GameObject spawnedPrototype = Createprototype();
+                GameObject spawnedPrototype = CreatePrototype();
                 FindAndAddSavables(spawnedPrototype);
             }
 
