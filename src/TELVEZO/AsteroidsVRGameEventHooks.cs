@@ -31,12 +31,12 @@ namespace TELVEZO
     void WaveStarted(WaveSettings wave)
     {
       // Shows the repetition count, not waveNumber.
-      EventManager.ExecuteEvent("OnShowAnimatedText", "Wave " + wave.waveSetting.waveRepetitionCount);
+      EventManager.ExecuteEvent(HelperEventTypes.OnShowAnimatedText, "Wave " + wave.waveSetting.waveRepetitionCount);
     }
 
     void WaveCompleted(WaveSettings wave)
     {
-      EventManager.ExecuteEvent("OnShowAnimatedText", "Wave Completed");
+      EventManager.ExecuteEvent(HelperEventTypes.OnShowAnimatedText, "Wave Completed");
     }
 
     protected override void OnGameDidStart()
@@ -58,7 +58,7 @@ namespace TELVEZO
 
     protected override void OnGameLost()
     {
-      EventManager.ExecuteEvent("OnShowAnimatedText", "GAME OVER");
+      EventManager.ExecuteEvent(HelperEventTypes.OnShowAnimatedText, "GAME OVER");
     }
 
     protected override void OnGamePaused()
