@@ -344,7 +344,7 @@ namespace TELVEZO.Tests
             LoadAll();
             Assert.Equal("12", data.titleData["MaxLevel"]);
             Assert.Equal(TitleNewsType.Tip, data.gameNews.Single().type);
-            Assert.Equal("Laser", data.localStoreItemDefitinitions["laser"].catalogItem.displayName);
+            Assert.Equal("Laser", data.localStoreItemDefinitions["laser"].catalogItem.displayName);
             Assert.Equal("Falcon", data.playerData["ship"]);
             Assert.Equal(100, data.inventory.currencies["GC"]);
 

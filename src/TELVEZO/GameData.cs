@@ -17,7 +17,7 @@ namespace TELVEZO
 
         public Dictionary<string, string> titleData = new Dictionary<string, string>();
         public List<CatalogItemBase> allItems = new List<CatalogItemBase>();
-        public Dictionary<string, StoreItemBase> localStoreItemDefitinitions = new Dictionary<string, StoreItemBase>();
+        public Dictionary<string, StoreItemBase> localStoreItemDefinitions = new Dictionary<string, StoreItemBase>();
         public List<TitleNewsBase> gameNews = new List<TitleNewsBase>();
         public Dictionary<string, string> playerData = new Dictionary<string, string>();
         /// <summary>
@@ -42,7 +42,7 @@ namespace TELVEZO
 
         public void SetLocalStoreItems(List<StoreItemBase> items)
         {
-            localStoreItemDefitinitions = items.ToDictionary(i => i.itemId, i => i);
+            localStoreItemDefinitions = items.ToDictionary(i => i.itemId, i => i);
             SingletonInstance<DataCache>.Instance.SetData("LocalStore", items, true);
         }
 

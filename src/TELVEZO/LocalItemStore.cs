@@ -10,7 +10,7 @@ namespace TELVEZO
         public override void PrepareStore()
         {
             // Assigns GameData's dictionary itself; OnStoreReady then swaps in a filtered copy.
-            storeItems = SingletonInstance<GameData>.Instance.localStoreItemDefitinitions;
+            storeItems = SingletonInstance<GameData>.Instance.localStoreItemDefinitions;
 
             OnStoreReady();
         }
