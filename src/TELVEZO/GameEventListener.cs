@@ -15,7 +15,7 @@ namespace TELVEZO
 
         /// <summary>
         /// Registering here and unregistering in OnDisable keeps disabled objects from responding.
-        /// UNKNOWN means the event is not subscribed.
+        /// NONE means the event is not subscribed.
         /// </summary>
         protected virtual void OnEnable()
         {
