@@ -201,9 +201,9 @@ namespace TELVEZO
                     // raised height.
                     pos.y = groundHeight + bounds;
 
-                    Collider[] hitCollides = Physics.OverlapSphere(pos, bounds * biome.spawnItems[i].boundsModifier, nonSpawnableLayers);
+                    Collider[] hitColliders = Physics.OverlapSphere(pos, bounds * biome.spawnItems[i].boundsModifier, nonSpawnableLayers);
 
-                    if (hitCollides.Length > 0)
+                    if (hitColliders.Length > 0)
                     {
                         canBeSpawned = false;
                     }
@@ -320,9 +320,9 @@ namespace TELVEZO
                 // The inner radius of twice the height keeps members off the centre point.
                 Vector3 itemSpawnPos = GetPointOnTerrainAround(pos, 2.0f * bounds, spawnParam.groupRadius);
 
-                Collider[] hitCollides = Physics.OverlapSphere(itemSpawnPos, bounds * spawnParam.boundsModifier, nonSpawnableLayers);
+                Collider[] hitColliders = Physics.OverlapSphere(itemSpawnPos, bounds * spawnParam.boundsModifier, nonSpawnableLayers);
 
-                if (hitCollides.Length == 0)
+                if (hitColliders.Length == 0)
                     return itemSpawnPos;
             }
 
