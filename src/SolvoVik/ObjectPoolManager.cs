@@ -38,16 +38,16 @@ namespace SolvoVik
                 }
             }
             //not found in pool, instantiate it
-            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation) as GameObject;
+            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
 
-            var pp = bullet.GetComponent<ObjectPool>();
+            var pooled = bullet.GetComponent<ObjectPool>();
 
             // Objects without an ObjectPool component are created on every call and never tracked,
             // so they are never reused.
-            if (pp != null)
+            if (pooled != null)
             {
-                pp.OnSpawn(position, bullet.transform.localScale, rotation, obj, lifeTime);
-                usedObject.Add(pp);
+                pooled.OnSpawn(position, bullet.transform.localScale, rotation, obj, lifeTime);
+                usedObject.Add(pooled);
             }
             bullet.transform.parent = transform;
             return bullet;
@@ -79,12 +79,12 @@ namespace SolvoVik
                         continue;
                 }
             }
-            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation) as GameObject;
-            var pp = bullet.GetComponent<ObjectPool>();
-            if (pp != null)
+            var bullet = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
+            var pooled = bullet.GetComponent<ObjectPool>();
+            if (pooled != null)
             {
-                pp.OnSpawn(position, bullet.transform.localScale, rotation, obj, -1);
-                usedObject.Add(pp);
+                pooled.OnSpawn(position, bullet.transform.localScale, rotation, obj, -1);
+                usedObject.Add(pooled);
             }
 
             bullet.transform.parent = transform;
