@@ -32,7 +32,7 @@ namespace TELVEZO
 
       if (muzzleParticle)
       {
-        muzzleParticle = (GameObject)Instantiate(muzzleParticle, transform.position, transform.rotation);
+        muzzleParticle = Instantiate(muzzleParticle, transform.position, transform.rotation);
         Destroy(muzzleParticle, 1.5f);
       }
 
@@ -72,7 +72,7 @@ namespace TELVEZO
       {
         hasCollided = true;
 
-        impactParticle = (GameObject)Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, normal));
+        impactParticle = Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, normal));
 
         foreach (var p in trailParticles)
         {

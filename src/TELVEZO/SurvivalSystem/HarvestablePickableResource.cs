@@ -9,7 +9,7 @@ namespace TELVEZO.SurvivalSystem
 		public GameObject prefab;
 
 		public void Drop() {
-			GameObject g = Instantiate(prefab, transform.position, transform.rotation);
+			Instantiate(prefab, transform.position, transform.rotation);
 		}
 	}
 }
