@@ -57,16 +57,16 @@ namespace TELVEZO
 			switch(type)
 			{
                 case PlayerStatZoneType.StartDecrement:
-                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).depleteOverTime = revert ? false : true;
+                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).depleteOverTime = !revert;
 					break;
                 case PlayerStatZoneType.StartIncrement:
-                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).recoverOverTime = revert ? false : true;
+                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).recoverOverTime = !revert;
                     break;
                 case PlayerStatZoneType.StopDecrement:
-                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).depleteOverTime = revert ? true : false;
+                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).depleteOverTime = revert;
                     break;
                 case PlayerStatZoneType.StopIncrement:
-                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).recoverOverTime = revert ? true : false;
+                    SingletonInstance<PlayerStatusManager>.Instance.GetStat(statName).recoverOverTime = revert;
                     break;
                 case PlayerStatZoneType.Pause:
                     if (revert)

@@ -52,7 +52,7 @@ namespace TELVEZO.SurvivalSystem
         {
             BowHandle handle = collider.GetComponentInParent<BowHandle>();
             // Nocks only while the bow's aim is held and this notch is grabbed.
-            if (handle != null && interactableObject != null && handle.aim.IsHeld() == true && interactableObject.IsGrabbed() == true)
+            if (handle != null && interactableObject != null && handle.aim.IsHeld() && interactableObject.IsGrabbed())
             {
                 handle.nockSide = collider.transform;
                 arrow.transform.SetParent(handle.arrowNockingPoint);
