@@ -35,7 +35,7 @@ namespace TELVEZO
             else
             {
                 copy = Instantiate(prefab, position, rotation, parent);
-                copy.GetOrAddComponent<RuntimeSpawnInfo>().SetProtoype(prefab);
+                copy.GetOrAddComponent<RuntimeSpawnInfo>().SetPrototype(prefab);
                 copies.Add(copy);
             }
             copy.SetActive(true);

@@ -19,7 +19,7 @@ namespace TELVEZO
 
         public System.Action<RuntimeSpawnInfo> OnDespawned;
 
-        public void SetProtoype(GameObject go)
+        public void SetPrototype(GameObject go)
         {
             _prefab = go;
         }

@@ -18,7 +18,7 @@ namespace TELVEZO.SurvivalSystem
 
         float currentRopeLength;
 
-        bool booberKinematic;
+        bool bobberKinematic;
 
         float currentMaxRopeLength;
 
@@ -82,7 +82,7 @@ namespace TELVEZO.SurvivalSystem
         public void SetBobberKinematic (bool kinematic) {
             // Resets the payout high-water mark whenever the bobber's kinematic state changes, so
             // the next cast spins the reel again from zero length.
-            booberKinematic = kinematic;
+            bobberKinematic = kinematic;
             currentMaxRopeLength = 0f;
         }
 
@@ -97,7 +97,7 @@ namespace TELVEZO.SurvivalSystem
                 lastRopeLength = newLength;
                 currentMaxRopeLength = newLength;
             }
-            else if (newLength < lastRopeLength - 0.001f && !booberKinematic)
+            else if (newLength < lastRopeLength - 0.001f && !bobberKinematic)
             {
                 // Winding in spins the reel backwards, except while the bobber is kinematic.
                 Rotate(-reelSpeed * Time.deltaTime);
