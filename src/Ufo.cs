@@ -77,13 +77,13 @@ public class Ufo : MonoBehaviour
       return;
     }
 
-    var f = (playerLocation.transform.position - transform.position).normalized;
+    var direction = (playerLocation.transform.position - transform.position).normalized;
     // Each axis is scaled by 1 to 2 on its own, so the heading wobbles and strength varies.
-    f.x = f.x + f.x * Random.value;
-    f.y = f.y + f.y * Random.value;
-    f.z = f.z + f.z * Random.value;
+    direction.x = direction.x + direction.x * Random.value;
+    direction.y = direction.y + direction.y * Random.value;
+    direction.z = direction.z + direction.z * Random.value;
 
-    GetComponent<Rigidbody>().AddForce((f) * speed, ForceMode.VelocityChange);
+    GetComponent<Rigidbody>().AddForce(direction * speed, ForceMode.VelocityChange);
   }
 
   // Destroy self upon collision with player

@@ -26,10 +26,10 @@ namespace TELVEZO
         {
             List<int> weightedPrototypes = new List<int>();
             int i = 0;
-            foreach (var j in prototypes.Select(p => p.weight))
+            foreach (var weight in prototypes.Select(p => p.weight))
             {
                 // Adds one index per unit of weight; weight 2.5 adds three.
-                for (int n = 0; n < j; n++)
+                for (int n = 0; n < weight; n++)
                     weightedPrototypes.Add(i);
 
                 i++;
