@@ -152,11 +152,11 @@ namespace TELVEZO
             // them.
             if (livesListeners.Length == 0)
             {
-                var livesListener1 = livesStat.gameObject.AddComponent<PlayerStatEventListener>();
-                livesListener1.eventTime = PlayerStatEventType.ON_DECR;
+                var livesDecreaseListener = livesStat.gameObject.AddComponent<PlayerStatEventListener>();
+                livesDecreaseListener.eventTime = PlayerStatEventType.ON_DECR;
 
-                var livesListener2 = livesStat.gameObject.AddComponent<PlayerStatEventListener>();
-                livesListener2.eventTime = PlayerStatEventType.ON_MIN;
+                var livesMinListener = livesStat.gameObject.AddComponent<PlayerStatEventListener>();
+                livesMinListener.eventTime = PlayerStatEventType.ON_MIN;
             }
 
             PlayerStat levelStat = CreateDefault("level", 1, 10, 1, 1, true, false);

@@ -216,8 +216,8 @@ namespace TELVEZO
 
       if (availableSpawners.Count > 0)
       {
-        int spawnNumberRange = UnityEngine.Random.Range(0, availableSpawners.Count);
-        var go = availableSpawners[spawnNumberRange].Spawn(waveSetting.itemToSpawn.GetItemToSpawn());
+        int spawnerIndex = UnityEngine.Random.Range(0, availableSpawners.Count);
+        var go = availableSpawners[spawnerIndex].Spawn(waveSetting.itemToSpawn.GetItemToSpawn());
 
         SpawnItem(go.GetComponent<RuntimeSpawnInfo>());
         DebugLogger.Log($"Wave:{waveSetting.waveNumber}:Spawned Item:{waveSetting.numItemsSpawned}/{waveSetting.numToSpawn}:Time:{waveSetting.waveTimeElapsed}", GetType().Name);
