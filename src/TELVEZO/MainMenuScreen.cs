@@ -31,7 +31,7 @@ namespace TELVEZO
             if (!playButton)
             {
                 playButton =
-                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "Play"));
+                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_Play));
             }
             if(playButton)
             {
@@ -43,7 +43,7 @@ namespace TELVEZO
 
             if(!playMultiplayerButton)
             {
-                playMultiplayerButton =  allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "PlayMultiplayer"));
+                playMultiplayerButton =  allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_PlayMultiplayer));
             }
             if(playMultiplayerButton)
             {
@@ -56,7 +56,7 @@ namespace TELVEZO
             if (!newGameButton)
             {
                 newGameButton =
-                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "NewGame"));
+                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_NewGame));
             }
             if(newGameButton)
             {
@@ -69,7 +69,7 @@ namespace TELVEZO
             if (!loadGameButton)
             {
                 loadGameButton =
-                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "SelectSaveSlot"));
+                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_SelectSaveSlot));
             }
             if(loadGameButton)
             {
@@ -85,13 +85,13 @@ namespace TELVEZO
             if (!selectLevelbutton)
             {
                 selectLevelbutton =
-                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "SelectLevel"));
+                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_SelectLevel));
             }
 
             if (!exitGameButton)
             {
                 exitGameButton =
-                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "ExitGame"));
+                    allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_ExitGame));
             }
             if(exitGameButton)
             {
@@ -103,14 +103,14 @@ namespace TELVEZO
 
             if(!leaderBoardButton)
             {
-                leaderBoardButton = allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "Leaderboard"));
+                leaderBoardButton = allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_Leaderboard));
             }
             if(leaderBoardButton)
             {
                 // Leaderboard opens through navigation pointers (category, name) instead of a
                 // listener; this menu is hidden on the same click and added to history so back
                 // returns to it.
-                NavigationPointer leaderboardPointer = new NavigationPointer("Scene0", "LeaderboardScreen");
+                NavigationPointer leaderboardPointer = new NavigationPointer(GlobalStringDefinitions.MAIN_UI_CATEGORY, GlobalStringDefinitions.Leaderboard_SCREEN);
                 leaderBoardButton.GetOrAddComponent<UIButton>().onClickNavigation.show.Add(leaderboardPointer);
                 // Uses this screen's own UIElement, so the menu object must carry one or this
                 // throws.
@@ -121,11 +121,11 @@ namespace TELVEZO
 
             if(!settingsButton)
             {
-                settingsButton = allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", "Settings"));
+                settingsButton = allButtons.FirstOrDefault(b => b.name.Trim() == string.Format("UIB - {0}", GlobalStringDefinitions.BUTTON_Settings));
             }
             if(settingsButton)
             {
-                NavigationPointer settingsPointer = new NavigationPointer("Scene0", "SettingsScreen");
+                NavigationPointer settingsPointer = new NavigationPointer(GlobalStringDefinitions.MAIN_UI_CATEGORY, GlobalStringDefinitions.Settings_SCREEN);
                 settingsButton.GetOrAddComponent<UIButton>().onClickNavigation.show.Add(settingsPointer);
                 NavigationPointer backPointer = new NavigationPointer(GetComponent<UIElement>().elementCategory,GetComponent<UIElement>().elementName);
                 settingsButton.GetOrAddComponent<UIButton>().onClickNavigation.hide.Add(backPointer);
