@@ -26,7 +26,7 @@ namespace TELVEZO
             if (isGlobal)
             {
                 EventManager.RegisterEvent<string, Sprite, float>("OnShowHint", ShowHint);
-                EventManager.RegisterEvent("OnHideHint", HideHint);
+                EventManager.RegisterEvent(HelperEventTypes.OnHideHint, HideHint);
             }
         }
 
@@ -36,7 +36,7 @@ namespace TELVEZO
             if (isGlobal)
             {
                 EventManager.UnregisterEvent<string, Sprite, float>("OnShowHint", ShowHint);
-                EventManager.UnregisterEvent("OnHideHint", HideHint);
+                EventManager.UnregisterEvent(HelperEventTypes.OnHideHint, HideHint);
             }
         }
 

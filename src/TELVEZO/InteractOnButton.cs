@@ -82,7 +82,7 @@ namespace TELVEZO
             }
             else
             {
-                EventManager.ExecuteEvent("OnHideHint");
+                EventManager.ExecuteEvent(HelperEventTypes.OnHideHint);
             }
         }
 

@@ -57,8 +57,8 @@ namespace TELVEZO
 				SetValues(offsetX, offsetY, offsetZ, offsetRot);
 			}
 
-			EventManager.RegisterEvent("OnShowSettings", ShowSettings);
-			EventManager.RegisterEvent("OnHideSettings", HideSettings);
+			EventManager.RegisterEvent(HelperEventTypes.OnShowSettings, ShowSettings);
+			EventManager.RegisterEvent(HelperEventTypes.OnHideSettings, HideSettings);
 
 			// Events are registered before the object is deactivated, because nothing here
 			// registers them again on enable; they are removed only when it is destroyed.
@@ -67,8 +67,8 @@ namespace TELVEZO
 
 		private void OnDestroy()
 		{
-			EventManager.UnregisterEvent("OnShowSettings", ShowSettings);
-			EventManager.UnregisterEvent("OnHideSettings", HideSettings);
+			EventManager.UnregisterEvent(HelperEventTypes.OnShowSettings, ShowSettings);
+			EventManager.UnregisterEvent(HelperEventTypes.OnHideSettings, HideSettings);
 		}
 
 		private void ShowSettings()

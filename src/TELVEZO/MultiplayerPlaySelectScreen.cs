@@ -57,7 +57,7 @@ namespace TELVEZO
             }
 
            // The listener is registered but never unregistered in this class.
-           EventManager.RegisterEvent("OnRoomListUpdated",UpdatedRoomList);
+           EventManager.RegisterEvent(HelperEventTypes.OnRoomListUpdated,UpdatedRoomList);
         }
 
         void UpdatedRoomList()

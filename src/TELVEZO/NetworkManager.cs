@@ -75,7 +75,7 @@ namespace TELVEZO
         {
             rooms.Clear();
             rooms.AddRange(roomList);
-            EventManager.ExecuteEvent("OnRoomListUpdated");
+            EventManager.ExecuteEvent(HelperEventTypes.OnRoomListUpdated);
         }
 
         public void JoinRandomRoom()
@@ -121,7 +121,7 @@ namespace TELVEZO
             {
                 CheckCanStartGame();
             }
-            EventManager.ExecuteEvent("OnLobbyPlayerListChanged");
+            EventManager.ExecuteEvent(HelperEventTypes.OnLobbyPlayerListChanged);
         }
 
         private void CheckCanStartGame()

@@ -24,7 +24,7 @@ namespace TELVEZO
         public void SetPlayerProfile(PlayerProfileBase playerProfile)
         {
             _currentPlayerPlayerProfile = playerProfile;
-            EventManager.ExecuteEvent("OnPlayerNameChanged");
+            EventManager.ExecuteEvent(HelperEventTypes.OnPlayerNameChanged);
             SingletonInstance<DataCache>.Instance.SetData<PlayerProfileBase>("PlayerProfile", playerProfile, false);
         }
 

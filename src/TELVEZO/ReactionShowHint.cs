@@ -131,7 +131,7 @@ namespace TELVEZO
                 {
                     vrTooltip.gameObject.SetActive(false);
                 }
-                EventManager.ExecuteEvent("OnHideHint");
+                EventManager.ExecuteEvent(HelperEventTypes.OnHideHint);
             }
         }
     }

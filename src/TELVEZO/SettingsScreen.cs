@@ -11,12 +11,12 @@ namespace TELVEZO
 
         protected override void OnShow()
         {
-            EventManager.ExecuteEvent("OnShowSettings");
+            EventManager.ExecuteEvent(HelperEventTypes.OnShowSettings);
         }
 
         protected override void OnHide()
         {
-            EventManager.ExecuteEvent("OnHideSettings");
+            EventManager.ExecuteEvent(HelperEventTypes.OnHideSettings);
         }
     }
 }

@@ -13,11 +13,11 @@ namespace TELVEZO
         {
             if (delay > 0)
             {
-                ScheduleManager.Schedule(delay, () => { EventManager.ExecuteEvent("ShowScrollingMessage", msgs); });
+                ScheduleManager.Schedule(delay, () => { EventManager.ExecuteEvent(HelperEventTypes.ShowScrollingMessage, msgs); });
             }
             else
             {
-                EventManager.ExecuteEvent("ShowScrollingMessage", msgs);
+                EventManager.ExecuteEvent(HelperEventTypes.ShowScrollingMessage, msgs);
             }
         }
     }

@@ -24,13 +24,13 @@ namespace TELVEZO.SurvivalSystem
 
             backpackContents = GetComponentInChildren<TriggerProxy>();
 
-            EventManager.RegisterEvent("OnItemTakenFromBackpack", ItemTakenFromBackpack);
+            EventManager.RegisterEvent(HelperEventTypes.OnItemTakenFromBackpack, ItemTakenFromBackpack);
         }
 
         private void OnDestroy()
         {
             // Pairs with the registration in Awake.
-            EventManager.UnregisterEvent("OnItemTakenFromBackpack", ItemTakenFromBackpack);
+            EventManager.UnregisterEvent(HelperEventTypes.OnItemTakenFromBackpack, ItemTakenFromBackpack);
         }
 
 

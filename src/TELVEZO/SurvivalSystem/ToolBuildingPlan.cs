@@ -9,8 +9,8 @@ namespace TELVEZO.SurvivalSystem
             base.OnGrabbed();
 
             // Both modes switch together; part selection also gets this tool as sender.
-            EventManager.ExecuteEvent("OnToggleBuildingPlacement", true);
-            EventManager.ExecuteEvent("OnToggleBuildingPartSelection", this, true);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPlacement, true);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPartSelection, this, true);
         }
         protected override void OnUngrabbed()
         {
@@ -18,8 +18,8 @@ namespace TELVEZO.SurvivalSystem
 
             // Releasing mirrors grabbing, turning both off; use and unuse repeat the same on/off
             // pair.
-            EventManager.ExecuteEvent("OnToggleBuildingPlacement", false);
-            EventManager.ExecuteEvent("OnToggleBuildingPartSelection", this, false);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPlacement, false);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPartSelection, this, false);
 
         }
 
@@ -27,16 +27,16 @@ namespace TELVEZO.SurvivalSystem
         {
             base.OnUsed();
 
-            EventManager.ExecuteEvent("OnToggleBuildingPlacement", true);
-            EventManager.ExecuteEvent("OnToggleBuildingPartSelection", this, true);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPlacement, true);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPartSelection, this, true);
 
         }
         protected override void OnUnused()
         {
             base.OnUnused();
 
-            EventManager.ExecuteEvent("OnToggleBuildingPlacement", false);
-            EventManager.ExecuteEvent("OnToggleBuildingPartSelection", this, false);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPlacement, false);
+            EventManager.ExecuteEvent(HelperEventTypes.OnToggleBuildingPartSelection, this, false);
         }
     }
 }
