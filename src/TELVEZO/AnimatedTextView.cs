@@ -28,14 +28,14 @@ namespace TELVEZO
             startScale = transform.localScale;
             if(isGlobal)
             {
-                EventManager.RegisterEvent<string>("OnShowAnimatedText",Show);
+                EventManager.RegisterEvent<string>(HelperEventTypes.OnShowAnimatedText,Show);
             }
         }
         void OnDestroy()
         {
               if(isGlobal)
             {
-                 EventManager.UnregisterEvent<string>("OnShowAnimatedText",Show);
+                 EventManager.UnregisterEvent<string>(HelperEventTypes.OnShowAnimatedText,Show);
             }
         }
         void OnDisable()

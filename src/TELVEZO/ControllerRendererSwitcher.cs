@@ -338,7 +338,7 @@ namespace TELVEZO
 			controllerLeft.ControllerDisabled += OnControllerDisabled;
 
 			// Toggle our ground based on building placement value
-			EventManager.RegisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
+			EventManager.RegisterEvent<bool>(HelperEventTypes.OnToggleBuildingPlacement, ToggleBuildingPlacement);
 		}
 
 		private void OnDestroy()
@@ -350,7 +350,7 @@ namespace TELVEZO
 			controllerRight.ControllerModelAvailable -= OnControllerModelAvailable;
 			controllerRight.ControllerDisabled -= OnControllerDisabled;
 			controllerLeft.ControllerDisabled -= OnControllerDisabled;
-			EventManager.UnregisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
+			EventManager.UnregisterEvent<bool>(HelperEventTypes.OnToggleBuildingPlacement, ToggleBuildingPlacement);
 		}
 
 		// ======= Main logic loop ======= //

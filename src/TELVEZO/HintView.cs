@@ -25,7 +25,7 @@ namespace TELVEZO
 
             if (isGlobal)
             {
-                EventManager.RegisterEvent<string, Sprite, float>("OnShowHint", ShowHint);
+                EventManager.RegisterEvent<string, Sprite, float>(HelperEventTypes.OnShowHint, ShowHint);
                 EventManager.RegisterEvent(HelperEventTypes.OnHideHint, HideHint);
             }
         }
@@ -35,7 +35,7 @@ namespace TELVEZO
             ScheduleManager.Cancel(ref scheduledHide);
             if (isGlobal)
             {
-                EventManager.UnregisterEvent<string, Sprite, float>("OnShowHint", ShowHint);
+                EventManager.UnregisterEvent<string, Sprite, float>(HelperEventTypes.OnShowHint, ShowHint);
                 EventManager.UnregisterEvent(HelperEventTypes.OnHideHint, HideHint);
             }
         }

@@ -58,11 +58,11 @@ namespace TELVEZO
                 {
                     // Without its own hint component, the hint goes out as a global event with no
                     // sprite and 0 as the float value.
-                    EventManager.ExecuteEvent<string, Sprite, float>("OnShowHint", actionHint, null, 0);
+                    EventManager.ExecuteEvent<string, Sprite, float>(HelperEventTypes.OnShowHint, actionHint, null, 0);
                 }
                 else if (!string.IsNullOrEmpty(buttonName))
                 {
-                    EventManager.ExecuteEvent<string, Sprite, float>("OnShowHint", buttonName, null, 0);
+                    EventManager.ExecuteEvent<string, Sprite, float>(HelperEventTypes.OnShowHint, buttonName, null, 0);
                 }
             }
         }

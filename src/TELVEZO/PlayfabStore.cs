@@ -30,7 +30,7 @@ namespace TELVEZO
                     foreach (ItemInstanceBase inventoryItemInstance in result)
                     {
                         // One event per granted instance; a bundle can produce several.
-                        EventManager.ExecuteEvent<ItemInstanceBase>("OnItemPurchased", inventoryItemInstance);
+                        EventManager.ExecuteEvent<ItemInstanceBase>(HelperEventTypes.OnItemPurchased, inventoryItemInstance);
                     }
                 });
         }

@@ -112,7 +112,7 @@ namespace TELVEZO
                 }
                 else
                 {
-                    EventManager.ExecuteEvent<string, Sprite, float>("OnShowHint", hintText, hintSprite, duration);
+                    EventManager.ExecuteEvent<string, Sprite, float>(HelperEventTypes.OnShowHint, hintText, hintSprite, duration);
                 }
             }
         }

@@ -13,7 +13,7 @@ namespace TELVEZO {
 			// Needs a VRTK_TouchpadControl whose controller has a VRTK_InteractGrab.
 			interactGrab = GetComponent<VRTK_TouchpadControl>().controller.GetComponent<VRTK_InteractGrab>();
 
-			EventManager.RegisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
+			EventManager.RegisterEvent<bool>(HelperEventTypes.OnToggleBuildingPlacement, ToggleBuildingPlacement);
 		}
 
 		private void OnEnable()
@@ -23,7 +23,7 @@ namespace TELVEZO {
 
 		private void OnDestroy()
 		{
-			EventManager.UnregisterEvent<bool>("OnToggleBuildingPlacement", ToggleBuildingPlacement);
+			EventManager.UnregisterEvent<bool>(HelperEventTypes.OnToggleBuildingPlacement, ToggleBuildingPlacement);
 		}
 
 		private void OnApplicationQuit()
